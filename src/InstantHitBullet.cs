@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Collections;
+
+public class InstantHitBullet : TrackingProjectile {
+    public float timeBeforeDestruction = .5f;
+    private GameObject tempTargetTransform;
+
+    private void Start() {
+        // Damage lands at once on spawn; what follows only aims the visual at the target.
+        Damage( target );
+
+        // A helper object stands in for the target so the bullet can keep facing the last place it
+        // was after the target dies.
+        tempTargetTransform = new GameObject("bulletTarget");
+        tempTargetTransform.transform.position = target.transform.position;
+
+        StartCoroutine( SelfDestruct() );
+    }
+    private void OnDisable () {
+        Destroy(tempTargetTransform.gameObject);
+    }
+
+    private IEnumerator SelfDestruct() {
+        yield return new WaitForSeconds( timeBeforeDestruction );
+        Destroy( gameObject );
+    }
+
+    private void FixedUpdate() {
+        // Once the target is dead the marker stops moving, so the bullet keeps facing the spot
+        // where it died.
+        if ( !target.isDead ) {
+            tempTargetTransform.transform.position = target.transform.position;
+        }
+        transform.LookAt( tempTargetTransform.transform );
+    }
+}
