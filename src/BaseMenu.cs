@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public delegate void MenuAction();
-
 /// <summary>
 /// Base for fixed-layout menus; subclasses supply button labels mapped to actions through
 /// DefineMenu.

@@ -45,3 +45,26 @@ public struct CellColorToken
 
     public CellColorHandler.TransitionType transitionType;
 }
+
+public delegate void ClickAction(InspectionItem sender, EventArgs e);
+
+/// <summary>
+/// Senders are typed, so handlers need no cast from object.
+/// </summary>
+public delegate void EnemyEvent(Enemy sender, EventArgs e);
+
+public delegate void TowerEvent(Tower sender, EventArgs e);
+
+public delegate void ActionDescription(float height);
+
+/// <summary>
+/// Each method receives the same hyperlink string as entered, activated and left.
+/// </summary>
+public interface IHyperlinkCallback
+{
+	void onHyperlinkEnter(string hyperlink);
+	void onHyperLinkActivated (string hyperlink);
+	void onHyperlinkLeave(string hyperlink);
+}
+
+public delegate void MenuAction();

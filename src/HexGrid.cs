@@ -19,8 +19,8 @@ public class HexGrid : MonoBehaviour {
 	
 	private Dictionary<HexCell, HexCellView> cellViewDictionary = new Dictionary<HexCell, HexCellView>();
 	public List<List<HexCell>> hexCells;
-	public List<HexCellView> cellViews;
-	public List<HexCellOutlineView> cellOutlines;
+	public List<HexCellView> cellViews = new List<HexCellView>();
+	public List<HexCellOutlineView> cellOutlines = new List<HexCellOutlineView>();
 
 	public static List<HexGrid> activeGrids = new List<HexGrid>();
 
@@ -143,8 +143,7 @@ public class HexGrid : MonoBehaviour {
 				cellView.radius = radius - thickness;
 				outline.radius = radius;
 				outline.thickness = thickness;
-				// Invalid cells stay in cellViews, and the list must be created in the Inspector
-				// before Start.
+				// Invalid cells stay in cellViews.
 				cellViews.Add(cellView);
 				cellOutlines.Add(outline);
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-public enum PriorityType { First, Last };
-
 /// <summary>
 /// A tower that tracks enemies in range, picks a target by priority and fires on a cooldown. It
 /// loses HP through DealDamage.
