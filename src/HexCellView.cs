@@ -133,9 +133,9 @@ public class HexCellView : MonoBehaviour {
 	}
 	private void HideMesh(){
 		if(filter != null && filter.mesh != null){
-			// Clearing empties the shared mesh, so showing the view again assigns the mesh built
-			// in Render.
-			filter.mesh.Clear();
+			// An empty mesh takes its place, so the mesh built in Render stays whole for showing
+			// the view again.
+			filter.mesh = new Mesh();
 		}
 	}
 }

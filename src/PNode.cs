@@ -123,6 +123,7 @@ public class PNode : MonoBehaviour {
 		if (scale.y > maxLength) {
 			if(child == null) {
 				scale.y = maxLength;
+				transform.localScale = scale;
 
 				var rand = UnityEngine.Random.Range(0.0f, 1.0f);
 				if(rand < stemChance) {

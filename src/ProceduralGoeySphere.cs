@@ -91,7 +91,7 @@ public class ProceduralGoeySphere : MonoBehaviour {
 			triangleIndex++;
 			triangles[triangleIndex] = 0;
 			triangleIndex++;
-			triangles[triangleIndex] = i + 2;
+			triangles[triangleIndex] = (i + 1) % verticiesPerRing + 1;
 			triangleIndex++;
 		}
 		
@@ -130,7 +130,7 @@ public class ProceduralGoeySphere : MonoBehaviour {
 		
 		// and top
 		for(int i = 0; i < verticiesPerRing; i++) {
-			triangles[triangleIndex] = i + prevRing + 1;
+			triangles[triangleIndex] = (i + 1) % verticiesPerRing + prevRing;
 			triangleIndex++;
 			// The top pole is always the last vertex.
 			triangles[triangleIndex] = verticies.Length-1;

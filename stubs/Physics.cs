@@ -6,6 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
 
 	public class Rigidbody : Component
 	{
@@ -14,6 +15,7 @@ namespace UnityEngine
 		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
+		public CollisionDetectionMode collisionDetectionMode;
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		internal Vector3 force, torque;

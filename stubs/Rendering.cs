@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's meshes, renderers, materials, textures, lights, cameras,
-// particles, animation and cloth: not Unity. These only show or play things in Unity, so they
+// particles, animation, cloth and joints: not Unity. These only show or play things in Unity, so they
 // keep the values they are given and do nothing else, except Mesh.RecalculateNormals (real),
 // MeshFilter.mesh (made on first use) and Camera.ScreenPointToRay (a real perspective ray).
 using System.Collections.Generic;
@@ -113,7 +113,10 @@ namespace UnityEngine
 	public class MeshRenderer : Renderer { }
 	public class LineRenderer : Renderer { }
 	public class ParticleRenderer : Renderer { }
-	public class ClothRenderer : Renderer { }
+	public class ClothRenderer : Renderer
+	{
+		public bool pauseWhenNotVisible = true;
+	}
 
 	public class SkinnedMeshRenderer : Renderer
 	{
@@ -190,8 +193,9 @@ namespace UnityEngine
 
 	public struct Keyframe
 	{
-		public float time, value;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+		public float time, value, inTangent, outTangent;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
+		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 
 	public class AnimationCurve
@@ -214,6 +218,7 @@ namespace UnityEngine
 	{
 		internal readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
 		public AnimationClip clip;
+		public WrapMode wrapMode;
 		public bool isPlaying { get; private set; }
 		public void AddClip(AnimationClip clip, string newName) { clips[newName] = clip; }
 		public bool Play() { isPlaying = clip != null; return isPlaying; }
@@ -228,8 +233,17 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
+	public enum ConfigurableJointMotion { Locked, Limited, Free }
+
+	public struct SoftJointLimit
+	{
+		public float limit, spring, damper, bounciness;
+	}
+
 	public class ConfigurableJoint : Component
 	{
 		public Rigidbody connectedBody;
+		public ConfigurableJointMotion xMotion, yMotion, zMotion, angularXMotion, angularYMotion, angularZMotion;
+		public SoftJointLimit linearLimit, angularZLimit, highAngularXLimit, lowAngularXLimit;
 	}
 }
