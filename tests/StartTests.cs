@@ -23,6 +23,11 @@ public class StartTests
 		Assert.Equal(6, CellAt(cells, 5, 7).neighbors.Count);
 		GameObject outlines = Engine.Scene.Single(go => go.GetComponent<CellOutlineManager>() != null);
 		Assert.Equal(4680, outlines.GetComponent<MeshFilter>().mesh.vertexCount);
+		HexGrid grid = (HexGrid)outlines.GetComponent<CellOutlineManager>().RenderComplete.Target;
+		Assert.Equal(-24f, grid.bounds.x, 2);
+		Assert.Equal(-20.78f, grid.bounds.y, 2);
+		Assert.Equal(948f, grid.bounds.width, 2);
+		Assert.Equal(644.32f, grid.bounds.height, 2);
 	}
 
 	[Fact]
