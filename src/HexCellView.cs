@@ -129,7 +129,9 @@ public class HexCellView : MonoBehaviour {
 	}
 	
 	private void AssignMesh(){
-		filter.mesh = mesh;
+		// Before Start there is no mesh yet; Start assigns it then.
+		if(mesh != null)
+			filter.mesh = mesh;
 	}
 	private void HideMesh(){
 		if(filter != null && filter.mesh != null){

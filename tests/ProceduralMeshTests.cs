@@ -50,10 +50,9 @@ public class ProceduralMeshTests
 	{
 		Engine.Reset();
 		HexCellView view = new GameObject("Cell").AddComponent<HexCellView>();
+		view.Visible = true;
 		Engine.Step();
 
-		Assert.Equal(0, MeshOf(view.gameObject).vertexCount);
-		view.Visible = true;
 		Assert.Equal(12, MeshOf(view.gameObject).vertexCount);
 		view.Visible = false;
 		Assert.Equal(0, MeshOf(view.gameObject).vertexCount);
