@@ -17,6 +17,7 @@ public class TreeHarvestTool : MonoBehaviour {
     void HideTree(HexCell cell, System.EventArgs e) {
         if (hiddenCell != null) {
             treeManager.ShowTreesInCellView(hiddenCell);
+            hiddenCell = null;
         }
         if (cell != null) {
             hiddenCell = cell.GetComponent<HexCellView>();
