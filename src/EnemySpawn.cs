@@ -32,7 +32,7 @@ public class EnemySpawn : MonoBehaviour {
 		Enemy enemy = ((GameObject)GameObject.Instantiate(spawnEnemyPrefab.gameObject)).GetComponent<Enemy>();
 		// The child's HP is a fraction of the owner's current HP; for example 200 HP and .01 gives
 		// 2.
-		enemy.HP = this.GetComponent<Enemy>().HP * spawnHPPercent;
+		enemy.startingHP = enemy.HP = this.GetComponent<Enemy>().HP * spawnHPPercent;
 		PathFollower mover = enemy.GetComponent<PathFollower>();
 		mover.startCell = this.GetComponent<PathFollower>().currentCell;
 		mover.destination = this.GetComponent<PathFollower>().destination;
