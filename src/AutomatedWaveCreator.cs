@@ -320,7 +320,7 @@ public class AutomatedWaveCreator : MonoBehaviour {
 		waveList.Add(waveGroup);
 
 		// Add the standard time to the time list
-		timingList.Add(timingList.Count);
+		timingList.Add(timingList.Count * timeBetweenWaves);
 
 	}
 

@@ -83,7 +83,7 @@ public class ExpandableWaveCountDown : UnobtrusiveMessage
             // previous one to finish.
             if (ActiveLevel.isStarted && !ActiveLevel.waitForWaveCompletion)
             {
-                levelEnemyTxt += " in " + displayTime.ToString() + " seconds";
+                headText = levelEnemyTxt += " in " + displayTime.ToString() + " seconds";
             }
 
             if (nextWave is WaveGroup)
@@ -112,9 +112,7 @@ public class ExpandableWaveCountDown : UnobtrusiveMessage
                 {
                     enemyName += "s";
                 }
-                // Appends to the existing body text instead of replacing it, so this text is added
-                // again on each call.
-                bodyText += ": \n" + nextWaveCount.ToString() + " " + enemyName;
+                bodyText = ": \n" + nextWaveCount.ToString() + " " + enemyName;
 
                 bodyText += "\nHP: " + Mathf.Ceil(nextWave.HPBonus*nextWave.EnemyPrototype.HP).ToString();
                 numLines++;

@@ -129,7 +129,7 @@ public class GraphicWaveCountDown : UnobtrusiveMessage
             // The countdown applies only when waves run on timers.
             if (ActiveLevel.isStarted && !ActiveLevel.waitForWaveCompletion)
             {
-                levelEnemyTxt += " in " + displayTime.ToString() + " seconds";
+                headText = levelEnemyTxt += " in " + displayTime.ToString() + " seconds";
             }
 
             if (nextWave is WaveGroup)

@@ -83,7 +83,7 @@ public class Level : MonoBehaviour {
 
 		// The base needs an initialised level, a ready engine and a registered prototype. The
 		// check repeats every frame until the grid cell exists.
-		if(isInitialized && !baseReady && engineReady && TowerFactoryBase.prototypeByTowerType.ContainsKey(baseType) && baseType != null) {
+		if(isInitialized && !baseReady && engineReady && baseType != null && TowerFactoryBase.prototypeByTowerType.ContainsKey(baseType)) {
 
 			CreateBase();
 		}
