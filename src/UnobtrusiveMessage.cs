@@ -19,6 +19,10 @@ public class UnobtrusiveMessage : MonoBehaviour {
 	/// </summary>
 	public float bodyHeight = 50f;
 	public float y;
+	/// <summary>
+	/// Raised when the player closes the panel; only a panel someone listens on offers the close box.
+	/// </summary>
+	public event UnobtrusiveMessageEvent Closed;
 
 	private float left = 10f;
 	private float width = 250f;
@@ -44,6 +48,12 @@ public class UnobtrusiveMessage : MonoBehaviour {
 		panelStartTime = Time.realtimeSinceStartup;
 	}
 
+	public void RollOut() {
+		panelFrom = PanelShown;
+		panelTo = 0f;
+		panelStartTime = Time.realtimeSinceStartup;
+	}
+
 	public void ShowBody() {
 		bodyFrom = BodyShown;
 		bodyTo = 1f;
@@ -62,6 +72,17 @@ public class UnobtrusiveMessage : MonoBehaviour {
 
 	public bool BodyIsHidden {
 		get { return BodyShown <= 0f; }
+	}
+
+	public bool IsRolledOut {
+		get { return PanelShown <= 0f; }
+	}
+
+	/// <summary>
+	/// The head's height and as much of the body as is rolled out.
+	/// </summary>
+	public float Height {
+		get { return baseHeight + bodyHeight * BodyShown; }
 	}
 
 	private float PanelShown {
@@ -95,8 +116,10 @@ public class UnobtrusiveMessage : MonoBehaviour {
 		if (visibleBody > 0f) {
 			GUI.Label(new Rect(layout.x, layout.y + baseHeight, layout.width, visibleBody), bodyText);
 		}
-		// A click on the head rolls the body out, or back in.
-		if (GUI.Button(head, GUIContent.none, GUIStyle.none)) {
+		// A click on the close box closes it; elsewhere on the head it rolls the body out, or back in.
+		if (Closed != null && GUI.Button(new Rect(layout.xMax - baseHeight, layout.y, baseHeight, baseHeight), "x")) {
+			Closed(this);
+		} else if (GUI.Button(head, GUIContent.none, GUIStyle.none)) {
 			if (bodyTo > 0f) {
 				HideBody();
 			} else {

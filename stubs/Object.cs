@@ -33,7 +33,6 @@ namespace UnityEngine
 		{
 			return Cloner.Clone(original, position, rotation);
 		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
 		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.destroyQueue.Add(obj); }
 		public static void Destroy(Object obj, float t)
