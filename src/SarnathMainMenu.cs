@@ -150,7 +150,7 @@ public class SarnathMainMenu : BaseMenu {
 	}
 				
 	private void LoadLevel(string levelName, Texture2D background){
-		LevelLoadWithBackground loader = gameObject.AddComponent<LevelLoadWithBackground>();
+		LevelLoadWithBackground loader;
 		if(loaderWithBackground == null){
 			loader = gameObject.AddComponent<LevelLoadWithBackground>();
 		}
