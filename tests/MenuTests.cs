@@ -83,6 +83,7 @@ public class MenuTests
 		Engine.Step();
 		Assert.True(DrawnEnds("[lock]"));
 		Click("An Oasis");
+		Engine.Step();
 		Assert.False(DrawnEnds("Select Difficulty:"));
 
 		// The farm's completion key unlocks its neighbour once the menu is built again.
