@@ -1,0 +1,289 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ActionBarTests
+{
+	LinkedGrid grid;
+	Camera eye;
+	CellSelection selection;
+	Resource gold;
+	Level level;
+	DiffusionTowerFactory factory;
+	DiffusionCellFunctionLibrary cells;
+	SarnathInspectionWindow window;
+	TowerPreviewManager previews;
+
+	// An action-bar level: a 5 × 5 grid between a spawn and a base seen from above, cell picking,
+	// gold, the factory's prototypes, the cell functions that build, the inspection window (with
+	// its preview, attribute and description parts) and the tower preview.
+	void BuildLevel()
+	{
+		Engine.Reset();
+		HexGrid.activeGrids.Clear();
+		Level.WaveComplete = null;
+		SpawnCell spawn = new GameObject("spawn").AddComponent<SpawnCell>();
+		spawn.gameObject.AddComponent<HexCellView>();
+		spawn.transform.position = new Vector3(-36, 0, 104);
+		HexCell baseCell = new GameObject("base").AddComponent<HexCell>();
+		baseCell.gameObject.AddComponent<HexCellView>();
+		baseCell.transform.position = new Vector3(180, 0, 104);
+		spawn.baseCell = baseCell;
+		grid = new GameObject("grid").AddComponent<LinkedGrid>();
+		grid.columns = grid.rows = 5;
+		grid.externalCells = new List<HexCell> { spawn, baseCell };
+		grid.linkedCellIndex = new List<Vector2> { new Vector2(0, 2), new Vector2(4, 2) };
+		Pathfinder finder = new GameObject("pathfinder").AddComponent<Pathfinder>();
+		eye = new GameObject("camera").AddComponent<Camera>();
+		eye.transform.position = new Vector3(72, 300, 104);
+		eye.transform.rotation = Quaternion.Euler(90, 0, 0);
+		selection = new GameObject("selection").AddComponent<CellSelection>();
+		selection.hexGrid = grid;
+		level = new GameObject("level").AddComponent<Level>();
+		Level.activeLevels = new List<Level> { level };
+		gold = new GameObject("gold").AddComponent<Resource>();
+		gold.initialQuantity = gold.maxQuantity = 1000;
+
+		factory = new GameObject("factory").AddComponent<DiffusionTowerFactory>();
+		factory.pathfinder = finder;
+		factory.watchTower = Prototype("watch", 100);
+		factory.churchTower = Prototype("church", 100);
+		factory.wizardTower = Prototype("wizard", 100);
+		factory.housesTower = Prototype("houses", 100);
+		factory.stoneHenge = Prototype("stoneHenge", 100);
+		TowerUpgradeLink link = factory.watchTower.gameObject.AddComponent<TowerUpgradeLink>();
+		link.tower = factory.watchTower;
+		link.upgradePrototypes = new List<Tower> { Prototype("watch II", 50) };
+		RoadBuilder road = new GameObject("road builder").AddComponent<RoadBuilder>();
+		road.pathFinder = finder;
+		road.spawnCell = spawn;
+		road.treeManager = new GameObject("trees").AddComponent<TreeManager>();
+		road.treeManager.grid = grid;
+		cells = new GameObject("cells").AddComponent<DiffusionCellFunctionLibrary>();
+		cells.towerFactory = factory;
+		cells.enemyCollection = new GameObject("enemies").AddComponent<ActiveEnemyCollection>();
+		cells.spawnCells = new List<SpawnCell> { spawn };
+		cells.builder = road;
+
+		GameObject inspection = new GameObject("inspection");
+		window = inspection.AddComponent<SarnathInspectionWindow>();
+		inspection.AddComponent<ActionPreview>();
+		inspection.AddComponent<TowerAttributesWindow>();
+		inspection.AddComponent<DescriptionWindow>();
+		previews = new GameObject("previews").AddComponent<TowerPreviewManager>();
+		previews.cellSelection = selection;
+		Engine.Step(2);
+	}
+
+	// A tower prototype as the level's prefabs hold it: tower, cost, look (mesh, walls) and two
+	// firing modes, "standard" (damage 10, cooldown 0.5, range 3) and "sniper" (40, 2, 8).
+	Tower Prototype(string type, float cost)
+	{
+		GameObject go = Engine.Prefab(type);
+		Tower tower = go.AddComponent<Tower>();
+		tower.towerType = type;
+		TowerCost price = go.AddComponent<TowerCost>();
+		price.cost = cost;
+		price.resource = gold;
+		GameObject walls = new GameObject("walls");
+		walls.transform.parent = go.transform;
+		TowerMaterialHandler look = go.AddComponent<TowerMaterialHandler>();
+		look.towerMeshRenderer = go.AddComponent<MeshRenderer>();
+		look.towerMeshRenderer.materials = new Material[2];
+		look.wallRenderer = walls.AddComponent<MeshRenderer>();
+		look.walls = tower.walls = walls.AddComponent<Walls>();
+		TowerModeManager modes = go.AddComponent<TowerModeManager>();
+		modes.firingModes.Add(Mode(go, "standard", 10, 0.5f, 3));
+		modes.firingModes.Add(Mode(go, "sniper", 40, 2, 8));
+		return tower;
+	}
+
+	static FiringMode Mode(GameObject tower, string name, float damage, float coolDown, float range)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = tower.transform;
+		FiringMode mode = go.AddComponent<FiringMode>();
+		mode.firingType = FiringMode.FiringType.TrackingProjectile;
+		mode.icon = new Texture2D(32, 32);
+		mode.icon.name = name;
+		mode.projectile = Engine.Prefab(name + " shot").AddComponent<TrackingProjectile>();
+		mode.projectile.damageToDeal = damage;
+		mode.coolDown = coolDown;
+		GameObject sphere = new GameObject(name + " range");
+		sphere.transform.parent = go.transform;
+		sphere.AddComponent<MeshFilter>();
+		mode.rangeSphere = sphere.AddComponent<RangeSphere>();
+		mode.rangeSphere.range = range;
+		return mode;
+	}
+
+	void MouseOver(HexCell cell)
+	{
+		Vector3 screen = eye.WorldToScreenPoint(cell.transform.position);
+		Engine.MoveMouse(screen.x, screen.y);
+		Engine.Step();
+	}
+
+	static void Click()
+	{
+		Engine.PressMouse(0);
+		Engine.Step();
+		Engine.ReleaseMouse(0);
+		Engine.Step();
+	}
+
+	// The rect of the control drawn last frame as "<kind> (x,y,w,h) <text...>".
+	static Rect Drawn(string kind, string text)
+	{
+		string line = Engine.Drawn.Last(l => l.StartsWith(kind + " (") && l.Contains(") " + text));
+		float[] v = line.Substring(line.IndexOf('(') + 1, line.IndexOf(')') - line.IndexOf('(') - 1)
+			.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+		return new Rect(v[0], v[1], v[2], v[3]);
+	}
+
+	static void MouseOver(Rect guiRect)
+	{
+		Engine.MoveMouse(guiRect.center.x, Screen.height - guiRect.center.y);
+		Engine.Step();
+	}
+
+	Tower Inspect(HexCell cell)
+	{
+		Engine.Step();
+		window.InspectedTowers = new List<Tower> { cell.tower };
+		Engine.Step();
+		return cell.tower;
+	}
+
+	[Fact]
+	public void PreviewStandsOnTheSelectedCellHidesOverATowerAndNeverFires()
+	{
+		BuildLevel();
+		HexCell free = grid.hexCells[1][1], taken = grid.hexCells[3][3];
+		cells.BuildTowerOfType(factory.churchTower, taken);
+		previews.TowerToPreview = factory.watchTower;
+		Engine.Step();
+		Tower preview = Engine.Scene.Single(go => go && go.name == "watch(Clone)").GetComponent<Tower>();
+		MeshRenderer body = preview.GetComponent<MeshRenderer>();
+
+		MouseOver(free);
+		Assert.Equal(free.transform.position, preview.transform.position);
+		Assert.True(body.enabled);
+		MouseOver(taken);
+		Assert.False(body.enabled);
+		Assert.Equal(free.transform.position, preview.transform.position);
+		Assert.Null(preview.walls.GetComponent<MeshCollider>());
+
+		preview.Track(new GameObject("enemy").AddComponent<Enemy>());
+		Engine.Step(50);
+		Assert.DoesNotContain(Engine.Scene, go => go && go.name == "standard shot(Clone)");
+		Assert.DoesNotContain(grid.cellViews, v => v.GetComponent<HexCell>().tower == preview);
+		Assert.Null(preview.cell);
+
+		previews.TowerToPreview = null;
+		Engine.Step();
+		Assert.False(preview);
+	}
+
+	[Fact]
+	public void InspectedTowerIsUpgradedWhenPaidForAndSalvagedForFullThenHalf()
+	{
+		BuildLevel();
+		HexCell cell = grid.hexCells[1][1];
+		int refused = 0;
+		window.InvalidUpgradeAttempt += () => refused++;
+		cells.BuildTowerOfType(factory.watchTower, cell);
+		Tower watch = Inspect(cell);
+		Assert.True(watch.rangeSphere.Visible);
+		Assert.Contains("Box (0,603,300,100) watch", Engine.Drawn);
+
+		gold.Quantity = 40;
+		Engine.PressKey(KeyCode.U);
+		Engine.Step();
+		Assert.Equal(1, refused);
+		Assert.Same(watch, cell.tower);
+
+		gold.Quantity = 900;
+		MouseOver(Drawn("Button", "Upgrade"));
+		Assert.Contains("Box (300,603,300,100) watch II", Engine.Drawn);
+		Click();
+		Engine.Step();
+		Assert.False(watch);
+		Assert.Equal("watch II", cell.tower.towerType);
+		Assert.Equal(850, gold.Quantity, 3);
+
+		Inspect(cell);
+		MouseOver(Drawn("Button", "Salvage for 50"));
+		Click();
+		Assert.Null(cell.tower);
+		Assert.Equal(900, gold.Quantity, 3);
+
+		cells.BuildTowerOfType(factory.watchTower, cell);
+		TowerCost price = factory.watchTower.GetComponent<TowerCost>();
+		Assert.Equal(132.25, price.cost, 3);
+		Inspect(cell);
+		MouseOver(Drawn("Button", "Salvage for 115"));
+		Click();
+		Assert.Equal(900, gold.Quantity, 3);
+		Assert.Equal(115, price.cost, 3);
+
+		cells.BuildTowerOfType(factory.watchTower, cell);
+		level.isStarted = true;
+		Inspect(cell);
+		MouseOver(Drawn("Button", "Salvage for 57"));
+		Click();
+		Assert.Null(cell.tower);
+		Assert.Equal(842.5, gold.Quantity, 3);
+		Assert.Equal(132.25, price.cost, 3);
+	}
+
+	[Fact]
+	public void ModeChosenOnTheToolbarSetsTheTowersProjectileAndCooldown()
+	{
+		BuildLevel();
+		HexCell cell = grid.hexCells[1][1];
+		cells.BuildTowerOfType(factory.wizardTower, cell);
+		Tower wizard = Inspect(cell);
+		TowerModeManager modes = wizard.GetComponent<TowerModeManager>();
+		Assert.Equal("standard shot", wizard.projectile.name);
+		Assert.Contains("Label (105,663,70,25) 10.00", Engine.Drawn);
+
+		Rect toolbar = Drawn("Toolbar", "*[standard]|[sniper]");
+		MouseOver(new Rect(toolbar.x + toolbar.width * 0.75f, toolbar.y, 1, toolbar.height));
+		Click();
+		Assert.Same(modes.firingModes[1], modes.CurrentMode);
+		Assert.Equal("sniper shot", wizard.projectile.name);
+		Assert.Equal(2, wizard.coolDown);
+		Assert.Same(modes.firingModes[1].rangeSphere, wizard.rangeSphere);
+		Assert.False(modes.firingModes[0].rangeSphere.gameObject.active);
+		Engine.Step();
+		Assert.Contains("Toolbar (35,638,50,25) [standard]|*[sniper]", Engine.Drawn);
+		Assert.Contains("Label (105,663,70,25) 40.00", Engine.Drawn);
+	}
+
+	[Fact]
+	public void ResourceBonusComesOnOddWavesOnly()
+	{
+		BuildLevel();
+		SarnathResourceBonusHandler bonus = new GameObject("bonus").AddComponent<SarnathResourceBonusHandler>();
+		bonus.levelResourceRewarded = gold;
+		bonus.levelRewardQuantity = 50;
+		List<float> awarded = new List<float>();
+		bonus.BonusAwarded += (handler, e) => awarded.Add(((BonusAwardReport)e).quantity);
+		Engine.Step();
+		gold.Quantity = 500;
+
+		// The level raises WaveComplete as each wave ends.
+		int[] awardsAfter = { 1, 1, 2 };
+		foreach (int count in awardsAfter)
+		{
+			Level.WaveComplete(level, null);
+			Assert.Equal(count, awarded.Count);
+		}
+		Assert.Equal(new List<float> { 50, 50 }, awarded);
+		Assert.Equal(1100, gold.maxQuantity, 3);
+		Assert.Equal(600, gold.Quantity, 3);
+	}
+}
