@@ -31,7 +31,7 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip oneShot) { }
 	}
 
-	public static class AudioListener
+	public class AudioListener : Behaviour
 	{
 		public static float volume = 1;
 		public static bool pause;
