@@ -63,9 +63,8 @@ public class LevelStatusHandler : MonoBehaviour
 	{
 		if(level != null)
 		{
-			// Checked every frame, so the victory handler can run again each frame while the
-			// condition stays true.
-			if(level.isStarted && AlternateWinCondition != null && AlternateWinCondition())
+			// Checked every frame until the level is won.
+			if(!isVictorious && level.isStarted && AlternateWinCondition != null && AlternateWinCondition())
 			{
 				LevelCompleteHandler(level, null);
 			}
