@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using HexTower.Events;
 /// <summary>
 /// Floating enemy health bar.
 /// </summary>

@@ -143,6 +143,7 @@ public class PathFollower : MonoBehaviour {
 				RecalculatePath();
 			}
 		}
+		if (GetComponent<Enemy>() != null) GetComponent<Enemy>().estimatedTimeToTarget = estimatedDistanceRemainingSquared;
 	}
 	
 	private void RecalculateTargetRotation () {

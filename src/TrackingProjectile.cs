@@ -8,6 +8,7 @@ public class TrackingProjectile : ProjectileBase {
     public float forcePerUpdate = 55f;
 
     public void Start() {
+        base.Start();
         if ( target != null ) {
             // Destroyed makes the projectile remove itself along with its target.
             target.Destroyed += TargetDestroyed;

@@ -49,7 +49,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane }
+	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public sealed class GameObject : Object
@@ -163,7 +163,7 @@ namespace UnityEngine
 			go.AddComponent<MeshRenderer>();
 			if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
 			else if (type == PrimitiveType.Capsule) go.AddComponent<CapsuleCollider>();
-			else if (type == PrimitiveType.Plane) go.AddComponent<MeshCollider>();
+			else if (type == PrimitiveType.Plane || type == PrimitiveType.Quad) go.AddComponent<MeshCollider>();
 			else go.AddComponent<BoxCollider>();
 			return go;
 		}

@@ -5,17 +5,17 @@ using Xunit;
 
 public class EnemyTests
 {
-	HexGrid grid;
-	SpawnCell spawn;
-	HexCell baseCell;
-	Pathfinder pathfinder;
-	PlayerHealth health;
-	Resource money;
-	Enemy prototype;
+	internal HexGrid grid;
+	internal SpawnCell spawn;
+	internal HexCell baseCell;
+	internal Pathfinder pathfinder;
+	internal PlayerHealth health;
+	internal Resource money;
+	internal Enemy prototype;
 
 	// A 4 x 2 grid whose left edge is linked to a spawn cell, the base on the far right, a health
 	// resource mirrored from the base and an enemy prefab that pays money when it dies.
-	void BuildScene()
+	internal void BuildScene()
 	{
 		Engine.Reset();
 		SpawnCell.EnemySpawnAnywhere = null;
@@ -53,7 +53,7 @@ public class EnemyTests
 		reward.quantity = 5;
 	}
 
-	Enemy MakeEnemyPrefab(string name)
+	internal Enemy MakeEnemyPrefab(string name)
 	{
 		GameObject go = Engine.Prefab(name);
 		Rigidbody body = go.AddComponent<Rigidbody>();
@@ -67,7 +67,7 @@ public class EnemyTests
 	}
 
 	// Steps until the follower's object is gone (or the frames run out); returns the cells it stood on.
-	static List<HexCell> Walk(PathFollower follower, int frames)
+	internal static List<HexCell> Walk(PathFollower follower, int frames)
 	{
 		List<HexCell> cells = new List<HexCell>();
 		for (int i = 0; i < frames && follower; i++)
