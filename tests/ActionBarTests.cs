@@ -77,6 +77,65 @@ public class ActionBarTests
 		Engine.Step(2);
 	}
 
+	SarnathActionBar bar;
+	SarnathProjectileLibrary library;
+
+	// The bar of the level with what its slots call: two cell abilities, quad damage, mana
+	// fusion, the speed controller with its in-game menu, health and essence, and the projectile
+	// library, ambiance and sound that quad damage uses.
+	void BuildBar()
+	{
+		BuildLevel();
+		Resource health = new GameObject("health").AddComponent<Resource>();
+		Resource essence = new GameObject("essence").AddComponent<Resource>();
+		health.initialQuantity = health.maxQuantity = essence.initialQuantity = essence.maxQuantity = 100;
+		bar = new GameObject("bar").AddComponent<SarnathActionBar>();
+		bar.factory = factory;
+		bar.controller = selection;
+		bar.cellFunctions = cells;
+		bar.previewManager = previews;
+		bar.inspectionWindow = window;
+		bar.health = health;
+		bar.essence = essence;
+		bar.scorchedEarthAbility = Ability<TargetedAbility>("scorched earth", essence);
+		bar.knockbackTargetedAbility = Ability<TargetedAbility>("knockback", essence);
+		bar.quadDamageAbility = Ability<QuadDamage>("quad damage", essence);
+		bar.quadDamageAbility.duration = 1;
+		bar.manaFusionAbility = Ability<ManaFusion>("mana fusion", essence);
+		bar.gameSpeedController = new GameObject("speed").AddComponent<GameSpeedController>();
+		bar.gameSpeedController.inGameMenu = new GameObject("menu").AddComponent<SarnathInGameMenu>();
+		bar.gameSpeedController.inGameMenu.gameObject.active = false;
+
+		library = new GameObject("projectiles").AddComponent<SarnathProjectileLibrary>();
+		foreach (var field in typeof(SarnathProjectileLibrary).GetFields().Where(f => typeof(MonoBehaviour).IsAssignableFrom(f.FieldType)))
+			field.SetValue(library, Engine.Prefab(field.Name).AddComponent(field.FieldType));
+		eye.gameObject.AddComponent<Skybox>().material = new Material(Shader.Find("Skybox"));
+		AmbianceManager ambiance = new GameObject("ambiance").AddComponent<AmbianceManager>();
+		ambiance.mainLight = new GameObject("sun").AddComponent<Light>();
+		GameObject sound = new GameObject("sound");
+		sound.AddComponent<AudioSource>();
+		sound.AddComponent<SoundController>();
+		Engine.Step(60);
+	}
+
+	static T Ability<T>(string name, Resource essence) where T : TargetedAbility
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<TargetedActionDescription>().userFacingName = name;
+		T ability = go.AddComponent<T>();
+		ability.resource = essence;
+		ability.cost = 10;
+		ability.projectile = Engine.Prefab(name + " blast").AddComponent<ProjectileBase>();
+		return ability;
+	}
+
+	static void Key(KeyCode key)
+	{
+		Engine.PressKey(key);
+		Engine.Step();
+		Engine.ReleaseKey(key);
+	}
+
 	// A tower prototype as the level's prefabs hold it: tower, cost, look (mesh, walls) and two
 	// firing modes, "standard" (damage 10, cooldown 0.5, range 3) and "sniper" (40, 2, 8).
 	Tower Prototype(string type, float cost)
@@ -97,6 +156,9 @@ public class ActionBarTests
 		TowerModeManager modes = go.AddComponent<TowerModeManager>();
 		modes.firingModes.Add(Mode(go, "standard", 10, 0.5f, 3));
 		modes.firingModes.Add(Mode(go, "sniper", 40, 2, 8));
+		// The prefab's fields hold its current mode and each mode's tower.
+		modes.currentMode = modes.firingModes[0];
+		foreach (FiringMode mode in modes.firingModes) mode.tower = tower;
 		return tower;
 	}
 
@@ -261,6 +323,78 @@ public class ActionBarTests
 		Engine.Step();
 		Assert.Contains("Toolbar (35,638,50,25) [standard]|*[sniper]", Engine.Drawn);
 		Assert.Contains("Label (105,663,70,25) 40.00", Engine.Drawn);
+	}
+
+	[Fact]
+	public void KeyThreeArmsAWatchTowerBuildAndPressedAgainTogglesThePrefabsMode()
+	{
+		BuildBar();
+		HexCell cell = grid.hexCells[1][1];
+		TowerModeManager prefabModes = factory.watchTower.GetComponent<TowerModeManager>();
+
+		Key(KeyCode.Alpha3);
+		MouseOver(cell);
+		Click();
+		Assert.Equal("watch", cell.tower.towerType);
+		Assert.Equal(900, gold.Quantity, 3);
+		Assert.Equal(115, factory.watchTower.GetComponent<TowerCost>().cost, 3);
+		Assert.Equal(0, prefabModes.startingModeIndex);
+
+		Key(KeyCode.Alpha3);
+		Assert.Equal(1, prefabModes.startingModeIndex);
+		Assert.Equal("sniper shot", factory.watchTower.projectile.name);
+
+		Tower built = cell.tower;
+		Click();
+		Assert.Equal(new List<Tower> { built }, window.InspectedTowers);
+		TowerModeManager modes = built.GetComponent<TowerModeManager>();
+		Assert.Same(modes.firingModes[0], modes.CurrentMode);
+		Engine.Step(50);
+		Click();
+		Assert.Same(modes.firingModes[1], modes.CurrentMode);
+		MouseOver(grid.hexCells[3][3]);
+		Click();
+		Assert.Empty(window.InspectedTowers);
+	}
+
+	[Fact]
+	public void QuadDamageMultipliesTheLibrarysDamageThenRestoresIt()
+	{
+		BuildBar();
+		Assert.Equal(5, library.sniperII.damageToDeal);
+
+		Key(KeyCode.Alpha7);
+		Assert.All(library.projectiles, p => Assert.Equal(20, p.damageToDeal, 3));
+		Assert.Equal(90, bar.essence.Quantity, 3);
+		Engine.Step(55);
+		Assert.All(library.projectiles, p => Assert.Equal(5, p.damageToDeal, 3));
+	}
+
+	[Fact]
+	public void BuffScreenChoiceRaisesAFamilyOnAllTiersAndResumesTime()
+	{
+		BuildBar();
+		SarnathBuffScreen buffs = new GameObject("buffs").AddComponent<SarnathBuffScreen>();
+		buffs.actionInhibitor = new GameObject("inhibitor").AddComponent<GameActionInhibitor>();
+		RenderSettings.fogDensity = 0.002f;
+		Engine.Step();
+
+		Level.WaveComplete(level, null);
+		Engine.Step(120);
+		Assert.Equal(1, Time.timeScale);
+		Level.WaveComplete(level, null);
+		Engine.Step(110);
+		Assert.Equal(0, Time.timeScale);
+		Assert.Equal(SarnathBuffScreen.pauseFogDensity, RenderSettings.fogDensity);
+
+		MouseOver(Drawn("Button", "Watchtower Sniper Damage +5%"));
+		Click();
+		Assert.All(library.sniper, p => Assert.Equal(5.25, p.damageToDeal, 3));
+		Assert.Equal(5, library.standardI.damageToDeal);
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(0.002f, RenderSettings.fogDensity);
+		Engine.Step();
+		Assert.DoesNotContain(Engine.Drawn, l => l.Contains("+5%"));
 	}
 
 	[Fact]
