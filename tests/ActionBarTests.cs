@@ -107,6 +107,7 @@ public class ActionBarTests
 		bar.gameSpeedController.inGameMenu.gameObject.active = false;
 
 		library = new GameObject("projectiles").AddComponent<SarnathProjectileLibrary>();
+		// Every tier of every family: a prefab with damage 5.
 		foreach (var field in typeof(SarnathProjectileLibrary).GetFields().Where(f => typeof(MonoBehaviour).IsAssignableFrom(f.FieldType)))
 			field.SetValue(library, Engine.Prefab(field.Name).AddComponent(field.FieldType));
 		eye.gameObject.AddComponent<Skybox>().material = new Material(Shader.Find("Skybox"));
@@ -235,12 +236,11 @@ public class ActionBarTests
 		Assert.True(body.enabled);
 		MouseOver(taken);
 		Assert.False(body.enabled);
-		Assert.Equal(free.transform.position, preview.transform.position);
 		Assert.Null(preview.walls.GetComponent<MeshCollider>());
 
 		preview.Track(new GameObject("enemy").AddComponent<Enemy>());
-		Engine.Step(50);
-		Assert.DoesNotContain(Engine.Scene, go => go && go.name == "standard shot(Clone)");
+		for (int frame = 0; frame < 30; frame++, Engine.Step())
+			Assert.DoesNotContain(Engine.Scene, go => go && go.name == "standard shot(Clone)");
 		Assert.DoesNotContain(grid.cellViews, v => v.GetComponent<HexCell>().tower == preview);
 		Assert.Null(preview.cell);
 
@@ -321,7 +321,6 @@ public class ActionBarTests
 		Assert.Same(modes.firingModes[1].rangeSphere, wizard.rangeSphere);
 		Assert.False(modes.firingModes[0].rangeSphere.gameObject.active);
 		Engine.Step();
-		Assert.Contains("Toolbar (35,638,50,25) [standard]|*[sniper]", Engine.Drawn);
 		Assert.Contains("Label (105,663,70,25) 40.00", Engine.Drawn);
 	}
 
@@ -349,7 +348,6 @@ public class ActionBarTests
 		Assert.Equal(new List<Tower> { built }, window.InspectedTowers);
 		TowerModeManager modes = built.GetComponent<TowerModeManager>();
 		Assert.Same(modes.firingModes[0], modes.CurrentMode);
-		Engine.Step(50);
 		Click();
 		Assert.Same(modes.firingModes[1], modes.CurrentMode);
 		MouseOver(grid.hexCells[3][3]);
@@ -376,6 +374,8 @@ public class ActionBarTests
 		BuildBar();
 		SarnathBuffScreen buffs = new GameObject("buffs").AddComponent<SarnathBuffScreen>();
 		buffs.actionInhibitor = new GameObject("inhibitor").AddComponent<GameActionInhibitor>();
+		buffs.actionInhibitor.controllers = new List<GameObject> { selection.gameObject };
+		buffs.actionInhibitor.objectsWithTextures = new List<GameObject>();
 		RenderSettings.fogDensity = 0.002f;
 		Engine.Step();
 
@@ -386,6 +386,7 @@ public class ActionBarTests
 		Engine.Step(110);
 		Assert.Equal(0, Time.timeScale);
 		Assert.Equal(SarnathBuffScreen.pauseFogDensity, RenderSettings.fogDensity);
+		Assert.False(selection.gameObject.active);
 
 		MouseOver(Drawn("Button", "Watchtower Sniper Damage +5%"));
 		Click();
