@@ -99,6 +99,79 @@ public class MessageTests
 		Assert.Contains(Engine.Drawn, line => line.EndsWith(handler.blockingMessageBody));
 	}
 
+	static Tower Prototype(string type, GrowthStage stage)
+	{
+		GameObject prefab = Engine.Prefab(type);
+		prefab.AddComponent<PlantTower>().growthStage = stage;
+		Tower tower = prefab.AddComponent<Tower>();
+		tower.towerType = type;
+		return tower;
+	}
+
+	static Wave WaveOf(Level level)
+	{
+		Wave wave = level.gameObject.AddComponent<Wave>();
+		wave.enemyPrototype = Engine.Prefab("Enemy").AddComponent<Enemy>();
+		wave.timing.Add(1000);
+		return wave;
+	}
+
+	[Fact]
+	public void TheTutorialWelcomesStartsTheLevelAndClosesTheGibberellinsStepAfterFiveUses()
+	{
+		Engine.Reset();
+		MaxCamera camera = new GameObject("Camera").AddComponent<MaxCamera>();
+		MaxCameraState startingState = new GameObject("Starting View").AddComponent<MaxCameraState>();
+		startingState.xDeg = 45;
+		new GameObject("Messages").AddComponent<UnobtrusiveMessageManager>();
+		Resource money = new GameObject("Money").AddComponent<Resource>();
+		money.initialQuantity = money.maxQuantity = 1000;
+		TowerFactory factory = new GameObject("Factory").AddComponent<TowerFactory>();
+		factory.iceSeedPrototype = Prototype("Ice Seed", GrowthStage.seed);
+		factory.iceStemPrototype = Prototype("Ice Stem", GrowthStage.stem);
+		TowerFunctionLibrary library = new GameObject("Tower Functions").AddComponent<TowerFunctionLibrary>();
+		library.towerFactory = factory;
+		library.resourceManager = library.gameObject.AddComponent<PlantPlayerResourceManager>();
+		library.resourceManager.money = money;
+		Level level = new GameObject("Level").AddComponent<Level>();
+		level.baseType = "Base";
+		level.waves = new List<Wave> { WaveOf(level), WaveOf(level), WaveOf(level) };
+		level.timing = new List<float> { 0, 1000, 2000 };
+		TutorialMessages tutorial = new GameObject("Tutorial").AddComponent<TutorialMessages>();
+		tutorial.level = level;
+		tutorial.startingState = startingState;
+		tutorial.welcomeMessage = tutorial.gameObject.AddComponent<NarratedMessage>();
+		tutorial.gibberellinsMessage = tutorial.gameObject.AddComponent<NarratedMessage>();
+		tutorial.firstWaveSuccessMessage = tutorial.gameObject.AddComponent<NarratedMessage>();
+		tutorial.auxinsMessage = tutorial.gameObject.AddComponent<NarratedMessage>();
+		List<HexCell> seeds = new List<HexCell>();
+		for (int i = 0; i < 5; i++)
+		{
+			seeds.Add(new GameObject("Cell").AddComponent<HexCell>());
+			factory.CreateTowerOfType(factory.iceSeedPrototype, seeds[i]);
+		}
+
+		Engine.Step(30);
+		Assert.Contains("Label (10,5,250,25) Welcome!", Engine.Drawn);
+		Assert.True(level.isStarted);
+		Assert.Equal(45, camera.xDeg);
+
+		Click(245, 15);
+		Engine.Step(30);
+		Assert.DoesNotContain(Engine.Drawn, line => line.EndsWith("Welcome!"));
+		Assert.Contains("Label (10,5,250,25) Add Gibberellins to Five Seeds", Engine.Drawn);
+		for (int i = 0; i < 4; i++) library.ApplyGibberellins(seeds[i], null);
+		Engine.Step(30);
+		Assert.Contains("Label (10,5,250,25) Add Gibberellins to Five Seeds", Engine.Drawn);
+		Assert.Equal(1, level.WaveCount);
+
+		library.ApplyGibberellins(seeds[4], null);
+		Engine.Step(30);
+		Assert.DoesNotContain(Engine.Drawn, line => line.Contains("Gibberellins"));
+		Assert.Equal(2, level.WaveCount);
+		Assert.Equal("Ice Stem(Clone)", seeds[4].tower.name);
+	}
+
 	[Fact]
 	public void AConditionalActionWithoutAConditionNeverRunsByItself()
 	{
