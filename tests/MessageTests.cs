@@ -37,6 +37,10 @@ public class MessageTests
 		Assert.Contains("Label (10,35,250,25) Two", Engine.Drawn);
 		Assert.Contains("Label (10,65,250,25) Three", Engine.Drawn);
 		Assert.DoesNotContain("Label (10,90,250,50) third body", Engine.Drawn);
+		Engine.MoveMouse(100, Screen.height - 70);
+		Assert.True(manager.MouseIsOverMessage());
+		Engine.MoveMouse(100, Screen.height - 100);
+		Assert.False(manager.MouseIsOverMessage());
 
 		Click(250, 45);
 		Engine.Step(30);
