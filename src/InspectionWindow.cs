@@ -91,9 +91,10 @@ public class InspectionWindow : MonoBehaviour {
             currLocation.x += padding;
             for (int i = 0; i < activeItem.icons.Count; i++) {
 
-                // Icons are expected to instantiate as GameObjects carrying a GUITexture; the cast
-                // and HitTest fail otherwise.
-                GameObject button = (GameObject)InspectionItem.Instantiate(activeItem.icons[i]);
+                // Each button is a GameObject carrying a GUITexture of its icon, sized to the icon.
+                GameObject button = new GameObject(activeItem.icons[i].name);
+                button.AddComponent<GUITexture>().texture = activeItem.icons[i];
+                button.transform.localScale = new Vector3((float)activeItem.icons[i].width / Screen.width, (float)activeItem.icons[i].height / Screen.height, 1);
                 button.layer = newActionBar.layer;
                 button.transform.parent = newActionBar.transform;
                 button.transform.position = currLocation;

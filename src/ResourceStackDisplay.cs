@@ -47,9 +47,8 @@ public class ResourceStackDisplay : MonoBehaviour{
                         }
                     }
 
-                    // Moving xMin to the right also makes the rect narrower, because xMax stays
-                    // where it is.
-                    layout.xMin = layout.xMin + startingLayout.width + padding;
+                    // The next button sits one width plus padding to the right, at the same size.
+                    layout.x = layout.x + startingLayout.width + padding;
                     numDisplayed++;
                 }
             }

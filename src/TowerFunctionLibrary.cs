@@ -226,7 +226,11 @@ public class TowerFunctionLibrary : MonoBehaviour {
 				else if(tower.gameObject.GetComponent<PlantTower>().growthStage == GrowthStage.tree)
 				{
 					DeleteTower();
-					if(tower.towerType == towerFactory.thornTreePrototype.towerType)
+					if(tower.towerType == towerFactory.iceTreePrototype.towerType)
+					{
+						towerFactory.CreateTowerOfType(towerFactory.iceBigTreePrototype, cell);
+					}
+					else if(tower.towerType == towerFactory.thornTreePrototype.towerType)
 					{
 						towerFactory.CreateTowerOfType(towerFactory.thornBigTreePrototype, cell);
 					}
