@@ -46,7 +46,6 @@ public class PlantGameTests
 
 	static Scene Build()
 	{
-		Engine.Reset();
 		Scene s = new Scene();
 		GameObject cameraObject = new GameObject("Main Camera");
 		cameraObject.transform.position = new Vector3(54, 200, 45);
@@ -102,7 +101,57 @@ public class PlantGameTests
 	{
 		Vector3 p = s.camera.WorldToScreenPoint(world);
 		Engine.MoveMouse(p.x, p.y);
+		Engine.Step(2);
+	}
+
+	// The inspection window (its camera and background) and the click that inspects a cell.
+	static InspectionSelection Inspection(Scene s, GameObject ui)
+	{
+		InspectionWindow window = ui.AddComponent<InspectionWindow>();
+		window.inspectionCamera = new GameObject("InspectionCamera").AddComponent<Camera>();
+		window.background = new GameObject("Background");
+		InspectionSelection inspection = ui.AddComponent<InspectionSelection>();
+		inspection.inspectionWindow = window;
+		inspection.cellSelectionController = s.selection;
+		return inspection;
+	}
+
+	// A press and release at a point in GUI coordinates (origin top left).
+	static void Press(float x, float y)
+	{
+		Engine.MoveMouse(x, Screen.height - y);
+		Engine.Step(2);
+		Engine.PressMouse(0);
 		Engine.Step();
+		Engine.ReleaseMouse(0);
+		Engine.Step();
+	}
+
+	// The game screen: seed buttons at the top, the inhibitor keeping cell picking off while the
+	// mouse is on the screen's controls, the message manager and a level of one wave.
+	static PlantProtoUI GameScreen(Scene s)
+	{
+		GameObject ui = new GameObject("PlantProtoUI");
+		PlantProtoUI screen = ui.AddComponent<PlantProtoUI>();
+		screen.cellFunctionLibrary = s.cellLibrary;
+		screen.towerFunctionLibrary = s.towerLibrary;
+		screen.cellSelectionController = s.selection;
+		screen.inspection = Inspection(s, ui);
+		screen.inhibitor = ui.AddComponent<GameActionInhibitor>();
+		screen.inhibitor.controllers = new List<GameObject> { s.selection.gameObject };
+		screen.inhibitor.objectsWithTextures = new List<GameObject>();
+		screen.colliderSelectionController = ui.AddComponent<PlantColliderSelection>();
+		screen.colliderSelectionController.actionInhibitor = screen.inhibitor;
+		screen.manager = ui.AddComponent<UnobtrusiveMessageManager>();
+		screen.thornLayout = new Rect(300, 20, 40, 40);
+		screen.fireLayout = new Rect(350, 20, 40, 40);
+		screen.level = new GameObject("Level").AddComponent<Level>();
+		screen.level.baseType = "none";
+		Wave wave = new GameObject("Wave").AddComponent<Wave>();
+		wave.enemyPrototype = Engine.Prefab("Enemy").AddComponent<Enemy>();
+		screen.level.waves = new List<Wave> { wave };
+		screen.level.timing = new List<float> { 0 };
+		return screen;
 	}
 
 	static void Click(Scene s, HexCell cell)
@@ -117,6 +166,7 @@ public class PlantGameTests
 	[Fact]
 	public void SeedIsPlantedWithMoneyAndRefusedWithout()
 	{
+		Engine.Reset();
 		Scene s = Build();
 		List<HexCell> before = s.pathfinder.FindPathFrom(s.spawn, s.spawn.baseCell);
 		HexCell cell = before[2];
@@ -140,6 +190,7 @@ public class PlantGameTests
 	[Fact]
 	public void FireSeedGrowsThroughGibberellinsAndAuxinsToTheBigTree()
 	{
+		Engine.Reset();
 		Scene s = Build();
 		s.resources.money.Quantity = 200;
 		HexCell cell = s.Cell(2, 0);
@@ -171,6 +222,7 @@ public class PlantGameTests
 	[Fact]
 	public void FruitOfABigTreeIsHarvestedByEthyleneIntoItsResource()
 	{
+		Engine.Reset();
 		Scene s = Build();
 		Resource apples = AddResource<Resource>(new GameObject("Apples"), "Apple", 0, 3);
 		PlantTower bigTree = s.factory.fireBigTreePrototype.GetComponent<PlantTower>();
@@ -208,6 +260,7 @@ public class PlantGameTests
 	[Fact]
 	public void ClickedCellIsInspectedAndItsActionButtonPlantsASeed()
 	{
+		Engine.Reset();
 		Scene s = Build();
 		CellInspectionItem prototype = Engine.Prefab("CellInspection").AddComponent<CellInspectionItem>();
 		prototype.labels = new List<string> { "Soil" };
@@ -217,13 +270,8 @@ public class PlantGameTests
 		prototype.library = s.cellLibrary;
 		GameObject ui = new GameObject("InspectionUI");
 		ui.AddComponent<InspectionItemCreator>().cellInspectionPrototype = prototype;
-		InspectionWindow window = ui.AddComponent<InspectionWindow>();
-		window.inspectionCamera = new GameObject("InspectionCamera").AddComponent<Camera>();
-		window.background = new GameObject("Background");
+		InspectionWindow window = Inspection(s, ui).inspectionWindow;
 		window.actionBarLocation = new Vector3(0.9f, 0.8f, 0);
-		InspectionSelection inspection = ui.AddComponent<InspectionSelection>();
-		inspection.inspectionWindow = window;
-		inspection.cellSelectionController = s.selection;
 		Engine.Step();
 
 		HexCell cell = s.Cell(2, 1);
@@ -242,6 +290,27 @@ public class PlantGameTests
 		Engine.Step();
 		Assert.Equal("seed", cell.tower.towerType);
 		Assert.Equal(90, s.resources.money.Quantity);
+	}
+
+	[Fact]
+	public void GameScreenArmsTheThornSeedForACellClickAndStartsTheLevel()
+	{
+		Engine.Reset();
+		Scene s = Build();
+		PlantProtoUI screen = GameScreen(s);
+		Engine.MoveMouse(320, Screen.height - 40);
+		Engine.Step(2);
+		Assert.Contains("Label (305,455,160,20) Cost: $10", Engine.Drawn);
+		Assert.False(s.selection.gameObject.active);
+
+		Press(320, 40);
+		HexCell cell = s.Cell(1, 2);
+		Click(s, cell);
+		Assert.Equal("thornSeed", cell.tower.towerType);
+		Assert.Equal(90, s.resources.money.Quantity);
+
+		Press(70, 11);
+		Assert.True(screen.level.isStarted);
 	}
 
 	[Fact]
@@ -273,6 +342,7 @@ public class PlantGameTests
 	[Fact]
 	public void HormonesOnAnEmptyCellRaiseTheirEventAndChargeNothing()
 	{
+		Engine.Reset();
 		Scene s = Build();
 		int raised = 0;
 		s.towerLibrary.HormoneOnEmptyCellAttempt += (t, e) => raised++;
