@@ -181,7 +181,10 @@ public class WaveTests
 		linked.gameObject.AddComponent<PlantEnemyWaveLink>().enemyType = PlantEnemies.EnemyType.BigRed;
 		linked.HPBonus = 2;
 		linked.resourceBonus = 1.5f;
-		Wave other = MakeWave(spawn, table.swarmPrefab, 0);
+		TowerGameSettings.difficultSetting = TowerGameSettings.DifficultySettings.Normal;
+		Enemy boss = EnemyPrefab("Boss", 10);
+		boss.gameObject.AddComponent<BossDifficultyHPScale>().NormalBossHP = 300;
+		Wave other = MakeWave(spawn, boss, 0);
 		WaveGroup group = Group(linked, other);
 		List<Wave> completed = new List<Wave>();
 		foreach (Wave wave in new Wave[] { linked, other, group }) wave.WaveComplete += (w, e) => completed.Add(w);
@@ -196,6 +199,7 @@ public class WaveTests
 		Assert.All(bigReds, e => Assert.Equal(50f, e.startingHP));
 		Assert.All(bigReds, e => Assert.Equal(50f, e.HP));
 		Assert.All(bigReds, e => Assert.Equal(6f, e.GetComponent<EnemyResourceContents>().quantity));
+		Assert.Equal(300f, Alive().Single(e => e.userFacingName == "Boss").HP);
 
 		foreach (Enemy enemy in bigReds.Take(2)) enemy.DealDamage(1000);
 		Engine.Step(2);
