@@ -20,7 +20,7 @@ namespace UnityEngine
 		bool playing;
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
-		public bool loop, mute, playOnAwake = true;
+		public bool loop, mute;
 
 		public bool isPlaying
 		{
@@ -28,16 +28,14 @@ namespace UnityEngine
 		}
 		public void Play() { playing = true; startedAt = Time.time; }
 		public void Stop() { playing = false; }
-		public void PlayOneShot(AudioClip oneShot) { }
 	}
 
 	public class AudioListener : Behaviour
 	{
 		public static float volume = 1;
-		public static bool pause;
 	}
 
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient();
 		readonly Task<byte[]> download;
@@ -51,11 +49,8 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return download.IsCompleted; } }
-		public string error { get { return download.IsFaulted ? download.Exception.GetBaseException().Message : null; } }
 		public byte[] bytes { get { return download.IsCompletedSuccessfully ? download.Result : new byte[0]; } }
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 		public AudioClip oggVorbis { get { return new AudioClip { name = Path.GetFileName(url), bytes = bytes, length = OggLength(bytes) }; } }
-		public void Dispose() { }
 
 		// An Ogg Vorbis stream's length: the last page's granule position over the sample rate.
 		static float OggLength(byte[] data)

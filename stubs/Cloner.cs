@@ -11,7 +11,7 @@ namespace UnityEngine
 {
 	internal static class Cloner
 	{
-		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+		internal static Object Clone(Object original)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject sourceObject = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
@@ -31,8 +31,6 @@ namespace UnityEngine
 			try { root = CloneObject(sourceObject, null, map, pairs); }
 			finally { Engine.makingPrefab = wasPrefab; }
 			root.name = sourceObject.name + "(Clone)";
-			if (position.HasValue) root.transform.position = position.Value;
-			if (rotation.HasValue) root.transform.rotation = rotation.Value;
 
 			foreach (KeyValuePair<Component, Component> pair in pairs) CopyFields(pair.Key, pair.Value, map);
 			foreach (KeyValuePair<Component, Component> pair in pairs)
@@ -50,7 +48,6 @@ namespace UnityEngine
 			map[source.transform] = clone.transform;
 			SetActiveQuietly(clone, source.active);
 			clone.layer = source.layer;
-			clone.tag = source.tag;
 			if (parent != null) { clone.transform.parent = parent; }
 			clone.transform.localPosition = source.transform.localPosition;
 			clone.transform.localRotation = source.transform.localRotation;

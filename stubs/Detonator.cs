@@ -5,7 +5,6 @@ using UnityEngine;
 public class Detonator : MonoBehaviour
 {
 	public bool explodeOnStart = true;
-	public bool exploded;
 
-	public void Explode() { exploded = true; }
+	public void Explode() { }
 }

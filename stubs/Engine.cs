@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal static readonly List<GameObject> scene = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
-		internal static readonly List<KeyValuePair<float, Object>> delayedDestroy = new List<KeyValuePair<float, Object>>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static bool makingPrefab, quit;
 		internal static int frameCount;
@@ -52,7 +51,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in scene.ToArray()) if (go.transform.parent == null) DestroyNow(go);
 			foreach (GameObject go in scene.ToArray()) DestroyNow(go);
-			scene.Clear(); behaviours.Clear(); destroyQueue.Clear(); delayedDestroy.Clear(); coroutines.Clear();
+			scene.Clear(); behaviours.Clear(); destroyQueue.Clear(); coroutines.Clear();
 			Drawn.Clear(); Levels.Clear(); LevelBuilders.Clear();
 			makingPrefab = quit = false;
 			frameCount = 0; fixedAccumulator = 0; FrameTime = 0.02f;
@@ -102,8 +101,6 @@ namespace UnityEngine
 				Send("OnGUI");
 				RunCoroutines(true);
 
-				foreach (KeyValuePair<float, Object> pair in delayedDestroy.ToArray())
-					if (pair.Key <= Time.time) { delayedDestroy.Remove(pair); Object.Destroy(pair.Value); }
 				while (destroyQueue.Count > 0)
 				{
 					Object o = destroyQueue[0];
@@ -208,12 +205,6 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		internal static IEnumerator InvokeLater(MonoBehaviour mb, string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Messages.Send(mb, methodName);
-		}
-
 		static void Advance(Coroutine c)
 		{
 			while (!c.done)
@@ -266,14 +257,12 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static int frameCount { get { return Engine.frameCount; } }
 		internal static void Reset() { timeScale = 1; deltaTime = 0; time = 0; realtimeSinceStartup = 0; fixedDeltaTime = 0.02f; }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
 	}

@@ -15,69 +15,47 @@ namespace UnityEngine
 		public GUIContent(string text) { this.text = text; }
 		public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
 		public GUIContent(Texture image) { this.image = image; }
-		public GUIContent(Texture image, string tooltip) { this.image = image; this.tooltip = tooltip; }
-		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-		public GUIContent(string text, Texture image, string tooltip) { this.text = text; this.image = image; this.tooltip = tooltip; }
 		public static GUIContent none { get { return new GUIContent(); } }
 	}
 
 	public class RectOffset
 	{
-		public int left, right, top, bottom;
-		public RectOffset() { }
-		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+		public int left;
 	}
 
 	public class GUIStyleState
 	{
 		public Texture2D background;
-		public Color textColor = Color.white;
 	}
 
 	public class GUIStyle
 	{
 		public string name = "";
 		public int fontSize;
-		public Font font;
 		public GUIStyleState normal = new GUIStyleState();
-		public GUIStyleState hover = new GUIStyleState();
-		public GUIStyleState active = new GUIStyleState();
 		public RectOffset margin = new RectOffset();
-		public RectOffset padding = new RectOffset();
-		public bool wordWrap;
-		public GUIStyle() { }
-		public GUIStyle(GUIStyle other)
-		{
-			name = other.name; fontSize = other.fontSize; font = other.font; normal = other.normal; hover = other.hover;
-			active = other.active; margin = other.margin; padding = other.padding; wordWrap = other.wordWrap;
-		}
 		public static GUIStyle none { get { return new GUIStyle(); } }
 	}
 
 	public class GUISkin : Object
 	{
-		public Font font;
 		public GUIStyle box = new GUIStyle { name = "box" };
 		public GUIStyle button = new GUIStyle { name = "button" };
 		public GUIStyle label = new GUIStyle { name = "label" };
-		public GUIStyle horizontalScrollbar = new GUIStyle { name = "horizontalscrollbar" };
 		public GUISkin() { name = "GUISkin"; }
 	}
-
-	public class Font : Object { }
 
 	public static class GUI
 	{
 		static readonly GUISkin defaultSkin = new GUISkin { name = "Default" };
 		static GUISkin currentSkin = defaultSkin;
-		public static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
+		public static Color color = Color.white, backgroundColor = Color.white;
 		public static bool enabled = true;
 		public static string tooltip = "";
-		public static int depth;
 
 		public static GUISkin skin { get { return currentSkin; } set { currentSkin = value ?? defaultSkin; } }
 
-		internal static void Reset() { currentSkin = defaultSkin; color = backgroundColor = contentColor = Color.white; enabled = true; tooltip = ""; depth = 0; }
+		internal static void Reset() { currentSkin = defaultSkin; color = backgroundColor = Color.white; enabled = true; tooltip = ""; }
 		internal static void BeginFrame() { tooltip = ""; }
 
 		static Vector2 Mouse { get { return new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y); } }
@@ -98,29 +76,18 @@ namespace UnityEngine
 		static bool Released(Rect r) { return enabled && Input.GetMouseButtonUp(0) && r.Contains(Mouse); }
 
 		public static void Label(Rect position, string text) { Label(position, new GUIContent(text)); }
-		public static void Label(Rect position, Texture image) { Label(position, new GUIContent(image)); }
 		public static void Label(Rect position, GUIContent content) { Record("Label", position, content); }
 		public static void Label(Rect position, string text, GUIStyle style) { Label(position, new GUIContent(text)); }
-		public static void Label(Rect position, Texture image, GUIStyle style) { Label(position, new GUIContent(image)); }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { Label(position, content); }
 
 		public static void Box(Rect position, string text) { Box(position, new GUIContent(text)); }
 		public static void Box(Rect position, Texture image) { Box(position, new GUIContent(image)); }
 		public static void Box(Rect position, GUIContent content) { Record("Box", position, content); }
-		public static void Box(Rect position, string text, GUIStyle style) { Box(position, new GUIContent(text)); }
-		public static void Box(Rect position, GUIContent content, GUIStyle style) { Box(position, content); }
 
 		public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text)); }
 		public static bool Button(Rect position, Texture image) { return Button(position, new GUIContent(image)); }
 		public static bool Button(Rect position, GUIContent content) { Record("Button", position, content); return Released(position); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, new GUIContent(text)); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, new GUIContent(image)); }
 		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Button(position, content); }
 
-		public static int Toolbar(Rect position, int selected, string[] texts)
-		{
-			return Toolbar(position, selected, System.Array.ConvertAll(texts, t => new GUIContent(t)));
-		}
 		public static int Toolbar(Rect position, int selected, Texture[] images)
 		{
 			return Toolbar(position, selected, System.Array.ConvertAll(images, t => new GUIContent(t)));
@@ -165,13 +132,10 @@ namespace UnityEngine
 	public class GUIText : GUIElement
 	{
 		public string text = "";
-		public Material material;
-		public Font font;
 	}
 
 	public class GUITexture : GUIElement
 	{
 		public Texture texture;
-		public Color color = Color.gray;
 	}
 }

@@ -28,18 +28,9 @@ namespace UnityEngine
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Clone(original, position, rotation);
-		}
+		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 
 		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.destroyQueue.Add(obj); }
-		public static void Destroy(Object obj, float t)
-		{
-			if (t <= 0) { Destroy(obj); return; }
-			Engine.delayedDestroy.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
-		}
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -48,8 +39,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum PrimitiveType { Sphere, Capsule, Plane, Quad }
 
 	public sealed class GameObject : Object
 	{
@@ -59,7 +49,6 @@ namespace UnityEngine
 		Transform transformComponent;
 
 		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -97,18 +86,12 @@ namespace UnityEngine
 				}
 			}
 		}
-		public void SetActiveRecursively(bool state)
-		{
-			active = state;
-			foreach (Transform child in transform) child.gameObject.SetActiveRecursively(state);
-		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type needed in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (needed != null && GetComponent(needed) == null) AddComponent(needed);
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.attachedObject = this;
 			components.Add(c);
@@ -123,36 +106,11 @@ namespace UnityEngine
 				if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public T[] GetComponents<T>() where T : Component
-		{
-			List<T> found = new List<T>();
-			foreach (Component c in components) if (!c.destroyed && c is T) found.Add((T)c);
-			return found.ToArray();
-		}
-		public T GetComponentInChildren<T>() where T : Component
-		{
-			T c = GetComponent<T>();
-			if (c != null) return c;
-			foreach (Transform child in transform)
-			{
-				c = child.gameObject.GetComponentInChildren<T>();
-				if (c != null) return c;
-			}
-			return null;
-		}
-		public T[] GetComponentsInChildren<T>() where T : Component
-		{
-			List<T> found = new List<T>(GetComponents<T>());
-			foreach (Transform child in transform) found.AddRange(child.gameObject.GetComponentsInChildren<T>());
-			return found.ToArray();
-		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		public void SendMessage(string methodName, object value)
 		{
 			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour && !c.destroyed) Messages.Send((MonoBehaviour)c, methodName, value);
+				if (c is MonoBehaviour && !c.destroyed && !isPrefab) Messages.Send((MonoBehaviour)c, methodName, value);
 		}
 
 		public static GameObject CreatePrimitive(PrimitiveType type)
@@ -162,21 +120,13 @@ namespace UnityEngine
 			go.AddComponent<MeshRenderer>();
 			if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
 			else if (type == PrimitiveType.Capsule) go.AddComponent<CapsuleCollider>();
-			else if (type == PrimitiveType.Plane || type == PrimitiveType.Quad) go.AddComponent<MeshCollider>();
-			else go.AddComponent<BoxCollider>();
+			else go.AddComponent<MeshCollider>();
 			return go;
 		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 	}
 
 	public class Component : Object
@@ -190,25 +140,16 @@ namespace UnityEngine
 			get { return attachedObject == null ? base.name : attachedObject.name; }
 			set { if (attachedObject == null) base.name = value; else attachedObject.name = value; }
 		}
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public bool active { get { return gameObject.active; } set { gameObject.active = value; } }
 
 		public T GetComponent<T>() where T : Component { return attachedObject == null ? null : attachedObject.GetComponent<T>(); }
-		public T[] GetComponents<T>() where T : Component { return attachedObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() where T : Component { return attachedObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return attachedObject.GetComponentsInChildren<T>(); }
-		public void SendMessage(string methodName, object value) { attachedObject.SendMessage(methodName, value); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 	}
 
 	public class Behaviour : Component
@@ -235,9 +176,6 @@ namespace UnityEngine
 		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-		public void Invoke(string methodName, float time) { StartCoroutine(Engine.InvokeLater(this, methodName, time)); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	// Finds and calls a script's messages by name on its class and base classes, most derived first.
@@ -259,8 +197,6 @@ namespace UnityEngine
 			cache[key] = found;
 			return found;
 		}
-
-		internal static bool Has(MonoBehaviour mb, string name) { return Find(mb.GetType(), name) != null; }
 
 		internal static void Send(MonoBehaviour mb, string name, object arg = null)
 		{
@@ -284,9 +220,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 
 	[AttributeUsage(AttributeTargets.All)]

@@ -5,8 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
+	public enum CollisionDetectionMode { Discrete }
 
 	public class Rigidbody : Component
 	{
@@ -21,26 +20,14 @@ namespace UnityEngine
 		internal Vector3 force, torque;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
-		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-		public void AddForce(Vector3 f, ForceMode mode)
-		{
-			if (mode == ForceMode.Force) force += f;
-			else if (mode == ForceMode.Acceleration) force += f * mass;
-			else if (mode == ForceMode.Impulse) velocity += f / mass;
-			else velocity += f;
-		}
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+		public void AddForce(Vector3 f) { force += f; }
 		public void AddTorque(Vector3 t) { torque += t; }
-		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
-		public void AddRelativeForce(Vector3 f) { AddForce(transform.rotation * f); }
 	}
 
 	public class Collider : Component
 	{
 		public bool isTrigger;
-		public bool enabled = true;
 		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 
 		// The contact sphere in world space.
@@ -77,14 +64,6 @@ namespace UnityEngine
 		internal override float WorldRadius { get { return radius * MaxScale(); } }
 	}
 
-	public class BoxCollider : Collider
-	{
-		public Vector3 size = Vector3.one;
-		public Vector3 center;
-		internal override Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
-		internal override float WorldRadius { get { return 0.5f * Mathf.Max(size.x, Mathf.Max(size.y, size.z)) * MaxScale(); } }
-	}
-
 	public class CapsuleCollider : Collider
 	{
 		public float radius = 0.5f;
@@ -97,7 +76,6 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
-		public bool convex;
 		internal override float WorldRadius
 		{
 			get
@@ -116,8 +94,6 @@ namespace UnityEngine
 		public Vector3 normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public class Collision
@@ -125,12 +101,11 @@ namespace UnityEngine
 		public GameObject gameObject;
 		public Rigidbody rigidbody;
 		public Collider collider;
-		public Transform transform { get { return gameObject.transform; } }
 	}
 
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 		internal static readonly HashSet<KeyValuePair<Collider, Collider>> ignored = new HashSet<KeyValuePair<Collider, Collider>>();
 		internal static readonly HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
 
@@ -143,7 +118,6 @@ namespace UnityEngine
 
 		static KeyValuePair<Collider, Collider> Pair(Collider a, Collider b) { return new KeyValuePair<Collider, Collider>(a, b); }
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
 			hitInfo = new RaycastHit();
@@ -162,7 +136,7 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.scene.ToArray())
 				if (!go.destroyed && go.active)
 					foreach (Component c in go.components)
-						if (c is Collider && !c.destroyed && ((Collider)c).enabled) result.Add((Collider)c);
+						if (c is Collider && !c.destroyed) result.Add((Collider)c);
 			return result;
 		}
 

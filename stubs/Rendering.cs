@@ -8,8 +8,8 @@ namespace UnityEngine
 {
 	public struct BoneWeight
 	{
-		public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
-		public float weight0, weight1, weight2, weight3;
+		public int boneIndex0;
+		public float weight0;
 	}
 
 	public class Mesh : Object
@@ -45,7 +45,6 @@ namespace UnityEngine
 			normals = n;
 		}
 
-		public void RecalculateBounds() { }
 		public void Optimize() { }
 	}
 
@@ -84,20 +83,11 @@ namespace UnityEngine
 		public Texture mainTexture;
 
 		public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
-		public Material(Material source)
-		{
-			shader = source.shader; mainTexture = source.mainTexture; name = source.name;
-			colors = new Dictionary<string, Color>(source.colors);
-			floats = new Dictionary<string, float>(source.floats);
-			offsets = new Dictionary<string, Vector2>(source.offsets);
-		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : Color.white; }
 		public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
-		public float GetFloat(string propertyName) { float f; return floats.TryGetValue(propertyName, out f) ? f : 0; }
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
 	}
 
@@ -106,13 +96,9 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material material;
 		public Material[] materials = new Material[0];
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public bool isVisible { get { return enabled; } }
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class LineRenderer : Renderer { }
-	public class ParticleRenderer : Renderer { }
 	public class ClothRenderer : Renderer
 	{
 		public bool pauseWhenNotVisible = true;
@@ -124,14 +110,10 @@ namespace UnityEngine
 		public Mesh sharedMesh;
 	}
 
-	public enum LightType { Spot, Directional, Point }
-
 	public class Light : Behaviour
 	{
-		public LightType type = LightType.Point;
 		public Color color = Color.white;
 		public float intensity = 1;
-		public float range = 10;
 	}
 
 	public class Skybox : Behaviour
@@ -142,15 +124,12 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true;
-		public bool enabled = true;
 		public float minEmission, maxEmission;
 	}
 
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000;
-		public Color backgroundColor;
 
 		public static Camera main
 		{
@@ -178,23 +157,13 @@ namespace UnityEngine
 			Vector3 local = new Vector3(sx, sy, 1);
 			return new Ray(transform.position, transform.rotation * local);
 		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			float x = (local.x / local.z / (h * aspect) + 1) / 2 * Screen.width;
-			float y = (local.y / local.z / h + 1) / 2 * Screen.height;
-			return new Vector3(x, y, local.z);
-		}
 	}
 
-	public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
+	public enum WrapMode { Loop }
 
 	public struct Keyframe
 	{
 		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
 		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 
@@ -207,7 +176,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		internal readonly List<KeyValuePair<string, AnimationCurve>> curves = new List<KeyValuePair<string, AnimationCurve>>();
-		public WrapMode wrapMode;
 		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
 		{
 			curves.Add(new KeyValuePair<string, AnimationCurve>(relativePath + "/" + type.Name + "." + propertyName, curve));
@@ -217,13 +185,9 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		internal readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
-		public AnimationClip clip;
 		public WrapMode wrapMode;
-		public bool isPlaying { get; private set; }
 		public void AddClip(AnimationClip clip, string newName) { clips[newName] = clip; }
-		public bool Play() { isPlaying = clip != null; return isPlaying; }
-		public bool Play(string animation) { isPlaying = clips.ContainsKey(animation); return isPlaying; }
-		public void Stop() { isPlaying = false; }
+		public bool Play(string animation) { return clips.ContainsKey(animation); }
 	}
 
 	public class InteractiveCloth : Component
@@ -233,11 +197,11 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	public enum ConfigurableJointMotion { Locked, Limited, Free }
+	public enum ConfigurableJointMotion { Locked }
 
 	public struct SoftJointLimit
 	{
-		public float limit, spring, damper, bounciness;
+		public float limit, spring, damper;
 	}
 
 	public class ConfigurableJoint : Component

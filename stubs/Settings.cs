@@ -8,8 +8,8 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None, A, D, S, U, W, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		UpArrow, DownArrow, LeftArrow, RightArrow, LeftShift, RightShift, Escape, Space, Return
+		A, D, S, U, W, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		UpArrow, DownArrow, LeftArrow, RightArrow, LeftShift, RightShift
 	}
 
 	public static class Input
@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return up.Contains("mouse" + button); }
 		public static bool GetKey(KeyCode key) { return held.Contains(key.ToString()); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString()); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key.ToString()); }
 		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0; }
 
 		internal static void EndFrame() { down.Clear(); up.Clear(); }
@@ -37,11 +36,7 @@ namespace UnityEngine
 		public static int height = 768;
 	}
 
-	public sealed class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1; } }
-	}
+	public sealed class AsyncOperation : YieldInstruction { }
 
 	public static class Application
 	{

@@ -6,9 +6,6 @@ namespace UnityEngine
 	public struct TreeInstance
 	{
 		public Vector3 position;
-		public float widthScale, heightScale;
-		public Color color, lightmapColor;
-		public int prototypeIndex;
 	}
 
 	public class TerrainData : Object

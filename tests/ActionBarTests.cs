@@ -184,7 +184,7 @@ public class ActionBarTests
 
 	void MouseOver(HexCell cell)
 	{
-		Vector3 screen = eye.WorldToScreenPoint(cell.transform.position);
+		Vector3 screen = CameraTests.ScreenPoint(eye, cell.transform.position);
 		Engine.MoveMouse(screen.x, screen.y);
 		Engine.Step();
 	}
@@ -208,7 +208,7 @@ public class ActionBarTests
 
 	static void MouseOver(Rect guiRect)
 	{
-		Engine.MoveMouse(guiRect.center.x, Screen.height - guiRect.center.y);
+		Engine.MoveMouse(guiRect.x + guiRect.width / 2, Screen.height - guiRect.y - guiRect.height / 2);
 		Engine.Step();
 	}
 

@@ -20,6 +20,14 @@ public class CameraTests
 		return camera;
 	}
 
+	// Where a camera (fieldOfView 60, aspect from Screen) shows a world point: screen pixels, origin bottom-left.
+	internal static Vector3 ScreenPoint(Camera camera, Vector3 world)
+	{
+		Vector3 local = Quaternion.Inverse(camera.transform.rotation) * (world - camera.transform.position);
+		float h = Mathf.Tan(camera.fieldOfView * 0.5f * Mathf.Deg2Rad), w = h * Screen.width / Screen.height;
+		return new Vector3((local.x / local.z / w + 1) / 2 * Screen.width, (local.y / local.z / h + 1) / 2 * Screen.height, local.z);
+	}
+
 	static void Near(Vector3 expected, Vector3 actual)
 	{
 		Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + " but was " + actual);
@@ -115,7 +123,7 @@ public class CameraTests
 		mover.maxCamera = camera;
 		Engine.Step(3);
 		HexCell cell = grid.hexCells[1][2];
-		Vector3 screen = camera.GetComponent<Camera>().WorldToScreenPoint(cell.transform.position);
+		Vector3 screen = ScreenPoint(camera.GetComponent<Camera>(), cell.transform.position);
 		Engine.MoveMouse(screen.x, screen.y);
 		for (int i = 0; i < 2; i++)
 		{
@@ -152,14 +160,14 @@ public class CameraTests
 			spawned[i - 1].transform.position = new Vector3(0, 0, 10 * i);
 		}
 		Engine.Step(3);
-		Assert.Equal(Vector3.zero, eye.rigidbody.velocity);
+		Assert.Equal(Vector3.zero, eye.GetComponent<Rigidbody>().velocity);
 		Assert.Equal(Vector3.forward, eye.transform.forward);
 
 		Enemy fifth = spawn.Spawn(enemy);
 		fifth.transform.position = new Vector3(30, 0, 0);
 		Engine.Step(3);
 		Near(Vector3.right, eye.transform.forward);
-		Assert.True(eye.rigidbody.velocity.x > 0);
-		Assert.Equal(0, eye.rigidbody.velocity.z, 3);
+		Assert.True(eye.GetComponent<Rigidbody>().velocity.x > 0);
+		Assert.Equal(0, eye.GetComponent<Rigidbody>().velocity.z, 3);
 	}
 }

@@ -30,7 +30,7 @@ public class CombatTests
 	{
 		GameObject go = Engine.Prefab("Bullet");
 		go.AddComponent<Rigidbody>().useGravity = false;
-		go.rigidbody.drag = 3;
+		go.GetComponent<Rigidbody>().drag = 3;
 		go.AddComponent<SphereCollider>();
 		TrackingProjectile projectile = go.AddComponent<TrackingProjectile>();
 		projectile.damageToDeal = damage;

@@ -170,7 +170,7 @@ public class EnemyTests
 		BuildScene();
 		GameObject drone = new GameObject("Drone");
 		drone.AddComponent<Rigidbody>().useGravity = false;
-		drone.rigidbody.drag = 2;
+		drone.GetComponent<Rigidbody>().drag = 2;
 		PathFollower follower = drone.AddComponent<PathFollower>();
 		follower.pathfinder = pathfinder;
 		follower.startCell = spawn;

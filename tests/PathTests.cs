@@ -177,7 +177,7 @@ public class PathTests
 		selection.DoubleClickAction += (cell, e) => doubled = cell;
 		Engine.Step(2);
 
-		Vector3 screen = camera.WorldToScreenPoint(target.transform.position);
+		Vector3 screen = CameraTests.ScreenPoint(camera, target.transform.position);
 		Engine.MoveMouse(screen.x, screen.y);
 		Engine.Step();
 		Assert.Same(target.GetComponent<HexCellView>(), selection.SelectedCell);
@@ -197,7 +197,7 @@ public class PathTests
 		Engine.Step();
 		Assert.Same(target, doubled);
 
-		screen = camera.WorldToScreenPoint(grid.hexCells[1][1].transform.position);
+		screen = CameraTests.ScreenPoint(camera, grid.hexCells[1][1].transform.position);
 		Engine.MoveMouse(screen.x, screen.y);
 		Engine.Step();
 		Assert.Same(grid.hexCells[1][1].GetComponent<HexCellView>(), selection.SelectedCell);

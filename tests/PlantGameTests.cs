@@ -99,7 +99,7 @@ public class PlantGameTests
 
 	static void MouseOver(Scene s, Vector3 world)
 	{
-		Vector3 p = s.camera.WorldToScreenPoint(world);
+		Vector3 p = CameraTests.ScreenPoint(s.camera, world);
 		Engine.MoveMouse(p.x, p.y);
 		Engine.Step(2);
 	}

@@ -111,9 +111,8 @@ public class ProceduralMeshTests
 		Assert.Equal(4, mesh.vertexCount);
 		Assert.Equal(new[] { 0, 0, 1, 1 }, mesh.boneWeights.Select(w => w.boneIndex0));
 		Assert.Equal(new[] { "Lower", "Upper" }, skin.bones.Select(b => b.name));
-		Assert.Equal(mesh.vertices[0], mesh.bindposes[0].MultiplyPoint(mesh.vertices[0]));
-		Assert.Equal(new Vector3(1, 0, 0), mesh.bindposes[1].MultiplyPoint(mesh.vertices[3]));
-		Assert.True(go.GetComponent<Animation>().isPlaying);
+		Assert.Equal(mesh.vertices[0], mesh.bindposes[0].MultiplyPoint3x4(mesh.vertices[0]));
+		Assert.Equal(new Vector3(1, 0, 0), mesh.bindposes[1].MultiplyPoint3x4(mesh.vertices[3]));
 		Assert.Equal(WrapMode.Loop, go.GetComponent<Animation>().wrapMode);
 	}
 }

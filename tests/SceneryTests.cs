@@ -20,7 +20,7 @@ public class SceneryTests
 	static TreeInstance TreeAt(Vector3 p)
 	{
 		// Terrain tree positions are normalised over the 2000-unit terrain the scene holds.
-		return new TreeInstance { position = new Vector3(p.x / 2000f, 0, p.z / 2000f), prototypeIndex = 1 };
+		return new TreeInstance { position = new Vector3(p.x / 2000f, 0, p.z / 2000f) };
 	}
 
 	[Fact]

@@ -101,7 +101,7 @@ public class WaveTests
 		Assert.Same(baseCell, spawn.baseCell);
 		Assert.Equal("Wall(Clone)", grid.hexCells[0][0].tower.name);
 		Assert.Null(grid.hexCells[0][1].tower);
-		Assert.Single(level.GetComponents<TowerLayoutIO>());
+		Assert.Same(level.layoutIO, level.GetComponent<TowerLayoutIO>());
 		Assert.Equal("Base(Clone)", destination.tower.name);
 	}
 
