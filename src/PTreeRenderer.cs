@@ -195,8 +195,8 @@ class PTreeRenderer : MonoBehaviour {
     Vector2 LookupUV(float girth) {
         girth = Mathf.Clamp(girth, GIRTH_COLOR_MIN, GIRTH_COLOR_MAX);
         // Maps girth to a U value from 0 to 1 along the colour strip. For example, with girth at
-        // max (0.0075), per is 1, so U is 0.
-        var per = (girth - GIRTH_COLOR_MIN) / (GIRTH_COLOR_MAX - GIRTH_COLOR_MIN);
+        // max (0.0075), per is just above 1, so U is near 0.
+        var per = (GIRTH_COLOR_MIN + girth) / (GIRTH_COLOR_MAX - GIRTH_COLOR_MIN);
         return new Vector2(1 - per, 1);
     }
 }
