@@ -72,20 +72,11 @@ public class LevelEndTests
 
 	static bool Shown(string name) { return Engine.Scene.Single(go => go.name == name).active; }
 
-	static void Click(float guiX, float guiY)
-	{
-		Engine.MoveMouse(guiX, Screen.height - guiY);
-		Engine.PressMouse(0);
-		Engine.Step();
-		Engine.ReleaseMouse(0);
-		Engine.Step();
-	}
-
 	static void Press(string button)
 	{
 		Match m = Engine.Drawn.Select(l => Regex.Match(l, @"^Button \(([-\d.]+),([-\d.]+),([-\d.]+),([-\d.]+)\) " + button + "$")).Single(x => x.Success);
 		Func<int, float> f = i => float.Parse(m.Groups[i].Value, System.Globalization.CultureInfo.InvariantCulture);
-		Click(f(1) + f(3) / 2, f(2) + f(4) / 2);
+		Gui.Click(f(1) + f(3) / 2, f(2) + f(4) / 2);
 	}
 
 	static void KillAll()
@@ -107,7 +98,7 @@ public class LevelEndTests
 		Engine.Step(60);
 		Assert.Contains("Label (450,300,100,50) 9", Engine.Drawn);
 
-		Click(450, 415);
+		Gui.Click(450, 415);
 		Engine.Step();
 		Assert.Equal(10f, health.Quantity);
 		Assert.Equal(1, LevelStatusHandler.ContinuesUsed);

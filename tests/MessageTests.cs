@@ -5,16 +5,6 @@ using Xunit;
 
 public class MessageTests
 {
-	// A click at a point in GUI coordinates (origin top left).
-	static void Click(float x, float y)
-	{
-		Engine.MoveMouse(x, Screen.height - y);
-		Engine.PressMouse(0);
-		Engine.Step();
-		Engine.ReleaseMouse(0);
-		Engine.Step();
-	}
-
 	static UnobtrusiveMessageManager Manager()
 	{
 		UnobtrusiveMessageManager manager = new GameObject("Messages").AddComponent<UnobtrusiveMessageManager>();
@@ -42,13 +32,13 @@ public class MessageTests
 		Engine.MoveMouse(100, Screen.height - 100);
 		Assert.False(manager.MouseIsOverMessage());
 
-		Click(250, 45);
+		Gui.Click(250, 45);
 		Engine.Step(30);
 		Assert.DoesNotContain(Engine.Drawn, line => line.EndsWith(" Two"));
 		Assert.Contains("Label (10,35,250,25) Three", Engine.Drawn);
 		Assert.DoesNotContain(Engine.Scene, go => go.name == "Message Two");
 
-		Click(100, 45);
+		Gui.Click(100, 45);
 		Engine.Step(30);
 		Assert.Contains("Label (10,60,250,50) third body", Engine.Drawn);
 		Assert.Contains("Box (10,35,250,75) ", Engine.Drawn);
@@ -97,7 +87,7 @@ public class MessageTests
 
 		library.BuildTowerOfType(tower, middle);
 		Engine.Step(30);
-		Click(100, 15);
+		Gui.Click(100, 15);
 		Engine.Step(100);
 		Assert.Contains("Label (10,5,250,25) Action would block path", Engine.Drawn);
 		Assert.Contains(Engine.Drawn, line => line.EndsWith(handler.blockingMessageBody));
@@ -160,7 +150,7 @@ public class MessageTests
 		Assert.True(level.isStarted);
 		Assert.Equal(45, camera.xDeg);
 
-		Click(245, 15);
+		Gui.Click(245, 15);
 		Engine.Step(30);
 		Assert.DoesNotContain(Engine.Drawn, line => line.EndsWith("Welcome!"));
 		Assert.Contains("Label (10,5,250,25) Add Gibberellins to Five Seeds", Engine.Drawn);

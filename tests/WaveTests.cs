@@ -64,15 +64,6 @@ public class WaveTests
 
 	static void KillAll() { foreach (Enemy enemy in Alive()) enemy.DealDamage(1000); }
 
-	static void Click(float guiX, float guiY)
-	{
-		Engine.MoveMouse(guiX, Screen.height - guiY);
-		Engine.PressMouse(0);
-		Engine.Step();
-		Engine.ReleaseMouse(0);
-		Engine.Step();
-	}
-
 	[Fact]
 	public void LevelBuildsItsBaseHandsItToTheSpawnCellsAndLoadsItsLayout()
 	{
@@ -314,11 +305,11 @@ public class WaveTests
 		Assert.Equal(3, layouts.Layouts.Count);
 		Assert.Equal(graphic.layout, layouts.Layouts[1]);
 
-		Click(100, 10); // the heads: the expandable one rolls its body out
+		Gui.Click(100, 10); // the heads: the expandable one rolls its body out
 		Engine.Step(30);
 		Assert.Contains(Engine.Drawn, l => l.StartsWith("Label (10,25,250,") && l.EndsWith(") 3 Swarm HP: 40\n1 Big Red HP: 100\n"));
 
-		Click(300, 20);
+		Gui.Click(300, 20);
 		Engine.Step();
 		Assert.True(level.isStarted);
 		Assert.Equal(2, Engine.Drawn.Count(l => l == "Label (10,0,250,25) Wave 1 of 2 in 30 seconds"));
