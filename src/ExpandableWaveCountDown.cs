@@ -80,8 +80,8 @@ public class ExpandableWaveCountDown : UnobtrusiveMessage
 
             headText = levelEnemyTxt;
             // The countdown applies only when waves run on timers, not when each waits for the
-            // previous one to finish.
-            if (ActiveLevel.isStarted && !ActiveLevel.waitForWaveCompletion)
+            // previous one to finish, and only while a timed wave is still to come.
+            if (ActiveLevel.isStarted && !ActiveLevel.waitForWaveCompletion && ActiveLevel.WaveCount < ActiveLevel.timing.Count)
             {
                 headText = levelEnemyTxt += " in " + displayTime.ToString() + " seconds";
             }
@@ -182,9 +182,9 @@ public class ExpandableWaveCountDown : UnobtrusiveMessage
         
         totalWaves = ActiveLevel.waves.Count;
 
-        if (!ActiveLevel.waitForWaveCompletion)
+        if (!ActiveLevel.waitForWaveCompletion && ActiveLevel.WaveCount < ActiveLevel.timing.Count)
         {
-            // Time left until the next timed spawn; it can be negative once that time has passed.
+            // Time left until the next timed wave; none once the last one has started.
             timeRemaining = ActiveLevel.NextTimingInQue - ActiveLevel.ElapsedTime;
         }
         else

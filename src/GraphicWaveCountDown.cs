@@ -126,8 +126,8 @@ public class GraphicWaveCountDown : UnobtrusiveMessage
 
             headText = levelEnemyTxt = "Wave " + count;
 
-            // The countdown applies only when waves run on timers.
-            if (ActiveLevel.isStarted && !ActiveLevel.waitForWaveCompletion)
+            // The countdown applies only when waves run on timers, while a wave is still to come.
+            if (ActiveLevel.isStarted && !ActiveLevel.waitForWaveCompletion && ActiveLevel.WaveCount < ActiveLevel.timing.Count)
             {
                 headText = levelEnemyTxt += " in " + displayTime.ToString() + " seconds";
             }
@@ -299,9 +299,9 @@ public class GraphicWaveCountDown : UnobtrusiveMessage
 
         totalWaves = ActiveLevel.waves.Count;
 
-        if (!ActiveLevel.waitForWaveCompletion)
+        if (!ActiveLevel.waitForWaveCompletion && ActiveLevel.WaveCount < ActiveLevel.timing.Count)
         {
-            // Time left until the next timed spawn; it can be negative once that time has passed.
+            // Time left until the next timed wave; none once the last one has started.
             timeRemaining = ActiveLevel.NextTimingInQue - ActiveLevel.ElapsedTime;
         }
         else

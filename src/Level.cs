@@ -94,14 +94,13 @@ public class Level : MonoBehaviour {
 			elapsedTime+= Time.deltaTime;
 			
 			// waveCount indexes the next wave to start. Once every timing has passed, the clock
-			// stops.
+			// stops and waveCount stays at the last wave.
 			if(waveCount < timing.Count) {
 				if(elapsedTime > timing[waveCount]) {
 					StartNextWave();
 				}
 			}
 			else {
-				waveCount= 0;
 				inProgress= false;
 			}
 		}

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -314,5 +316,17 @@ public class WaveTests
 		Assert.True(level.isStarted);
 		Assert.Equal(2, Engine.Drawn.Count(l => l == "Label (10,0,250,25) Wave 1 of 2 in 30 seconds"));
 		Assert.DoesNotContain(Engine.Drawn, l => l.EndsWith("Start Level"));
+
+		// Past the last wave's start the heads keep its number, with no countdown, and the clock stops.
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try { Engine.Step(1500); }
+		finally { Console.SetOut(console); }
+		Assert.DoesNotContain("Exception", output.ToString());
+		Assert.Equal(2, Engine.Drawn.Count(l => l == "Label (10,0,250,25) Wave 2 of 2"));
+		float stopped = level.ElapsedTime;
+		Engine.Step(10);
+		Assert.Equal(stopped, level.ElapsedTime);
 	}
 }
