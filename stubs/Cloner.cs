@@ -46,7 +46,7 @@ namespace UnityEngine
 			GameObject clone = new GameObject(source.name);
 			map[source] = clone;
 			map[source.transform] = clone.transform;
-			SetActiveQuietly(clone, source.active);
+			clone.activeSelf = source.activeSelf;
 			clone.layer = source.layer;
 			if (parent != null) { clone.transform.parent = parent; }
 			clone.transform.localPosition = source.transform.localPosition;
@@ -64,11 +64,6 @@ namespace UnityEngine
 			}
 			foreach (Transform child in source.transform) CloneObject(child.gameObject, clone.transform, map, pairs);
 			return clone;
-		}
-
-		static void SetActiveQuietly(GameObject go, bool active)
-		{
-			typeof(GameObject).GetField("activeSelf", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(go, active);
 		}
 
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)

@@ -30,7 +30,7 @@ namespace UnityEngine
 		/// <summary>Builds a level's scene, by level name (the host's scene loader).</summary>
 		public static readonly Dictionary<string, System.Action> LevelBuilders = new Dictionary<string, System.Action>();
 
-		/// <summary>A GameObject outside the scene (an asset): it gets no messages; its clones are live.</summary>
+		/// <summary>A GameObject outside the scene (an asset): it gets no messages and reads as inactive; its clones are live.</summary>
 		public static GameObject Prefab(string name)
 		{
 			makingPrefab = true;
@@ -77,8 +77,14 @@ namespace UnityEngine
 				float dt = FrameTime * Time.timeScale;
 				Time.deltaTime = dt;
 
-				foreach (MonoBehaviour mb in Live())
-					if (!mb.started && Runs(mb)) { mb.started = true; Messages.Send(mb, "Start"); }
+				// What becomes live during the Start phase (added in an Awake or Start) starts in it too.
+				bool startedAny = true;
+				while (startedAny)
+				{
+					startedAny = false;
+					foreach (MonoBehaviour mb in Live())
+						if (!mb.started && Runs(mb)) { mb.started = startedAny = true; Messages.Send(mb, "Start"); }
+				}
 
 				if (Time.timeScale > 0)
 				{

@@ -45,7 +45,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool isPrefab, keepOnLoad;
-		bool activeSelf = true;
+		internal bool activeSelf = true;
 		Transform transformComponent;
 
 		public int layer;
@@ -67,7 +67,7 @@ namespace UnityEngine
 
 		public bool active
 		{
-			get { return activeSelf; }
+			get { return activeSelf && !isPrefab; } // an asset reads as inactive; its clones keep its own flag
 			set
 			{
 				if (activeSelf == value) return;

@@ -163,14 +163,17 @@ public class ActionBarTests
 		return tower;
 	}
 
-	static FiringMode Mode(GameObject tower, string name, float damage, float coolDown, float range)
+	// A mode's icon is one asset, shared by the prototypes that have that mode.
+	readonly Dictionary<string, Texture2D> icons = new Dictionary<string, Texture2D>();
+
+	FiringMode Mode(GameObject tower, string name, float damage, float coolDown, float range)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = tower.transform;
 		FiringMode mode = go.AddComponent<FiringMode>();
 		mode.firingType = FiringMode.FiringType.TrackingProjectile;
-		mode.icon = new Texture2D(32, 32);
-		mode.icon.name = name;
+		if (!icons.ContainsKey(name)) icons[name] = new Texture2D(32, 32) { name = name };
+		mode.icon = icons[name];
 		mode.projectile = Engine.Prefab(name + " shot").AddComponent<TrackingProjectile>();
 		mode.projectile.damageToDeal = damage;
 		mode.coolDown = coolDown;
@@ -259,6 +262,7 @@ public class ActionBarTests
 		cells.BuildTowerOfType(factory.watchTower, cell);
 		Tower watch = Inspect(cell);
 		Assert.True(watch.rangeSphere.Visible);
+		watch.GetComponent<TowerModeManager>().ToggleMode();
 		Assert.Contains("Box (0,603,300,100) watch", Engine.Drawn);
 
 		gold.Quantity = 40;
@@ -274,6 +278,7 @@ public class ActionBarTests
 		Engine.Step();
 		Assert.False(watch);
 		Assert.Equal("watch II", cell.tower.towerType);
+		Assert.Equal("sniper", cell.tower.GetComponent<TowerModeManager>().CurrentMode.icon.name);
 		Assert.Equal(850, gold.Quantity, 3);
 
 		Inspect(cell);
@@ -325,7 +330,7 @@ public class ActionBarTests
 	}
 
 	[Fact]
-	public void KeyThreeArmsAWatchTowerBuildAndPressedAgainTogglesThePrefabsMode()
+	public void KeyThreeArmsAWatchTowerBuildAndPressedAgainCyclesThePrefabsMode()
 	{
 		BuildBar();
 		HexCell cell = grid.hexCells[1][1];
@@ -341,16 +346,23 @@ public class ActionBarTests
 
 		Key(KeyCode.Alpha3);
 		Assert.Equal(1, prefabModes.startingModeIndex);
-		Assert.Equal("sniper shot", factory.watchTower.projectile.name);
+		Assert.Same(prefabModes.firingModes[1], prefabModes.CurrentMode);
+		MouseOver(grid.hexCells[3][3]);
+		Click();
+		Engine.Step();
+		Assert.Equal("sniper shot", grid.hexCells[3][3].tower.projectile.name);
+		Key(KeyCode.Alpha3);
+		Assert.Equal(0, prefabModes.startingModeIndex);
 
 		Tower built = cell.tower;
+		MouseOver(cell);
 		Click();
 		Assert.Equal(new List<Tower> { built }, window.InspectedTowers);
 		TowerModeManager modes = built.GetComponent<TowerModeManager>();
 		Assert.Same(modes.firingModes[0], modes.CurrentMode);
 		Click();
 		Assert.Same(modes.firingModes[1], modes.CurrentMode);
-		MouseOver(grid.hexCells[3][3]);
+		MouseOver(grid.hexCells[0][0]);
 		Click();
 		Assert.Empty(window.InspectedTowers);
 	}

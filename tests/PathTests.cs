@@ -7,8 +7,8 @@ public class PathTests
 {
 	// A level's ground: a 5 × 5 LinkedGrid whose outside spawn cell (left of column 0) and base
 	// cell (right of column 4), cell views like the grid's, are linked to the middle row, and the
-	// level's Pathfinder.
-	static LinkedGrid Ground(out SpawnCell spawn, out HexCell baseCell, out Pathfinder finder)
+	// level's Pathfinder; stepped two frames, or none for a scene that gets more before its first.
+	internal static LinkedGrid Ground(out SpawnCell spawn, out HexCell baseCell, out Pathfinder finder, int frames = 2)
 	{
 		spawn = new GameObject("spawn").AddComponent<SpawnCell>();
 		spawn.gameObject.AddComponent<HexCellView>();
@@ -23,7 +23,7 @@ public class PathTests
 		grid.externalCells = new List<HexCell> { spawn, baseCell };
 		grid.linkedCellIndex = new List<Vector2> { new Vector2(0, 2), new Vector2(4, 2) };
 		finder = new GameObject("pathfinder").AddComponent<Pathfinder>();
-		Engine.Step(2);
+		Engine.Step(frames);
 		return grid;
 	}
 

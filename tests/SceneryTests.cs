@@ -12,9 +12,11 @@ public class SceneryTests
 {
 	// --- Terrain trees ---
 
-	static Vector3 Centre(HexCellView view)
+	// The centre of cell (i, j) of a grid at the origin with the default radius 24: columns 36
+	// apart, rows sqrt(3) × 24 apart, the even columns shifted half a row.
+	static Vector3 Centre(int i, int j)
 	{
-		return view.verticies.Aggregate(Vector3.zero, (sum, v) => sum + v) * (1f / view.verticies.Length);
+		return new Vector3(i * 36f, 0, (j + (i % 2 == 0 ? 0.5f : 0)) * Mathf.Sqrt(3) * 24f);
 	}
 
 	static TreeInstance TreeAt(Vector3 p)
@@ -24,7 +26,7 @@ public class SceneryTests
 	}
 
 	[Fact]
-	public void TreesOfTheSelectedCellAreHiddenShownAgainHarvestedAndPutBackOnDisable()
+	public void TreesOfTheRoadAndTheSelectedCellAreHiddenShownAgainHarvestedAndPutBackOnDisable()
 	{
 		Engine.Reset();
 		HexGrid.activeGrids.Clear();
@@ -33,22 +35,20 @@ public class SceneryTests
 		terrainObject.AddComponent<TerrainCollider>();
 		terrain.terrainData = new TerrainData { size = new Vector3(2000, 100, 2000) };
 		terrain.terrainData.SetHeights(0, 0, new float[,] { { 0.2f } });
-		HexGrid grid = new GameObject("Grid").AddComponent<HexGrid>();
-		grid.columns = 4;
-		grid.rows = 4;
+		SpawnCell spawn; HexCell baseCell; Pathfinder finder;
+		LinkedGrid grid = PathTests.Ground(out spawn, out baseCell, out finder, 0);
 		GameObject camera = new GameObject("Camera");
 		camera.AddComponent<Camera>();
 		camera.transform.rotation = Quaternion.Euler(90, 0, 0);
 		camera.transform.position = new Vector3(-500, 80, -500);
 		Engine.MoveMouse(512, 384);
-		// The grid is up (its outlines have given the cells their corners) before the tools start.
-		Engine.Step(2);
-		HexCellView a = grid.cellViews[5], b = grid.cellViews[10];
-		TreeInstance a1 = TreeAt(Centre(a)), a2 = TreeAt(Centre(a) + new Vector3(3, 0, 2)), b1 = TreeAt(Centre(b));
+		Vector3 a = Centre(1, 1), b = Centre(3, 0);
+		TreeInstance a1 = TreeAt(a), a2 = TreeAt(a + new Vector3(3, 0, 2)), b1 = TreeAt(b), road = TreeAt(Centre(0, 2));
 		TreeInstance outside = TreeAt(new Vector3(1500, 0, 1500));
-		TreeInstance[] all = { a1, a2, b1, outside };
+		TreeInstance[] all = { a1, a2, b1, road, outside };
 		terrain.terrainData.treeInstances = all.ToArray();
 
+		// The tools are in the scene with the grid from the first frame, as a level holds them.
 		GameObject tools = new GameObject("Tools");
 		CellSelection selection = tools.AddComponent<CellSelection>();
 		selection.hexGrid = grid;
@@ -57,10 +57,15 @@ public class SceneryTests
 		TreeHarvestTool harvest = tools.AddComponent<TreeHarvestTool>();
 		harvest.treeManager = trees;
 		harvest.cellSelection = selection;
+		RoadBuilder roadBuilder = tools.AddComponent<RoadBuilder>();
+		roadBuilder.pathFinder = finder;
+		roadBuilder.spawnCell = spawn;
+		roadBuilder.treeManager = trees;
 		Engine.Step();
 		Func<TreeInstance[]> onTerrain = () => terrain.terrainData.treeInstances;
+		Assert.Equal(new[] { a1, a2, b1, outside }, onTerrain());
 
-		camera.transform.position = Centre(a) + new Vector3(0, 50, 0);
+		camera.transform.position = a + new Vector3(0, 50, 0);
 		Engine.Step();
 		Assert.Equal(new[] { b1, outside }, onTerrain());
 
@@ -68,7 +73,7 @@ public class SceneryTests
 		camera.transform.position = new Vector3(-500, 80, -500);
 		Engine.Step();
 		Assert.Equal(4, onTerrain().Length);
-		camera.transform.position = Centre(b) + new Vector3(0, 50, 0);
+		camera.transform.position = b + new Vector3(0, 50, 0);
 		Engine.Step();
 		Assert.Equal(new[] { a1, a2, outside }.OrderBy(t => t.position.x), onTerrain().OrderBy(t => t.position.x));
 
@@ -76,7 +81,7 @@ public class SceneryTests
 		Engine.Step();
 		Engine.ReleaseMouse(0);
 		Engine.Step();
-		camera.transform.position = Centre(a) + new Vector3(0, 50, 0);
+		camera.transform.position = a + new Vector3(0, 50, 0);
 		Engine.Step();
 		Assert.Equal(new[] { outside }, onTerrain());
 
