@@ -36,7 +36,8 @@ public class CellOutlineManager : MonoBehaviour {
 	}
 
 	private void OutlineCreateComponents(){
-		if(gameObject.GetComponent<MeshFilter>() == null){
+		filter = gameObject.GetComponent<MeshFilter>();
+		if(filter == null){
 			filter = gameObject.AddComponent<MeshFilter>();
 		}
 		if(gameObject.GetComponent<MeshRenderer>() == null){

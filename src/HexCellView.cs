@@ -60,9 +60,8 @@ public class HexCellView : MonoBehaviour {
 	}
 	
 	protected void CreateComponents(){
-		// When a MeshFilter already exists, filter stays null and AssignMesh or the outline render
-		// would fail on it.
-		if(gameObject.GetComponent<MeshFilter>() == null){
+		filter = gameObject.GetComponent<MeshFilter>();
+		if(filter == null){
 			filter = gameObject.AddComponent<MeshFilter>();
 		}
 		if(gameObject.GetComponent<MeshRenderer>() == null){

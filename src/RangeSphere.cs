@@ -20,8 +20,8 @@ public class RangeSphere : MonoBehaviour {
         Range = range;
         Height = height;
 
-        // The copy is kept so the mesh can be assigned again later; HideMesh clears the filter's
-        // current mesh.
+        // The copy is kept so the mesh can be assigned again later; HideMesh puts an empty mesh in
+        // the filter's place.
         mesh = new Mesh();
         filter = (MeshFilter)GetComponent<MeshFilter>();
         Mesh otherMesh = filter.mesh;
@@ -85,7 +85,7 @@ public class RangeSphere : MonoBehaviour {
 
     private void HideMesh() {
         if ( filter != null && filter.mesh != null ) {
-            filter.mesh.Clear();
+            filter.mesh = new Mesh();
         }
     }
 

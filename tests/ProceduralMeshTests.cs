@@ -46,11 +46,20 @@ public class ProceduralMeshTests
 	}
 
 	[Fact]
-	public void HexCellViewShowsItsHexagonOnlyWhileVisible()
+	public void HexCellViewAndRangeSphereShowTheirMeshOnlyWhileVisible()
 	{
 		Engine.Reset();
 		HexCellView view = new GameObject("Cell").AddComponent<HexCellView>();
 		view.Visible = true;
+		// A view and an outline manager on objects that already carry a MeshFilter draw through it.
+		GameObject carried = new GameObject("Carried"), merged = new GameObject("Merged");
+		carried.AddComponent<MeshFilter>();
+		carried.AddComponent<HexCellView>().Visible = true;
+		merged.AddComponent<MeshFilter>();
+		merged.AddComponent<CellOutlineManager>().outlines = new List<HexCellOutlineView> { new GameObject("Ring").AddComponent<HexCellOutlineView>() };
+		GameObject range = new GameObject("Range");
+		range.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new Vector3[3] };
+		RangeSphere sphere = range.AddComponent<RangeSphere>();
 		Engine.Step();
 
 		Assert.Equal(12, MeshOf(view.gameObject).vertexCount);
@@ -58,6 +67,16 @@ public class ProceduralMeshTests
 		Assert.Equal(0, MeshOf(view.gameObject).vertexCount);
 		view.Visible = true;
 		Assert.Equal(12, MeshOf(view.gameObject).vertexCount);
+		Assert.Equal(12, MeshOf(carried).vertexCount);
+		Assert.Equal(12, MeshOf(merged).vertexCount);
+		Assert.Equal(0, MeshOf(range).vertexCount);
+		for (int i = 0; i < 2; i++)
+		{
+			sphere.Visible = true;
+			Assert.Equal(3, MeshOf(range).vertexCount);
+			sphere.Visible = false;
+			Assert.Equal(0, MeshOf(range).vertexCount);
+		}
 	}
 
 	[Fact]
