@@ -41,11 +41,11 @@ public class HexGrid : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		DefineCells();
-
 		if(activeTerrain == null && Terrain.activeTerrain != null){
 			activeTerrain = Terrain.activeTerrain;
 		}
+
+		DefineCells();
 	}
 	
 
@@ -143,7 +143,6 @@ public class HexGrid : MonoBehaviour {
 				cellView.radius = radius - thickness;
 				outline.radius = radius;
 				outline.thickness = thickness;
-				// Invalid cells stay in cellViews.
 				cellViews.Add(cellView);
 				cellOutlines.Add(outline);
 
@@ -178,6 +177,7 @@ public class HexGrid : MonoBehaviour {
 					// The destroyed cell keeps its slot in cells and hexCells, so indices stay
 					// matched to grid positions.
 					cellOutlines.Remove(outline);
+					cellViews.Remove(cellView);
 					cell.active = false;
 					Destroy(cell.gameObject);
 				}

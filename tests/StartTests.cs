@@ -70,5 +70,16 @@ public class StartTests
 				Assert.True(corner.z >= grid.bounds.yMin - 0.01f && corner.z <= grid.bounds.yMax + 0.01f);
 			}
 		}
+
+		// A grid left without a terrain takes the scene's; with the strip under x 20 lowered,
+		// column 0 drops and the bounds start at column 1's left corners, 36 - 24.
+		terrain.terrainData.SetHeights(0, 0, new float[101, 2]);
+		HexGrid fallback = new GameObject("Fallback").AddComponent<HexGrid>();
+		fallback.columns = 12;
+		fallback.rows = 10;
+		Engine.Step(2);
+		Assert.False(fallback.hexCells[0][0]);
+		Assert.True(fallback.hexCells[1][0]);
+		Assert.Equal(12f, fallback.bounds.xMin, 2);
 	}
 }
