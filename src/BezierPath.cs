@@ -51,6 +51,7 @@ public class BezierPath : List<Vector3> {
             for (var i = 0; i < points.Count - 1; i++) {
                 int nextIndex = i + 1;
                 int segmentCount = 1;
+                int samples = segmentsBetweenPoints;
 
                 Curve curve;
                 // A final single span is straight.
@@ -62,9 +63,9 @@ public class BezierPath : List<Vector3> {
                         // The last two points are used together, and the loop skips the point
                         // already spent.
                         curve = new BezierCurve(currentPoint, points[nextNextIndex], points[nextIndex]);
-                        // segmentCount 2 samples only the first half of a two-span curve, 0 to
-                        // 0.5. That half's end becomes the next start.
+                        // The curve spans two segments, so it takes twice the samples, 0 to 1.
                         segmentCount = 2;
+                        samples *= 2;
 
                         i++;
                     } else if (SameOffset(i, nextIndex, nextNextIndex)) {
@@ -76,15 +77,17 @@ public class BezierPath : List<Vector3> {
                 }
 
                 // The final sample is not added but kept as the start of the next span, so the
-                // path runs on without a gap. Nothing adds the end of the last span.
-                for (float i2 = 0; i2 <= segmentsBetweenPoints; i2++) {
+                // path runs on without a gap. The end of the last span is added after the loop.
+                for (float i2 = 0; i2 <= samples; i2++) {
                     var newPoint = curve.FindPoint(i2/(segmentsBetweenPoints*segmentCount));
-                    if (i2 < segmentsBetweenPoints) 
+                    if (i2 < samples) 
                         Add(newPoint);
                     else
                         currentPoint = newPoint;
                 }
             }
+
+            Add(currentPoint);
         }
     }
 

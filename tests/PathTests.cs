@@ -136,10 +136,11 @@ public class PathTests
 		LinkedGrid grid = Ground(out spawn, out baseCell, out finder);
 		DiffusionCellFunctionLibrary library = Level(spawn, grid, finder, out gold);
 
-		// A path of 7 cells: BezierPath takes 8 points a span and the last two spans as one,
-		// without the end point: 8 × (7 − 2) = 40 points, two vertices each.
+		// A path of 7 cells: BezierPath takes 8 points a span, the last two spans as one curve,
+		// and the end point: 8 × 6 + 1 = 49 points, two vertices each, the last pair at the base.
 		Mesh road = Road();
-		Assert.Equal(80, road.vertexCount);
+		Assert.Equal(98, road.vertexCount);
+		Assert.True(baseCell.transform.position == (road.vertices[96] + road.vertices[97]) * 0.5f);
 		Assert.All(road.normals, n => Assert.Equal(Vector3.up, n));
 
 		for (int j = 1; j < 4; j++)
@@ -147,7 +148,7 @@ public class PathTests
 		Engine.Step();
 		int cells = finder.FindPathFrom(spawn, baseCell).Count;
 		Assert.True(cells > 7);
-		Assert.Equal(2 * 8 * (cells - 2), Road().vertexCount);
+		Assert.Equal(2 * (8 * (cells - 1) + 1), Road().vertexCount);
 	}
 
 	[Fact]
