@@ -88,7 +88,7 @@ public class EnemyShipView : MonoBehaviour {
 			triangleCounter += sides * 6;
 		}
 		for (int i = 0; i < backRadius.Length; i++) {
-			builder.AddVertsAndTriangleForSegment(
+			backBuilder.AddVertsAndTriangleForSegment(
 				Vector3.forward,
 				0, 
 				backRadius[i], 

@@ -21,8 +21,8 @@ public class MaterialAnimatedAlpha : MonoBehaviour {
 			elapsed += Time.deltaTime;
 			Color newColor = renderer.material.GetColor("_Color");
 			// The sine term swings from 0 to 1, so alpha cycles between minAlpha and maxAlpha with
-			// a period of about 6.28 s.
-			float newAlpha = minAlpha + (1 + (Mathf.Sin(elapsed)))*0.5f * (maxAlpha - minAlpha);
+			// a period of 2π / alphaRate seconds, about 4.19 s at 1.5.
+			float newAlpha = minAlpha + (1 + (Mathf.Sin(elapsed * alphaRate)))*0.5f * (maxAlpha - minAlpha);
 
 			newColor.a = newAlpha;
 			

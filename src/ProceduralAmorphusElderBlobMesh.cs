@@ -35,7 +35,7 @@ public class ProceduralAmorphusElderBlobMesh : MonoBehaviour
 		};
 		
 		mesh.RecalculateNormals();
-		skinnedMeshRenderer.material = new Material(Shader.Find(" Diffuse"));
+		skinnedMeshRenderer.material = new Material(Shader.Find("Diffuse"));
 		
 		// Bottom vertices 0 and 1 follow bone 0, and top vertices 2 and 3 follow bone 1, each at
 		// full weight.

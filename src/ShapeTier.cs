@@ -59,7 +59,7 @@ public class ShapeTier : MonoBehaviour {
 			totalTriangleVertCount += side * 4 * 3;
 		}
 		
-		Vector3 position = transform.localPosition;
+		Vector3 position = Vector3.zero;
 		
 		Vector3[] verts = new Vector3[totalVertCount];
 		int[] triangles = new int[totalTriangleVertCount];

@@ -32,6 +32,7 @@ public class ProceduralMeshTests
 	{
 		Engine.Reset();
 		GameObject go = new GameObject("Tower");
+		go.transform.position = new Vector3(5, 0, 2);
 		ShapeTier tier = go.AddComponent<ShapeTier>();
 		tier.heights = new List<float> { 1f, 2f };
 		tier.sides = new List<int> { 6, 8 };
@@ -109,6 +110,7 @@ public class ProceduralMeshTests
 		SkinnedMeshRenderer skin = go.GetComponent<SkinnedMeshRenderer>();
 		Mesh mesh = skin.sharedMesh;
 		Assert.Equal(4, mesh.vertexCount);
+		Assert.Equal("Diffuse", skin.material.shader.name);
 		Assert.Equal(new[] { 0, 0, 1, 1 }, mesh.boneWeights.Select(w => w.boneIndex0));
 		Assert.Equal(new[] { "Lower", "Upper" }, skin.bones.Select(b => b.name));
 		Assert.Equal(mesh.vertices[0], mesh.bindposes[0].MultiplyPoint3x4(mesh.vertices[0]));

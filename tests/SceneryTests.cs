@@ -136,6 +136,19 @@ public class SceneryTests
 	}
 
 	[Fact]
+	public void AnimatedAlphaCyclesAtItsRate()
+	{
+		Engine.Reset();
+		GameObject go = new GameObject("Glow");
+		go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
+		go.AddComponent<MaterialAnimatedAlpha>().alphaRate = Mathf.PI;
+		go.SendMessage("OnBecameVisible", null);
+		Engine.Step(25);
+		// Half a second at π a second reaches the top of the sine, maxAlpha 0.5.
+		Assert.Equal(0.5f, go.renderer.material.color.a, 3);
+	}
+
+	[Fact]
 	public void FlashDuringARunningFlashIsIgnored()
 	{
 		Engine.Reset();
