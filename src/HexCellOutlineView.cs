@@ -38,7 +38,8 @@ public class HexCellOutlineView : HexCellView {
 
 
 	private void OutlineCreateComponents(){
-		if(gameObject.GetComponent<MeshFilter>() == null){
+		filter = gameObject.GetComponent<MeshFilter>();
+		if(filter == null){
 			filter = gameObject.AddComponent<MeshFilter>();
 		}
 		if(gameObject.GetComponent<MeshRenderer>() == null){

@@ -57,6 +57,9 @@ public class ProceduralMeshTests
 		carried.AddComponent<MeshFilter>();
 		carried.AddComponent<HexCellView>().Visible = true;
 		merged.AddComponent<MeshFilter>();
+		GameObject ringed = new GameObject("Ringed");
+		ringed.AddComponent<MeshFilter>();
+		ringed.AddComponent<HexCellOutlineView>().renderImmediately = true;
 		merged.AddComponent<CellOutlineManager>().outlines = new List<HexCellOutlineView> { new GameObject("Ring").AddComponent<HexCellOutlineView>() };
 		GameObject range = new GameObject("Range");
 		range.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new Vector3[3] };
@@ -70,6 +73,7 @@ public class ProceduralMeshTests
 		Assert.Equal(12, MeshOf(view.gameObject).vertexCount);
 		Assert.Equal(12, MeshOf(carried).vertexCount);
 		Assert.Equal(12, MeshOf(merged).vertexCount);
+		Assert.Equal(12, MeshOf(ringed).vertexCount);
 		Assert.Equal(0, MeshOf(range).vertexCount);
 		for (int i = 0; i < 2; i++)
 		{
