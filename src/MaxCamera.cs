@@ -111,9 +111,13 @@ public class MaxCamera : MonoBehaviour
 	        currentRotation = transform.rotation;
 	        desiredRotation = transform.rotation;
 
-	        // Vector3.Angle is unsigned, so both angles start in the 0..180 range.
-	        xDeg = Vector3.Angle(Vector3.right, transform.right);
-	        yDeg = ClampAngle(Vector3.Angle(Vector3.up, transform.up), yMinLimit, yMaxLimit);	
+	        // Vector3.Angle is unsigned, so the sign comes from which way right and forward lean.
+	        xDeg = Vector3.Angle(Vector3.right, transform.right) * -Mathf.Sign(transform.right.z);
+	        yDeg = ClampAngle(Vector3.Angle(Vector3.up, transform.up) * -Mathf.Sign(transform.forward.y), yMinLimit, yMaxLimit);	
+	        // A state added above is still empty; fill it so the next Init keeps this view.
+	        state.desiredDistance = desiredDistance;
+	        state.xDeg = xDeg;
+	        state.yDeg = yDeg;
 		}
 					
 		if(CameraReady != null) {
@@ -179,10 +183,6 @@ public class MaxCamera : MonoBehaviour
 		// Move flags last one frame, so on-screen controls must call MoveUp and the others every
 		// frame.
 		moveUp = moveLeft = moveRight = moveDown = false;
-		
-		//handle mouse scroll
-		if(!stateSet)
-			desiredDistance -= Input.GetAxis("Mouse ScrollWheel") * CameraDeltaTime * zoomRate * 0.125f * Mathf.Abs(desiredDistance);
 		
 		//handle rotation
 		if(Input.GetMouseButton(1) || 
@@ -329,9 +329,7 @@ public class MaxCamera : MonoBehaviour
 	}
 	
 	public void OnDisable() {
-		// With target cleared, the next Init creates a new "Cam Target" at distance in front of
-		// the camera.
-		target = null;
+		// target is kept, so the next Init reuses it rather than creating another "Cam Target".
 		if(activeCamera == this) {
 			activeCamera = null;
 		}

@@ -35,10 +35,13 @@ public class MaxCameraTransition : MonoBehaviour {
 				maxCamera = MaxCamera.activeCamera;
 			}
 			else {
-				// No camera exists yet, so pick it up once one finishes Init.
-				MaxCamera.CameraReady += delegate(MaxCamera camera, EventArgs e) {
+				// No camera exists yet, so pick it up once one finishes Init, then stop listening.
+				MaxCamera.MaxCameraEvent ready = null;
+				ready = delegate(MaxCamera camera, EventArgs e) {
 					maxCamera = MaxCamera.activeCamera;
+					MaxCamera.CameraReady -= ready;
 				};
+				MaxCamera.CameraReady += ready;
 			}
 		}
 	}
@@ -61,18 +64,16 @@ public class MaxCameraTransition : MonoBehaviour {
 	}
 	
 	void Update () {
-		if(maxCamera != null && maxCamera.target != null) {
-			// Runs every frame while a camera and target exist, so start values are re-read before
-			// each step.
+		if(!started && maxCamera != null && maxCamera.target != null) {
+			// Start values are read once, in the first frame with a camera and target.
 			StartTransition();
 		}
 		
 		if(started) {
 			if(targetState != null) {
 				elapsed += Time.deltaTime;
-				// Ends only once moveTime has passed and the offset matches the target exactly.
-				if(elapsed > moveTime && maxCamera.offset.x == targetState.offset.x &&
-					maxCamera.offset.y == targetState.offset.y && maxCamera.offset.z == targetState.offset.z) {
+				// Ends in the frame after the one that passed moveTime and wrote the target values.
+				if(elapsed - Time.deltaTime > moveTime) {
 					Destroy(this);
 					return;
 				}
@@ -102,7 +103,8 @@ public class MaxCameraTransition : MonoBehaviour {
 				}
 				
 				elapsed += Time.deltaTime;
-				if(elapsed >= moveTime) {
+				// As above: the frame that reaches moveTime still writes the zero offset.
+				if(elapsed - Time.deltaTime >= moveTime) {
 					Destroy(this);
 					return;
 				}

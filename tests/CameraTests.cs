@@ -103,7 +103,8 @@ public class CameraTests
 		level.camera = camera;
 		Engine.Step(5);
 		Assert.NotNull(start.GetComponent<MaxCameraTransition>());
-		Assert.InRange(camera.offset.x, 1, 19.9f);
+		Near(start.offset * 0.2f, camera.offset);
+		Assert.Equal(6, camera.xDeg, 2);
 
 		Engine.Step(30);
 		Assert.Null(start.GetComponent<MaxCameraTransition>());
@@ -136,6 +137,43 @@ public class CameraTests
 		Assert.Same(cell.GetComponent<HexCellView>().transform, camera.target);
 		Assert.Null(camera.GetComponent<MaxCameraTransition>());
 		Near(Vector3.zero, camera.offset);
+
+		// A pan key held through a transition does not keep it running; the wheel then zooms once a frame.
+		Engine.PressKey(KeyCode.W);
+		camera.gameObject.AddComponent<MaxCameraTransition>().targetState = start;
+		Engine.Step(30);
+		Assert.Null(camera.GetComponent<MaxCameraTransition>());
+		Engine.SetAxis("Mouse ScrollWheel", 0.1f);
+		Engine.Step();
+		Assert.Equal(140, camera.desiredDistance, 2);
+	}
+
+	[Fact]
+	public void AHandPlacedCameraKeepsItsHeadingAndTargetWhenReenabledAndLeavesNoHandlerToAWaitingTransition()
+	{
+		Engine.Reset();
+		GameObject eye = new GameObject("Main Camera");
+		eye.transform.rotation = Quaternion.Euler(-20, -30, 0);
+		MaxCamera camera = eye.AddComponent<MaxCamera>();
+		Engine.Step();
+		Assert.Equal(-30, camera.xDeg, 2);
+		Assert.Equal(-20, camera.yDeg, 2);
+		Near(Quaternion.Euler(-20, -30, 0) * Vector3.forward, eye.transform.forward);
+
+		Transform target = camera.target;
+		camera.enabled = false;
+		MaxCameraState view = new GameObject("View").AddComponent<MaxCameraState>();
+		view.desiredDistance = 5;
+		int handlers = MaxCamera.CameraReady == null ? 0 : MaxCamera.CameraReady.GetInvocationList().Length;
+		view.gameObject.AddComponent<MaxCameraTransition>().targetState = view;
+		Engine.Step();
+		camera.enabled = true;
+		Engine.Step(30);
+		Assert.Null(view.GetComponent<MaxCameraTransition>());
+		Assert.Equal(0, camera.xDeg);
+		Assert.Same(target, camera.target);
+		Assert.Single(Engine.Scene, o => o.name == "Cam Target");
+		Assert.Equal(handlers, MaxCamera.CameraReady == null ? 0 : MaxCamera.CameraReady.GetInvocationList().Length);
 	}
 
 	[Fact]
