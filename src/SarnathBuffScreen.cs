@@ -40,6 +40,10 @@ public class SarnathBuffScreen : BaseMenu
 								});
 				}
 
+				void OnDestroy () {
+								Level.WaveComplete -= WaveCompleteHandler;
+				}
+
 				protected override Dictionary<string, MenuAction> DefineMenu ()
 				{
 								title="Wave Complete - Select an upgrade:";

@@ -408,6 +408,11 @@ public class ActionBarTests
 		Assert.Equal(0.002f, RenderSettings.fogDensity);
 		Engine.Step();
 		Assert.DoesNotContain(Engine.Drawn, l => l.Contains("+5%"));
+
+		// A destroyed screen no longer hears the waves.
+		Object.Destroy(buffs.gameObject);
+		Engine.Step();
+		Assert.Null(Level.WaveComplete);
 	}
 
 	[Fact]
