@@ -44,6 +44,9 @@ public class TutorialMessages : MonoBehaviour {
 	Dictionary<ConditionalMessage, bool> stepComplete = new Dictionary<ConditionalMessage, bool>();
 
 	bool started = false;
+	MaxCamera.MaxCameraEvent cameraReady;
+	TowerFunctionLibrary.TowerFunctionLibraryEvent libraryReady;
+	UnobtrusiveMessageManager.UnobtrusiveMessageManagerEvent managerReady;
 	/// <summary>
 	/// Each dependency is taken from the Inspector, then from its active instance, or else from its
 	/// ready event when that fires later.
@@ -51,7 +54,7 @@ public class TutorialMessages : MonoBehaviour {
 	void Start(){	
 		if (maxCamera == null){
 			if (MaxCamera.activeCamera == null){
-				MaxCamera.CameraReady += delegate(MaxCamera camera, System.EventArgs e) {
+				MaxCamera.CameraReady += cameraReady = delegate(MaxCamera camera, System.EventArgs e) {
 					this.maxCamera = camera;
 				};
 			} else {
@@ -62,7 +65,7 @@ public class TutorialMessages : MonoBehaviour {
 		
 		if (towerFunctionLibrary == null){
 			if (TowerFunctionLibrary.activeLibrary == null){
-				TowerFunctionLibrary.TowerFunctionLibraryReady += delegate(TowerFunctionLibrary library, System.EventArgs e) {
+				TowerFunctionLibrary.TowerFunctionLibraryReady += libraryReady = delegate(TowerFunctionLibrary library, System.EventArgs e) {
 					this.towerFunctionLibrary = library;
 				};
 			} else {
@@ -72,7 +75,7 @@ public class TutorialMessages : MonoBehaviour {
 		
 		if (manager == null){
 			if (UnobtrusiveMessageManager.activeUnobtrusiveMessageManager == null){
-				UnobtrusiveMessageManager.UnobtrusiveMessageManagerReady += delegate(UnobtrusiveMessageManager newManager, System.EventArgs e) {
+				UnobtrusiveMessageManager.UnobtrusiveMessageManagerReady += managerReady = delegate(UnobtrusiveMessageManager newManager, System.EventArgs e) {
 					this.manager = newManager;
 				};
 			} else {
@@ -81,6 +84,12 @@ public class TutorialMessages : MonoBehaviour {
 		}
 		
 
+	}
+
+	void OnDestroy(){
+		MaxCamera.CameraReady -= cameraReady;
+		TowerFunctionLibrary.TowerFunctionLibraryReady -= libraryReady;
+		UnobtrusiveMessageManager.UnobtrusiveMessageManagerReady -= managerReady;
 	}
 	
 	/// <summary>

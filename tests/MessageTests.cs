@@ -114,6 +114,11 @@ public class MessageTests
 	public void TheTutorialWelcomesStartsTheLevelAndClosesTheGibberellinsStepAfterFiveUses()
 	{
 		Engine.Reset();
+		// A tutorial destroyed before the others exist takes nothing from them.
+		TutorialMessages gone = new GameObject("Gone").AddComponent<TutorialMessages>();
+		Engine.Step();
+		Object.Destroy(gone.gameObject);
+		Engine.Step();
 		MaxCamera camera = new GameObject("Camera").AddComponent<MaxCamera>();
 		MaxCameraState startingState = new GameObject("Starting View").AddComponent<MaxCameraState>();
 		startingState.xDeg = 45;
@@ -146,6 +151,7 @@ public class MessageTests
 		}
 
 		Engine.Step(30);
+		Assert.True(gone.maxCamera is null && gone.towerFunctionLibrary is null && gone.manager is null);
 		Assert.Contains("Label (10,5,250,25) Welcome!", Engine.Drawn);
 		Assert.True(level.isStarted);
 		Assert.Equal(45, camera.xDeg);
