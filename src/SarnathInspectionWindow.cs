@@ -178,7 +178,7 @@ private void Draw ()
     if(description!=null && description.modeAndAttributeReplacementText
        !=string.Empty)
     {
-        GUI.Label(new Rect(cursor.x-5,cursor.y,boxSize.y-10,boxSize.y-10),description.modeAndAttributeReplacementText);
+        GUI.Label(new Rect(cursor.x-5,cursor.y,boxSize.x-10,boxSize.y-10),description.modeAndAttributeReplacementText);
     }
     else
     {

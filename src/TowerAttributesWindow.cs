@@ -40,7 +40,7 @@ public class TowerAttributesWindow : MonoBehaviour {
     private void GatherTowerStats()
     {
         //baseCalc
-        netDamage=0;
+        netDamage=range=coolDown=0;
         showModeTitle=false;
         if(tower.GetComponent<TowerModeManager>()!=null)
         {

@@ -327,6 +327,16 @@ public class ActionBarTests
 		Assert.False(modes.firingModes[0].rangeSphere.gameObject.active);
 		Engine.Step();
 		Assert.Contains("Label (105,663,70,25) 40.00", Engine.Drawn);
+
+		// A tower without modes has no range or cooldown; its replacement text spans the box.
+		Tower bare = new GameObject("bare").AddComponent<Tower>();
+		window.InspectedTowers = new List<Tower> { bare };
+		Engine.Step();
+		Assert.Contains("Label (105,678,70,25) 0", Engine.Drawn);
+		Assert.Contains("Label (105,693,70,25) 0", Engine.Drawn);
+		bare.gameObject.AddComponent<TowerDescription>().modeAndAttributeReplacementText = "Makes gold";
+		Engine.Step();
+		Assert.Contains("Label (30,638,290,90) Makes gold", Engine.Drawn);
 	}
 
 	[Fact]
