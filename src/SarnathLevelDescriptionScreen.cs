@@ -90,7 +90,7 @@ public class SarnathLevelDescriptionScreen : MonoBehaviour {
 			// A trophy counts as earned only when its key exists and holds 0.
 			if(PlayerPrefs.HasKey(key) && PlayerPrefs.GetInt(key) == 0){
 				trophiesShown++;
-				Texture2D trophyToShow = new Texture2D(0,0);
+				Texture2D trophyToShow = null;
 				switch(i){
 				case 0: trophyToShow = bronze; break;
 				case 1: trophyToShow = silver; break;

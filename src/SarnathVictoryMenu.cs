@@ -52,7 +52,7 @@ public class SarnathVictoryMenu : VictoryMenu {
 		}
 		else{
 			string difficultyString = string.Empty;
-			Texture2D trophyToShow = new Texture2D(0,0);
+			Texture2D trophyToShow = null;
 			switch(TowerGameSettings.difficultSetting){
 			case TowerGameSettings.DifficultySettings.Easy: difficultyString = "Bronze"; trophyToShow = bronze; break;
 			case TowerGameSettings.DifficultySettings.Normal: difficultyString = "Silver"; trophyToShow = silver; break;
