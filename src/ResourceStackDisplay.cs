@@ -26,9 +26,9 @@ public class ResourceStackDisplay : MonoBehaviour{
         int numDisplayed = 0;
         for ( int i = 0 ; i < resourcesToDisplay.Count ; i++ ) {
             // Draws one icon for each whole unit, up to maxToDisplay across all resources. A
-            // quantity of 2.5 still gives 3 loop passes.
+            // quantity of 2.5 still gives 3 loop passes; the third finds no third unit.
             for ( int j = 0 ; j < resourcesToDisplay[i].Quantity; j++) {
-                if ( numDisplayed < maxToDisplay && resourcesToDisplay[i].Available(1)) {
+                if ( numDisplayed < maxToDisplay && resourcesToDisplay[i].Available(j + 1)) {
                     GUIContent content = new GUIContent();
                     if (  !resourcesToDisplay[i].selected ) {
                         if ( resourcesToDisplay[i].icon != null  ) {

@@ -255,6 +255,14 @@ public class PlantGameTests
 		Assert.True(fruit.hasBeenHarvested);
 		Assert.Equal(1, apples.Quantity);
 		Assert.False(fruit);
+
+		// A stack shows an icon for each whole apple.
+		ResourceStackDisplay stack = new GameObject("Stack").AddComponent<ResourceStackDisplay>();
+		stack.resourcesToDisplay = new List<Resource> { apples };
+		stack.startingLayout = new Rect(10, 10, 40, 40);
+		apples.Quantity = 2.5f;
+		Engine.Step();
+		Assert.Equal(new[] { "Button (10,10,40,40) [Apple]", "Button (50,10,40,40) [Apple]" }, Engine.Drawn.Where(l => l.EndsWith("[Apple]")));
 	}
 
 	[Fact]
