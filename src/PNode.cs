@@ -208,9 +208,11 @@ public class PNode : MonoBehaviour {
 		branchDirection.Add(ps, g1.transform);
 		branchAngle.Add(ps, UnityEngine.Random.Range(.1f, .4f));
 
-        // Messanger can return null when no stem up the chain carries a HormonePlantMessenger.
+        // Messanger can return null when no stem up the chain carries a HormonePlantMessenger; the
+        // branch then grows at its set rates without hormones.
         HormonePlantMessenger messanger = stem.Messanger;
-        messanger.DefineMessangerForBranch(ps);
+        if (messanger != null)
+            messanger.DefineMessangerForBranch(ps);
 	}
 
 	public void CreateChild () {
@@ -221,7 +223,7 @@ public class PNode : MonoBehaviour {
 		stem.AddNode(n);
 
 		var p = transform.position;
-		p += transform.up * maxLength;
+		p += transform.up * maxLength * 2f;
 		n.isRoot = isRoot;
 		n.transform.position = p;
 		// The child starts with zero length and 80% of the parent's girth.
@@ -302,8 +304,9 @@ public class PNode : MonoBehaviour {
         transform.localScale = scale;
         var c = child.child;
         stem.nodes.Remove(child);
-        // Destroyed at once, so nothing in this frame touches the removed node; the grandchild is
-        // then rejoined to this node.
+        // Destroyed at once, with the joint on this node that held it, so nothing in this frame
+        // touches the removed node; the grandchild is then rejoined to this node.
+        DestroyImmediate(child.joint);
         DestroyImmediate(child.gameObject);
         child = c;
         c.parent = this;
@@ -318,15 +321,15 @@ public class PNode : MonoBehaviour {
 	/// </summary>
 	void CreateJoint () {	
 		var pos = transform.position;
-		// This rotation is computed before the move, and the node returns to it after the joint is
+		// This rotation is saved before the move, and the node returns to it after the joint is
 		// made.
-		var rot = Quaternion.Slerp (transform.localRotation, offset, offsetWeight);
+		var rot = transform.rotation;
 
 		rigidbody.isKinematic = true;
         var nP = parent.farEnd.transform.position;
 
         transform.position = nP;
-        transform.rotation = Quaternion.Slerp(transform.localRotation, offset, offsetWeight);
+        transform.rotation = rot;
 
 		joint = parent.gameObject.AddComponent<ConfigurableJoint>();
         if (!isRoot && parent.parent != null) {

@@ -16,8 +16,8 @@ public class PSeed : MonoBehaviour {
             GameObject t = (GameObject)GameObject.Instantiate(tree);
             var pos = rigidbody.transform.position;
             // The tree is placed on the terrain surface rather than at the point where the seed
-            // collided.
-            pos.y = terrain.SampleHeight(rigidbody.position);
+            // collided; the sampled height is relative to the terrain's own position.
+            pos.y = terrain.SampleHeight(rigidbody.position) + terrain.transform.position.y;
             t.transform.position = pos;
             // The component and the object are both turned off, so a second contact cannot spawn
             // another tree.

@@ -36,6 +36,7 @@ public class PlantTests
 			Engine.Step();
 
 		Assert.Equal(first.maxLength, first.transform.localScale.y);
+		Assert.True(first.child.transform.position == first.farEnd.transform.position);
 		Assert.Equal(0f, first.growthRate);
 		Assert.Empty(first.branches);
 		Assert.Same(first.child, stem.terminalNode);
@@ -95,5 +96,49 @@ public class PlantTests
 		Engine.Step(3);
 		Assert.True(branch.baseNode.isReady);
 		Assert.Equal(12 * 4 + 12 * 3, PlantMeshVertices());
+
+		// A stem with no messenger up its chain branches too, and grows on.
+		PStem bare = new GameObject("Bare").AddComponent<PStem>();
+		bare.stemChance = 1;
+		Engine.Step(2);
+		Engine.Step(10);
+		Assert.Single(bare.baseNode.branches);
+		Assert.NotNull(bare.baseNode.child);
+	}
+
+	[Fact]
+	public void ThickNodeMergesItsChildAndJoinsTheGrandchildAsItIs()
+	{
+		Engine.Reset();
+		PStem stem = new GameObject("Stem").AddComponent<PStem>();
+		Engine.Step(2);
+		PNode first = stem.baseNode;
+		while (first.transform.localScale.y <= first.maxLength)
+		{
+			PNode grandchild = first.child != null ? first.child.child : null;
+			Quaternion pose = grandchild != null ? grandchild.transform.rotation : Quaternion.identity;
+			Engine.Step();
+			if (first.child == grandchild && grandchild != null)
+				Assert.True(grandchild.transform.rotation == pose);
+		}
+		Assert.Same(first.child.rigidbody, first.GetComponent<ConfigurableJoint>().connectedBody);
+	}
+
+	[Fact]
+	public void SeedGrowsItsTreeOnTheSurfaceOfARaisedTerrain()
+	{
+		Engine.Reset();
+		GameObject ground = new GameObject("Terrain");
+		ground.AddComponent<Terrain>().terrainData = new TerrainData();
+		ground.AddComponent<TerrainCollider>();
+		ground.transform.position = new Vector3(0, 10, 0);
+		GameObject seed = new GameObject("Seed");
+		seed.AddComponent<Rigidbody>();
+		seed.AddComponent<SphereCollider>();
+		seed.AddComponent<PSeed>().tree = Engine.Prefab("Tree");
+		seed.transform.position = new Vector3(5, 12, 5);
+		Engine.Step(60);
+		Assert.False(seed.active);
+		Assert.Equal(10f, Engine.Scene.Single(go => go.name == "Tree(Clone)").transform.position.y);
 	}
 }
