@@ -97,12 +97,12 @@ public class PlantTests
 		Assert.True(branch.baseNode.isReady);
 		Assert.Equal(12 * 4 + 12 * 3, PlantMeshVertices());
 
-		// A stem with no messenger up its chain branches too, and grows on.
+		// A stem with no messenger up its chain makes its child in the step it branches.
 		PStem bare = new GameObject("Bare").AddComponent<PStem>();
 		bare.stemChance = 1;
 		Engine.Step(2);
-		Engine.Step(10);
-		Assert.Single(bare.baseNode.branches);
+		while (bare.baseNode.branches.Count == 0)
+			Engine.Step();
 		Assert.NotNull(bare.baseNode.child);
 	}
 
@@ -111,6 +111,7 @@ public class PlantTests
 	{
 		Engine.Reset();
 		PStem stem = new GameObject("Stem").AddComponent<PStem>();
+		stem.offsetWeight = .13f;
 		Engine.Step(2);
 		PNode first = stem.baseNode;
 		while (first.transform.localScale.y <= first.maxLength)
