@@ -42,7 +42,7 @@ public class ActionPreviews : Dictionary<string, ActionDescription>
 	this.Add(ActionPreviews.FIRESEED, new ActionDescription(fireSeedPreview.Draw));
 
     iceSeedPreview = new PreviewWindow();
-    iceSeedPreview.key = FIRESEED;
+    iceSeedPreview.key = ICESEED;
     iceSeedPreview.resourceDescription = "$";
     iceSeedPreview.description = "The seed of the ice tower, and area of effect tower which slows oncomming enemies.";
     iceSeedPreview.cost = "10";
@@ -60,7 +60,7 @@ public class ActionPreviews : Dictionary<string, ActionDescription>
 	this.Add(ActionPreviews.AUXINS, new ActionDescription(auxinPreview.Draw));
 
     gibberellinsPreview = new PreviewWindow();
-    gibberellinsPreview.key = FIRESEED;
+    gibberellinsPreview.key = GIBBERELLINS;
     gibberellinsPreview.resourceDescription = "$";
     gibberellinsPreview.description = "Plant hormone which causes seeds to germinate.";
     gibberellinsPreview.cost = "25";
@@ -69,7 +69,7 @@ public class ActionPreviews : Dictionary<string, ActionDescription>
 	this.Add(ActionPreviews.GIBBERELLINS, new ActionDescription(gibberellinsPreview.Draw));
 
     inspectionPreview = new PreviewWindow();
-    inspectionPreview.key = FIRESEED;
+    inspectionPreview.key = INSPECT;
     inspectionPreview.description = "Inspect land, plants, and enemies.";
     inspectionPreview.padding = 5;
 

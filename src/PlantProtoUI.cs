@@ -162,9 +162,9 @@ public class PlantProtoUI : MonoBehaviour
 		foreach(KeyValuePair<string, CellSelection.SelectionEvent> pair in actions)
 		{
 			// Seeds were drawn above with their own layout, so only hormone and Inspect buttons
-			// are built here.
+			// are built here; Inspect is added back only after a hormone, not after itself.
 			if(!seedLayouts.Keys.Contains(pair.Key))
-				if(BuildActionButton(pair.Key))
+				if(BuildActionButton(pair.Key) && pair.Key != "Inspect")
 				{
 					cellSelectionController.ClickAction += actions["Inspect"];
 				}

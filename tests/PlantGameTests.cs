@@ -311,6 +311,10 @@ public class PlantGameTests
 
 		Press(70, 11);
 		Assert.True(screen.level.isStarted);
+
+		// Inspect chosen alone runs once a click.
+		Press(70, 240);
+		Assert.Single(s.selection.ClickAction.GetInvocationList());
 	}
 
 	[Fact]
