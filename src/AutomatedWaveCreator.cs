@@ -385,9 +385,9 @@ public class AutomatedWaveCreator : MonoBehaviour {
 		// gives 0.5 < 3 − 1, so numberModFactor becomes 1.5 and the loop stops.
 		while(defaultDifficulty != waveDifficulty) {
 			// Randomly select a modifier to adust the difficuty of the wave
-			int modifier= randomNumberGenerator.Next(3);
+			int modifier= randomNumberGenerator.Next(4);
 
-			if(continuityCheck > 10) {
+			if(++continuityCheck > 10) {
 				modifier= 0;
 			}
 
@@ -470,15 +470,16 @@ public class AutomatedWaveCreator : MonoBehaviour {
 
 					// If the change in HP required exceeds the remaining change in modifier value
 					if(wavediffRemaining < HPModFactor - minHPFactor) {
-						// HP can drop no lower than 0.01. Any remainder beyond that is left for
-						// another pass.
+						// HP can drop no lower than 0.01.
 						HPModFactor-= wavediffRemaining;
 
 						// Set the wave diff remaining to be 0
 						defaultDifficulty= waveDifficulty;
 					}
 					else {
-						defaultDifficulty-= HPModFactor - minHPFactor;
+						// Past ten passes only HP is tried, so at its floor the wave is as easy as
+						// it can be made and the remainder is dropped.
+						defaultDifficulty= continuityCheck > 10 ? waveDifficulty : defaultDifficulty - (HPModFactor - minHPFactor);
 						HPModFactor= minHPFactor;
 					}
 					break;

@@ -205,7 +205,7 @@ public class WaveTests
 		Assert.Equal(new Wave[] { linked, other, group }, completed);
 	}
 
-	static string GenerateNormalLevel(out Level level)
+	static string GenerateNormalLevel(out Level level, float rating = 1)
 	{
 		Engine.Reset();
 		TowerGameSettings.difficultSetting = TowerGameSettings.DifficultySettings.Normal;
@@ -217,7 +217,11 @@ public class WaveTests
 		table.shineDogPrefab = EnemyPrefab("ShineDog", 500);
 		table.blueZombiePrefab = EnemyPrefab("BlueZombie", 30);
 		foreach (Enemy enemy in new[] { table.swarmPrefab, table.littleBluePrefab, table.bigRedPrefab, table.shineDogPrefab })
-			enemy.gameObject.AddComponent<EnemyDifficultyMetadata>().defaultNumberPerWave = 4;
+		{
+			EnemyDifficultyMetadata data = enemy.gameObject.AddComponent<EnemyDifficultyMetadata>();
+			data.defaultNumberPerWave = 4;
+			data.defaultDifficultyRating = rating;
+		}
 		table.littleBluePrefab.GetComponent<EnemyDifficultyMetadata>().startingSpawnChance = 0.5f;
 		table.shineDogPrefab.GetComponent<EnemyDifficultyMetadata>().isBoss = true;
 		level = new GameObject("Level").AddComponent<Level>();
@@ -226,7 +230,7 @@ public class WaveTests
 		creator.level = level;
 		creator.generatorSeed = 3;
 		Link(cells, level);
-		Engine.Step(2);
+		Assert.True(System.Threading.Tasks.Task.Run(() => Engine.Step(2)).Wait(10000), "generation hangs");
 
 		Assert.False(creator.gameObject.active);
 		return string.Join("|", level.waves.Cast<WaveGroup>().SelectMany(g => g.waves).Cast<WaveGroup>().Select(sub =>
@@ -250,11 +254,19 @@ public class WaveTests
 		System.Func<Wave, float> strength = g => ((WaveGroup)g).waves.Cast<WaveGroup>().SelectMany(s => s.waves)
 			.Sum(w => w.HPBonus * w.enemyPrototype.HP * w.timing.Count);
 		Assert.True(strength(level.waves[17]) > 4 * strength(level.waves[0]));
+		// Some waves take part of their difficulty as a smaller reward.
+		List<Wave> standard = level.waves.Cast<WaveGroup>().SelectMany(g => g.waves).Cast<WaveGroup>().SelectMany(s => s.waves).ToList();
+		Assert.Contains(standard, w => w.resourceBonus != Mathf.Log(w.HPBonus + 1, 1.7f));
 
 		Assert.Equal(first, GenerateNormalLevel(out level));
 		level.StartLevel();
 		Engine.Step(5);
 		Assert.NotEmpty(Alive());
+
+		// Prototypes rated far above the early waves: those waves bottom out at the lowest HP.
+		GenerateNormalLevel(out level, 5);
+		Assert.Equal(18, level.waves.Count);
+		Assert.All(((WaveGroup)level.waves[0]).waves.Cast<WaveGroup>().SelectMany(s => s.waves), w => Assert.Equal(0.01f, w.HPBonus));
 	}
 
 	[Fact]
