@@ -59,13 +59,15 @@ public class Level : MonoBehaviour {
 		// With automated generation, initialisation waits for the static WavesCreated event.
 		// Otherwise waves count as ready at once.
 		if(isUsingAutomatedWaveGeneration) {
-			AutomatedWaveCreator.WavesCreated += delegate() {
-				wavesGenerated = true;
-			};
+			AutomatedWaveCreator.WavesCreated += WavesCreatedHandler;
 		}
 		else {
 			wavesGenerated= true;
 		}
+	}
+
+	private void WavesCreatedHandler() {
+		wavesGenerated = true;
 	}
 
 	void Init() {
@@ -218,8 +220,7 @@ public class Level : MonoBehaviour {
 
 	private void CreateBase() {
 
-		// baseReady is set only once the base cell exists. LoadTowers runs on every call, whether
-		// the cell exists or not.
+		// baseReady is set, and the saved towers loaded, only once the base cell exists.
 		if(grid.cells != null && grid.cells[(int)baseIndex.x][(int)baseIndex.y] != null) {
 			if(createsBase) {
 				HexCell baseCell= grid.cells[(int)baseIndex.x][(int)baseIndex.y].GetComponent<HexCell>();
@@ -235,9 +236,9 @@ public class Level : MonoBehaviour {
 			}
 
 			baseReady= true;
-		}
 
-		LoadTowers();
+			LoadTowers();
+		}
 	}
 
 	private void LoadTowers() {
@@ -269,5 +270,9 @@ public class Level : MonoBehaviour {
 	private void OnDisable() {
 		activeEnemyDictionary = new Dictionary<int, Enemy>();
 		activeLevels= new List<Level>();
+	}
+
+	private void OnDestroy() {
+		AutomatedWaveCreator.WavesCreated -= WavesCreatedHandler;
 	}
 }

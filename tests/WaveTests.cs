@@ -85,6 +85,9 @@ public class WaveTests
 		Link(new List<SpawnCell> { spawn }, level);
 		DestinationCell destination = new GameObject("Destination").AddComponent<DestinationCell>();
 		destination.baseType = "Base";
+		grid.gameObject.active = false; // the grid is built a few frames after the level
+		Engine.Step(3);
+		grid.gameObject.active = true;
 		Engine.Step(2);
 
 		Assert.Same(spawn, SpawnCell.activeSpawnCells.Single());
