@@ -240,6 +240,8 @@ public class WaveTests
 			string.Join(",", sub.waves.Select(w => w.enemyPrototype.name + "x" + w.timing.Count + "@" + w.timing[0] + "*" + w.HPBonus + "+" + w.resourceBonus))));
 	}
 
+	static WeakReference GeneratedLevel() { Level level; GenerateNormalLevel(out level); return new WeakReference(level); }
+
 	[Fact]
 	public void GeneratedNormalLevelHasEighteenGroupsSpacedByFortyFiveSecondsAndTheSameForOneSeed()
 	{
@@ -270,6 +272,13 @@ public class WaveTests
 		GenerateNormalLevel(out level, 5);
 		Assert.Equal(18, level.waves.Count);
 		Assert.All(((WaveGroup)level.waves[0]).waves.Cast<WaveGroup>().SelectMany(s => s.waves), w => Assert.Equal(0.01f, w.HPBonus));
+
+		// A destroyed level is not kept by the creator's static event.
+		WeakReference destroyed = GeneratedLevel();
+		Engine.Reset();
+		GC.Collect();
+		GC.WaitForPendingFinalizers();
+		Assert.False(destroyed.IsAlive);
 	}
 
 	[Fact]
