@@ -153,9 +153,9 @@ public class LevelStatusHandler : MonoBehaviour
 	
 	void SaveCompletionInfo()
 	{
-		// Overwrites only when no value exists or the stored count is lower, so the highest
+		// Overwrites only when no value exists or the stored count is higher, so the lowest
 		// continue count is the one kept.
-		if(!PlayerPrefs.HasKey(LevelNameDifficultyString) || PlayerPrefs.GetInt(LevelNameDifficultyString) < ContinuesUsed)
+		if(!PlayerPrefs.HasKey(LevelNameDifficultyString) || PlayerPrefs.GetInt(LevelNameDifficultyString) > ContinuesUsed)
 		{
 			PlayerPrefs.SetInt(LevelNameDifficultyString, ContinuesUsed);
 		}

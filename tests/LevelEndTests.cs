@@ -180,12 +180,12 @@ public class LevelEndTests
 	}
 
 	[Fact]
-	public void ALowerStoredContinueCountIsReplacedAndAHigherOneKept()
+	public void AHigherStoredContinueCountIsReplacedAndALowerOneKept()
 	{
 		int victories;
-		Assert.Equal(2, WinByBossWithStored(1, out victories));
+		Assert.Equal(2, WinByBossWithStored(3, out victories));
 		Assert.Equal(1, victories);
-		Assert.Equal(3, WinByBossWithStored(3, out victories));
+		Assert.Equal(1, WinByBossWithStored(1, out victories));
 	}
 
 	static int builds;
