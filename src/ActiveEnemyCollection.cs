@@ -12,6 +12,10 @@ public class ActiveEnemyCollection : MonoBehaviour {
         SpawnCell.SpecificEnemySpawnAnywhere += EnemySpawned;
     }
 
+    private void OnDestroy() {
+        SpawnCell.SpecificEnemySpawnAnywhere -= EnemySpawned;
+    }
+
     private void EnemySpawned( Enemy enemy, EventArgs e) {
         enemy.Died += EnemyDied;
         // Only enemies that died are taken off; an enemy destroyed without dying stays in the

@@ -17,6 +17,10 @@ public class SarnathResourceBonusHandler : MonoBehaviour {
         Level.WaveComplete += new LevelStatusEvent(WaveCompleteHandler);
     }
 
+    private void OnDestroy() {
+        Level.WaveComplete -= new LevelStatusEvent(WaveCompleteHandler);
+    }
+
     /// <summary>
     /// Odd-numbered waves raise both the maximum and the current quantity by levelRewardQuantity,
     /// so the resource never goes above its new maximum because of the bonus.

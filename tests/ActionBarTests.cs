@@ -432,5 +432,12 @@ public class ActionBarTests
 		Assert.Equal(new List<float> { 50, 50 }, awarded);
 		Assert.Equal(1100, gold.maxQuantity, 3);
 		Assert.Equal(600, gold.Quantity, 3);
+
+		// A destroyed handler awards nothing on later waves.
+		Object.Destroy(bonus.gameObject);
+		Engine.Step();
+		for (int i = 0; i < 2; i++) Level.WaveComplete?.Invoke(level, null);
+		Assert.Equal(2, awarded.Count);
+		Assert.Equal(1100, gold.maxQuantity, 3);
 	}
 }

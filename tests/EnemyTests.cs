@@ -110,6 +110,12 @@ public class EnemyTests
 		Assert.Equal(0, money.Quantity);
 		Assert.Empty(collection.activeEnemies);
 		Assert.Single(Engine.Scene, go => go.name == "Explosion(Clone)");
+
+		// A destroyed collection no longer hears of spawns.
+		Object.Destroy(collection.gameObject);
+		Engine.Step();
+		spawn.Spawn(prototype);
+		Assert.Empty(collection.activeEnemies);
 	}
 
 	[Fact]
