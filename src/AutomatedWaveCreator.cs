@@ -178,12 +178,20 @@ public class AutomatedWaveCreator : MonoBehaviour {
 				Where(enemy => enemy.GetComponent<EnemyDifficultyMetadata>() != null && !enemy.GetComponent<EnemyDifficultyMetadata>().isBoss)
 				.Select(enemy => enemy.GetComponent<EnemyDifficultyMetadata>()).ToList();
 
+			// Boss enemies with metadata become the candidates for boss waves.
+			availableBossPrototypes= Level.activeEnemyDictionary.Values
+				.Where(enemy => enemy.GetComponent<EnemyDifficultyMetadata>() != null && enemy.GetComponent<EnemyDifficultyMetadata>().isBoss)
+				.Select(enemy => enemy.GetComponent<EnemyDifficultyMetadata>()).ToList();
+
 			Debug.Log(availableBossPrototypes.Count);
 
 			// Each prototype starts at its own startingSpawnChance. Add throws if the same
 			// metadata appears twice.
 			foreach(EnemyDifficultyMetadata metadata in availableEnemyPrototypes) {
 				spawnChance.Add(metadata, metadata.startingSpawnChance);
+			}
+			foreach(EnemyDifficultyMetadata metadata in availableBossPrototypes) {
+				bossSpawnChance.Add(metadata, metadata.startingSpawnChance);
 			}
 
 			Generate();
@@ -224,6 +232,7 @@ public class AutomatedWaveCreator : MonoBehaviour {
 				if(bossesAvaivable && (sinceLastBoss == desiredBossSpacing || i == waveCount - 1)) {
 					// Select a boss wave
 					SelectBossWave(ref waveList, ref timingList);
+					sinceLastBoss= 0;
 				}
 				else {
 					float waveDifficulty= currentDifficulty;
@@ -570,6 +579,39 @@ public class AutomatedWaveCreator : MonoBehaviour {
 		return standardWave;
 	}
 
+	/// <summary>
+	/// A boss wave is shaped like a standard group: one subgroup per active spawn cell, each holding
+	/// one wave of a single boss. The boss is picked by accumulated chance, as in SelectStandardWave.
+	/// </summary>
 	private void SelectBossWave(ref List<Wave> waveList, ref List<float> timingList) {
+		EnemyDifficultyMetadata selectedBoss= availableBossPrototypes[0];
+		foreach(EnemyDifficultyMetadata boss in availableBossPrototypes) {
+			if(bossSpawnChance[boss] > bossSpawnChance[selectedBoss]) {
+				selectedBoss= boss;
+			}
+			bossSpawnChance[boss]+= boss.spawnChanceIncreasePerWave * (float)randomNumberGenerator.NextDouble();
+		}
+		bossSpawnChance[selectedBoss]= 0;
+
+		GameObject waveGroupObject= new GameObject("BossWaveGroup:" + waveList.Count);
+		waveGroupObject.transform.parent= this.transform;
+		WaveGroup waveGroup= waveGroupObject.AddComponent<WaveGroup>();
+		waveGroup.waves= new List<Wave>();
+
+		foreach(SpawnCell cell in SpawnCell.activeSpawnCells) {
+			GameObject bossWaveObject= new GameObject("boss wave: " + waveInProgress);
+			bossWaveObject.transform.parent= this.transform;
+			Wave bossWave= bossWaveObject.AddComponent<Wave>();
+			bossWave.enemyPrototype= selectedBoss.GetComponent<Enemy>();
+			bossWave.cell= cell;
+			bossWave.timing= new List<float> { 0 };
+
+			WaveGroup subWaveGroup= new GameObject("BossWaveGroup:" + waveList.Count + ":" + SpawnCell.activeSpawnCells.IndexOf(cell)).AddComponent<WaveGroup>();
+			subWaveGroup.waves= new List<Wave> { bossWave };
+			waveGroup.waves.Add(subWaveGroup);
+		}
+
+		waveList.Add(waveGroup);
+		timingList.Add(timingList.Count * timeBetweenWaves);
 	}
 }

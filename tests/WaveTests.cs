@@ -254,13 +254,16 @@ public class WaveTests
 			Assert.Equal(2, group.waves.Count);
 			Assert.All(group.waves.Cast<WaveGroup>(), sub => Assert.InRange(sub.waves.Count, 1, 3));
 		}
-		Assert.DoesNotContain("ShineDog", first);
 		Assert.DoesNotContain("BlueZombie", first);
-		System.Func<Wave, float> strength = g => ((WaveGroup)g).waves.Cast<WaveGroup>().SelectMany(s => s.waves)
-			.Sum(w => w.HPBonus * w.enemyPrototype.HP * w.timing.Count);
-		Assert.True(strength(level.waves[17]) > 4 * strength(level.waves[0]));
+		System.Func<Wave, List<Wave>> spawned = g => ((WaveGroup)g).waves.Cast<WaveGroup>().SelectMany(s => s.waves).ToList();
+		// The boss comes alone from each cell on the tenth and the last wave.
+		for (int i = 0; i < 18; i++)
+			Assert.Equal(i == 9 || i == 17, spawned(level.waves[i]).Any(w => w.enemyPrototype.name == "ShineDog"));
+		Assert.Equal(new[] { "ShineDogx1", "ShineDogx1" }, spawned(level.waves[17]).Select(w => w.enemyPrototype.name + "x" + w.timing.Count));
+		System.Func<Wave, float> strength = g => spawned(g).Sum(w => w.HPBonus * w.enemyPrototype.HP * w.timing.Count);
+		Assert.True(strength(level.waves[16]) > 4 * strength(level.waves[0]));
 		// Some waves take part of their difficulty as a smaller reward.
-		List<Wave> standard = level.waves.Cast<WaveGroup>().SelectMany(g => g.waves).Cast<WaveGroup>().SelectMany(s => s.waves).ToList();
+		List<Wave> standard = level.waves.Where((g, i) => i != 9 && i != 17).SelectMany(spawned).ToList();
 		Assert.Contains(standard, w => w.resourceBonus != Mathf.Log(w.HPBonus + 1, 1.7f));
 
 		Assert.Equal(first, GenerateNormalLevel(out level));
