@@ -51,8 +51,8 @@ public void Start()
 		});
 	}
 	
-	// Icons and actions are padded with nulls to exactly numberOfButtons entries so slot indexing
-	// in OnGUI and Update stays in range.
+	// Icons, actions and hover actions without exactly numberOfButtons entries are replaced by that
+	// many nulls, so slot indexing in OnGUI and Update stays in range.
 	if(icons==null||icons.Count!=numberOfButtons)
 	{
 		icons=new List<Texture2D>(numberOfButtons);
@@ -67,6 +67,14 @@ public void Start()
 		for(int i=0;i<numberOfButtons;i++)
 		{
 			actions.Add(null);
+		}
+	}
+	if(hoverActions==null||hoverActions.Count!=numberOfButtons)
+	{
+		hoverActions=new List<MenuAction>(numberOfButtons);
+		for(int i=0;i<numberOfButtons;i++)
+		{
+			hoverActions.Add(null);
 		}
 	}
 	if(keys==null||keys.Count!=numberOfButtons)

@@ -224,6 +224,16 @@ public class ActionBarTests
 	}
 
 	[Fact]
+	public void BarWithoutHoverActionsDrawsAllItsButtonsUnderTheMouse()
+	{
+		Engine.Reset();
+		new GameObject("bar").AddComponent<ActionBar>();
+		Engine.MoveMouse(300, 28);
+		Engine.Step(2);
+		Assert.Equal(10, Engine.Drawn.Count(l => l.StartsWith("Button (")));
+	}
+
+	[Fact]
 	public void PreviewStandsOnTheSelectedCellHidesOverATowerAndNeverFires()
 	{
 		BuildLevel();
