@@ -18,6 +18,7 @@ public class CountdownSequence : MonoBehaviour {
     public bool useTimeSinceStartup;
     public float elapsed;
     private float scriptStartTime;
+    private float scriptStartGameTime;
 
     private void Awake() {
         _boxLayout = boxLayout;
@@ -37,6 +38,7 @@ public class CountdownSequence : MonoBehaviour {
         _boxLayout = boxLayout;
        
         scriptStartTime = Time.realtimeSinceStartup;
+        scriptStartGameTime = Time.time;
     }
 
     public void OnDisable() {
@@ -46,11 +48,11 @@ public class CountdownSequence : MonoBehaviour {
 
 	public void OnGUI () {
         // realtimeSinceStartup ignores Time.timeScale, so the count keeps going while the game is
-        // paused; deltaTime adds up only while time runs.
+        // paused; Time.time advances only while time runs. Both count from the last OnEnable.
         if ( useTimeSinceStartup ) {
             elapsed = Time.realtimeSinceStartup - scriptStartTime;
         } else {
-            elapsed += Time.deltaTime;
+            elapsed = Time.time - scriptStartGameTime;
         }
 
         //box

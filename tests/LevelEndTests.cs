@@ -117,6 +117,24 @@ public class LevelEndTests
 	}
 
 	[Fact]
+	public void CountdownOnGameTimeStartsAgainWhenEnabledAgain()
+	{
+		Engine.Reset();
+		CountdownSequence countdown = new GameObject("Countdown").AddComponent<CountdownSequence>();
+		countdown.startCount = 1;
+		int completed = 0;
+		countdown.CountDownComplete += () => completed++;
+		Engine.Step(52);
+		Assert.Equal(1, completed);
+		Assert.False(countdown.enabled);
+
+		countdown.enabled = true;
+		Engine.Step(25);
+		Assert.Equal(1, completed);
+		Assert.Contains("Label (0,0,0,0) 1", Engine.Drawn);
+	}
+
+	[Fact]
 	public void EmptyHealthWithoutAContinueIsDefeat()
 	{
 		Engine.Reset();
