@@ -145,6 +145,14 @@ public class GraphicWaveCountDown : UnobtrusiveMessage
                 // Count the enemies in this wave
                 numLines = enemyNumbersInCurrentWave.Count;
             }
+            else
+            {
+                // A single wave is one line: its enemy, count and bonuses.
+                enemyNumbersInCurrentWave = new Dictionary<Enemy, int>() { { nextWave.EnemyPrototype, nextWaveCount } };
+                enemyHPInCurrentWave = new Dictionary<Enemy, float>() { { nextWave.EnemyPrototype, nextWave.HPBonus } };
+                enemyResourceInCurrentWave = new Dictionary<Enemy, float>() { { nextWave.EnemyPrototype, nextWave.resourceBonus } };
+                numLines = 1;
+            }
 
         }
         else
@@ -169,8 +177,8 @@ public class GraphicWaveCountDown : UnobtrusiveMessage
             // Render descriptions here
             Vector2 cursor = startingCursor;
 
-            // Every prototype has an entry in all three dictionaries, because ParseWaveGroup adds
-            // them together.
+            // Every prototype has an entry in all three dictionaries, because they are filled
+            // together.
             foreach (Enemy enemy in enemyNumbersInCurrentWave.Keys)
             {
                 DrawEnemyLine(enemy, enemyNumbersInCurrentWave[enemy], cursor, 

@@ -325,6 +325,12 @@ public class WaveTests
 		finally { Console.SetOut(console); }
 		Assert.DoesNotContain("Exception", output.ToString());
 		Assert.Equal(2, Engine.Drawn.Count(l => l == "Label (10,0,250,25) Wave 2 of 2"));
+		Assert.Contains("Label (10,25,250,65) : \n2 Big Reds\nHP: 100", Engine.Drawn);
+		Gui.Click(100, 10); // the graphic body rolls out with the single wave's line only
+		Engine.Step(30);
+		Assert.Contains("Box (35,0,20,15) [Big RedIcon]", Engine.Drawn);
+		Assert.Contains("Label (0,0,30,15) 2", Engine.Drawn);
+		Assert.DoesNotContain("Box (35,0,20,15) [SwarmIcon]", Engine.Drawn);
 		float stopped = level.ElapsedTime;
 		Engine.Step(10);
 		Assert.Equal(stopped, level.ElapsedTime);
