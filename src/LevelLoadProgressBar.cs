@@ -16,6 +16,8 @@ public class LevelLoadProgressBar : MonoBehaviour {
 	public float barHeight = 25;
 	public float barWidth = 150;
 	
+	private bool loadStarted;
+	
 	// Use this for initialization
 	void Start () {
 	
@@ -45,9 +47,9 @@ public class LevelLoadProgressBar : MonoBehaviour {
 		
 		GUI.enabled = true;
 		
-		// Runs on every GUI event, so LoadLevelAsync may be called repeatedly once the level can
-		// be loaded.
-		if (Application.CanStreamedLevelBeLoaded(levelName)) {
+		// The load starts once, as soon as the level can be loaded; later GUI events only draw.
+		if (!loadStarted && Application.CanStreamedLevelBeLoaded(levelName)) {
+			loadStarted = true;
 			Application.LoadLevelAsync(levelName);
 		}
 	}
