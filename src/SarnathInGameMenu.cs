@@ -27,14 +27,14 @@ public class SarnathInGameMenu : BaseMenu {
 		inGameMenu.Add("Quick Guide",new MenuAction( ()=>{TutorialSequence.activeSequence.enabled = true;} ));
 		// Reset the time scale before loading, otherwise the new scene starts paused.
 		inGameMenu.Add("Restart Level",new MenuAction( ()=> {Time.timeScale = 1f; Application.LoadLevel(Application.loadedLevelName);} ));
-		inGameMenu.Add("Return to Menu",new MenuAction( () => {Time.timeScale = 1f; Application.LoadLevelAsync("SarnathMainMenu");}));
+		inGameMenu.Add("Return to Menu",new MenuAction( () => {Time.timeScale = 1f; Hide(); Application.LoadLevelAsync("SarnathMainMenu");}));
 		return inGameMenu;
 	}
 	
 	public void OnGUI()
 	{
 		// Game time stays frozen for as long as this menu draws; every exit that leaves the scene
-		// sets the time scale back to 1 first.
+		// sets the time scale back to 1 first, and the asynchronous one hides the menu too.
 		Time.timeScale = 0f;
 		base.OnGUI();
 	}
