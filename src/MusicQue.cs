@@ -41,6 +41,8 @@ public class MusicQue : MonoBehaviour {
                 WWW download = new WWW(path + file);
                 Debug.Log("download started : " + path + file);
                 yield return download;
+                // A failed download is skipped, not cached; a later scene tries it again.
+                if (!string.IsNullOrEmpty(download.error)) continue;
                 clips.Add(file, download.oggVorbis);
 
                 if (!songInProgress) {
@@ -64,6 +66,8 @@ public class MusicQue : MonoBehaviour {
     }
 
     public static void StartPlaying() {
+        // Before any track has downloaded there is nothing to play; the first download starts it.
+        if (clips.Count == 0) return;
         songStartTime = Time.realtimeSinceStartup;
         songInProgress = true;
         AudioClip clip = PickNextClip();

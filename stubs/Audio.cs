@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's audio and WWW: not Unity. Audio output is not played: a source
 // is playing from Play until its clip's length has passed; the listener's volume is stored. WWW
-// fetches file:// and http:// URLs for real.
+// fetches file:// and http:// URLs for real; a failed fetch is told in its error.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -50,6 +50,7 @@ namespace UnityEngine
 
 		public bool isDone { get { return download.IsCompleted; } }
 		public byte[] bytes { get { return download.IsCompletedSuccessfully ? download.Result : new byte[0]; } }
+		public string error { get { return download.IsFaulted ? download.Exception.GetBaseException().Message : download.IsCanceled ? "Request cancelled" : null; } }
 		public AudioClip oggVorbis { get { return new AudioClip { name = Path.GetFileName(url), bytes = bytes, length = OggLength(bytes) }; } }
 
 		// An Ogg Vorbis stream's length: the last page's granule position over the sample rate.

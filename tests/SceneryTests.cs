@@ -227,6 +227,25 @@ public class SceneryTests
 	}
 
 	[Fact]
+	public void MusicQueSkipsATrackThatFailsAndUnmutesBeforeAnyTrackIsIn()
+	{
+		Engine.Reset();
+		MusicQue queue = Music();
+		Engine.Step();
+		queue.GetComponent<SoundController>().ToggleGlobalMute();
+		queue.GetComponent<SoundController>().ToggleGlobalMute();
+		Assert.Equal(1, AudioListener.volume);
+
+		Engine.Reset();
+		queue = Music(("only.ogg", 1));
+		queue.fileNames.Insert(0, "missing.ogg");
+		AudioSource source = queue.GetComponent<AudioSource>();
+		StepUntil(() => source.isPlaying);
+		for (int frame = 0; frame < 60; frame++, Engine.Step())
+			Assert.Equal("only.ogg", source.clip.name);
+	}
+
+	[Fact]
 	public void MuteButtonTogglesTheSoundOnAClickAndShowsItsIcon()
 	{
 		Engine.Reset();
