@@ -33,6 +33,10 @@ public class SarnathConditionalMessageHandler : CondtionalMessageHandler {
         bonusHandler.BonusAwarded += BonusReward;
     }
 
+    private void OnDestroy() {
+        Level.WaveComplete -= new LevelStatusEvent(WaveCompleteHandler);
+    }
+
     private void BonusReward(SarnathResourceBonusHandler handler, System.EventArgs e) {
         if (e is BonusAwardReport) {
             BonusAwardReport report = (BonusAwardReport)e;

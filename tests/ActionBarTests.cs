@@ -444,6 +444,12 @@ public class ActionBarTests
 		bonus.levelRewardQuantity = 50;
 		List<float> awarded = new List<float>();
 		bonus.BonusAwarded += (handler, e) => awarded.Add(((BonusAwardReport)e).quantity);
+		SarnathConditionalMessageHandler messages = bonus.gameObject.AddComponent<SarnathConditionalMessageHandler>();
+		messages.manager = bonus.gameObject.AddComponent<UnobtrusiveMessageManager>();
+		messages.inspectionWindow = window;
+		messages.bonusHandler = bonus;
+		messages.quadDamageAbility = Ability<QuadDamage>("quad damage", gold);
+		messages.scorchedEarth = Ability<TargetedAbility>("scorched earth", gold);
 		Engine.Step();
 		gold.Quantity = 500;
 
@@ -458,9 +464,10 @@ public class ActionBarTests
 		Assert.Equal(1100, gold.maxQuantity, 3);
 		Assert.Equal(600, gold.Quantity, 3);
 
-		// A destroyed handler awards nothing on later waves.
+		// A destroyed handler awards and shows nothing on later waves.
 		Object.Destroy(bonus.gameObject);
 		Engine.Step();
+		Assert.Null(Level.WaveComplete);
 		for (int i = 0; i < 2; i++) Level.WaveComplete?.Invoke(level, null);
 		Assert.Equal(2, awarded.Count);
 		Assert.Equal(1100, gold.maxQuantity, 3);
