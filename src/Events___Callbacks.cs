@@ -17,7 +17,6 @@ public delegate void WaveEvent(Wave wave, EventArgs e);
 
 public delegate void PathEvent(GameObject sender, EventArgs e);
 
-[AddComponentMenu("HexTower/Levels/Level")]
 public delegate void LevelStatusEvent(Level level, EventArgs e);
 
 /// <summary>
