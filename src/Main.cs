@@ -3,9 +3,7 @@ using UnityEngine;
 public class Main : MonoBehaviour {
 
 	public void Start() {
-		// Builds the grid and defines its cells at start-up.
-		HexGrid grid= new HexGrid();
-
-		grid.DefineCells();
+		// Builds the grid on this object at start-up; its Start defines the cells.
+		gameObject.AddComponent<HexGrid>();
 	}
 }

@@ -24,6 +24,7 @@ public class StartTests
 		GameObject outlines = Engine.Scene.Single(go => go.GetComponent<CellOutlineManager>() != null);
 		Assert.Equal(4680, outlines.GetComponent<MeshFilter>().mesh.vertexCount);
 		HexGrid grid = (HexGrid)outlines.GetComponent<CellOutlineManager>().RenderComplete.Target;
+		Assert.Same(grid.gameObject, CellAt(cells, 5, 7).transform.parent.gameObject);
 		Assert.Equal(-24f, grid.bounds.x, 2);
 		Assert.Equal(-20.78f, grid.bounds.y, 2);
 		Assert.Equal(948f, grid.bounds.width, 2);
