@@ -90,16 +90,19 @@ public class PathFollower : MonoBehaviour {
 	void FixedUpdate () {
 		if (destination != null && path == null && !atDestination) {
 			path = pathfinder.FindPathFrom(currentCell, destination, pathfinder.validPaths, ref estimatedDistanceRemainingSquared);
-			// path[1] is the first step after the current cell, so the path needs at least two
-			// entries.
-			nextCell = path[1];
-			// LookAt is used only to measure the target rotation, and the real rotation is
-			// restored right after.
-			startRotation = transform.rotation;
-			transform.LookAt(nextCell.transform);
-			targetRotation = transform.rotation;
-			transform.rotation = startRotation;
-			percentRotation = 0;
+			// With no way the path stays null and is looked for again next step.
+			if (path != null) {
+				// path[1] is the first step after the current cell; a path of the current cell
+				// alone, already the destination, steps onto that cell.
+				nextCell = path[Mathf.Min(1, path.Count - 1)];
+				// LookAt is used only to measure the target rotation, and the real rotation is
+				// restored right after.
+				startRotation = transform.rotation;
+				transform.LookAt(nextCell.transform);
+				targetRotation = transform.rotation;
+				transform.rotation = startRotation;
+				percentRotation = 0;
+			}
 		}
 		if (path != null && path.Count > 0 && !atDestination) {
 			if (OverCell (nextCell)) {

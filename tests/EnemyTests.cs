@@ -183,6 +183,16 @@ public class EnemyTests
 		Engine.Step(500);
 		Assert.Equal(1, arrivals);
 		Assert.Equal(20, health.Quantity);
+
+		// One that starts on its destination has a path of that cell alone and arrives as well.
+		PathFollower home = new GameObject("Home").AddComponent<PathFollower>();
+		home.gameObject.AddComponent<Rigidbody>().useGravity = false;
+		home.transform.position = baseCell.transform.position;
+		home.pathfinder = pathfinder;
+		home.startCell = home.destination = baseCell;
+		home.ArriveAtDestination += (sender, e) => arrivals++;
+		Engine.Step(2);
+		Assert.Equal(2, arrivals);
 	}
 
 	[Fact]
