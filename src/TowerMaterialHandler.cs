@@ -74,8 +74,8 @@ public class TowerMaterialHandler : MonoBehaviour {
 	
 	public void HideTower() {
 		towerMeshRenderer.enabled = false;
-		wallRenderer.active = false;
-		wallRenderer.renderer.enabled = false;
+		walls.active = false;
+		walls.renderer.enabled = false;
 	}
 	
 	public void ShowTower() {

@@ -246,6 +246,11 @@ public class ActionBarTests
 			Assert.DoesNotContain(Engine.Scene, go => go && go.name == "standard shot(Clone)");
 		Assert.DoesNotContain(grid.cellViews, v => v.GetComponent<HexCell>().tower == preview);
 		Assert.Null(preview.cell);
+		// A tower whose wall renderer is not assigned hides its walls too.
+		factory.wizardTower.GetComponent<TowerMaterialHandler>().wallRenderer = null;
+		previews.TowerToPreview = factory.wizardTower;
+		Engine.Step();
+		Assert.False(Engine.Scene.Single(go => go && go.name == "wizard(Clone)").GetComponent<Tower>().walls.renderer.enabled);
 
 		previews.TowerToPreview = null;
 		Engine.Step();
