@@ -21,12 +21,16 @@ public class DiffusionCellFunctionLibrary : CellFunctionLibraryBase
             }
 
             GameObject newTower = towerFactory.CreateTowerOfType(tower, cell);
-            // The new tower keeps a link to the prototype cost so the cost can be refunded or
-            // adjusted later.
-            newTower.GetComponent<TowerCost>().prototypeCost = towerCost;
-            towerCost.resource.Quantity -= towerCost.cost;
-            // Each build raises the next price by 15%; a cost of 100 becomes 115, then about 132.
-            towerCost.cost *= costIncreasePerTower;
+            // A tower without a TowerCost is free and its price does not rise.
+            if (towerCost != null)
+            {
+                // The new tower keeps a link to the prototype cost so the cost can be refunded or
+                // adjusted later.
+                newTower.GetComponent<TowerCost>().prototypeCost = towerCost;
+                towerCost.resource.Quantity -= towerCost.cost;
+                // Each build raises the next price by 15%; a cost of 100 becomes 115, then about 132.
+                towerCost.cost *= costIncreasePerTower;
+            }
             // Paths are recalculated after the tower occupies the cell so the road follows the new
             // route.
             RecalculatePaths(cell);

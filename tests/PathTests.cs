@@ -126,6 +126,11 @@ public class PathTests
 		Assert.Equal(left, gold.Quantity);
 		Assert.Equal(115, factory.churchTower.GetComponent<TowerCost>().cost, 3);
 		Assert.Contains(grid.hexCells[2][4], finder.FindPathFrom(spawn, baseCell));
+
+		// A tower with no TowerCost is built for nothing.
+		library.BuildTowerOfType(Engine.Prefab("free").AddComponent<Tower>(), grid.hexCells[0][0]);
+		Assert.NotNull(grid.hexCells[0][0].tower);
+		Assert.Equal(left, gold.Quantity);
 	}
 
 	[Fact]
