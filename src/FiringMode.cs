@@ -43,11 +43,11 @@ public class FiringMode : MonoBehaviour {
 			// Raised first so the manager unsets the old mode before this one writes to the tower.
 			ModeSet(this, null);
 		}
-		rangeSphere.gameObject.active = true;
 		if(projectileSpawnPoint != null) {
 			tower.projectileSpawnPoint = projectileSpawnPoint;
 		}
 		if(rangeSphere != null) {
+			rangeSphere.gameObject.active = true;
 			tower.rangeSphere = rangeSphere;
 		}
 		tower.coolDown = coolDown;
@@ -101,7 +101,9 @@ public class FiringMode : MonoBehaviour {
 		tower.aoeProjectile = null;
 		tower.projectile = null;
         tower.RemovePersistantProjectiles();
-		rangeSphere.gameObject.active = false;
+		if(rangeSphere != null) {
+			rangeSphere.gameObject.active = false;
+		}
 		isSet = false;
 	}
 }

@@ -332,6 +332,14 @@ public class ActionBarTests
 		Assert.False(modes.firingModes[0].rangeSphere.gameObject.active);
 		Engine.Step();
 		Assert.Contains("Label (105,663,70,25) 40.00", Engine.Drawn);
+
+		// A mode with no range sphere of its own is set and unset like the others.
+		modes.firingModes[0].rangeSphere = null;
+		modes.ToggleMode();
+		Assert.Equal("standard shot", wizard.projectile.name);
+		modes.ToggleMode();
+		Assert.Equal("sniper shot", wizard.projectile.name);
+		Assert.Same(modes.firingModes[1], modes.CurrentMode);
 	}
 
 	[Fact]
