@@ -12,10 +12,10 @@ public class TrackingProjectile : ProjectileBase {
         if ( target != null ) {
             // Destroyed makes the projectile remove itself along with its target.
             target.Destroyed += TargetDestroyed;
+            targetTransform = target.transform;
         }
         transform = GetComponent<Transform>();
         rigidbody = GetComponent<Rigidbody>();
-        targetTransform = target.transform;
     }
 
     public void TargetDestroyed( object sender, System.EventArgs e ) {
