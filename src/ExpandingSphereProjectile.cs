@@ -24,7 +24,7 @@ public class ExpandingSphereProjectile : ProjectileBase {
         transform.localScale = new Vector3(currentRadiusX, currentRadiusY, currentRadiusX);
 
         elapsed += Time.deltaTime;
-        if ( elapsed > duration ) {
+        if ( autodestruct && elapsed > duration ) {
             Destroy( gameObject );
         }
 

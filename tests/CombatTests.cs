@@ -113,6 +113,13 @@ public class CombatTests
 		Assert.Equal(10, follower.thrust);
 		Assert.Equal(2, follower.forwardThrust);
 		Assert.False(enemy.GetComponent<SlowEffect>());
+
+		// Without autodestruct a sphere stays at its full size after its duration.
+		ExpandingSphereProjectile kept = new GameObject("Kept").AddComponent<ExpandingSphereProjectile>();
+		kept.autodestruct = false;
+		Engine.Step(60);
+		Assert.True(kept);
+		Assert.Equal(5, kept.transform.localScale.x);
 	}
 
 	[Fact]
