@@ -11,7 +11,7 @@ public class KnockbackStunSphere : ExpandingSphereProjectile {
         // sphere's torque and duration.
         if ( enemy != null && enemy.GetComponent<StunEffect>() != null ) {
             enemy.GetComponent<StunEffect>().Stack(stunTorque, stunDuration);
-        } else {
+        } else if ( enemy != null ) {
             StunEffect _stun = enemy.gameObject.AddComponent<StunEffect>();
             _stun.duration = stunDuration;
             _stun.quantity = stunTorque;
