@@ -140,7 +140,7 @@ public class RoadBuilder : MonoBehaviour {
 
             // The list is iterated through here to ensure the towers face the end of the path
             // and not the beginning.
-            for (int i = path.Count - 1; i > 0; i--) {
+            for (int i = path.Count - 1; i >= 0; i--) {
                 adjustedPath.Add(path[i]);
             }
 

@@ -153,6 +153,13 @@ public class PathTests
 		int cells = finder.FindPathFrom(spawn, baseCell).Count;
 		Assert.True(cells > 7);
 		Assert.Equal(2 * 8 * (cells - 2), Road().vertexCount);
+
+		// A tower beside the spawn cell, the path's first, is turned to it.
+		spawn.neighbors.Add(grid.hexCells[0][1]);
+		grid.hexCells[0][1].neighbors.Add(spawn);
+		library.BuildTowerOfType(((DiffusionTowerFactory)library.towerFactory).watchTower, grid.hexCells[0][1]);
+		Transform tower = grid.hexCells[0][1].tower.transform;
+		Assert.True(Vector3.Dot(tower.forward, (spawn.transform.position - tower.position).normalized) > .99f);
 	}
 
 	[Fact]
