@@ -47,7 +47,16 @@ public class ConeOfEffect : ProjectileBase {
     }
     private void RemoveFromAreaList( Enemy enemy, EventArgs e) {
         if ( enemiesInArea.Contains(enemy) ) {
+            enemy.Died -= RemoveFromAreaList;
+            enemy.Destroyed -= RemoveFromAreaList;
             enemiesInArea.Remove(enemy);
+        }
+    }
+
+    private void OnDestroy() {
+        // Enemies still in the cone when it goes, with its tower or its mode, are let go.
+        foreach ( Enemy enemy in enemiesInArea.ToArray() ) {
+            RemoveFromAreaList( enemy, null );
         }
     }
 
