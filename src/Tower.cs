@@ -159,6 +159,15 @@ public class Tower : MonoBehaviour
 		}
 	}
 	
+	void OnDestroy()
+	{
+		// Tracked enemies outlive a deleted or sold tower, so their handlers are taken off with it.
+		foreach(Enemy enemy in trackedEnemies.ToArray())
+		{
+			StopTracking(enemy);
+		}
+	}
+	
 	public void TrackedEnemyDied(Enemy enemy, EventArgs e)
 	{
 		StopTracking(enemy);

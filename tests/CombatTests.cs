@@ -198,6 +198,50 @@ public class CombatTests
 		Assert.Equal(85, enemy.HP, 3);
 	}
 
+	// The handlers an enemy's Died and Destroyed events hold for a listener.
+	static int Handlers(Enemy enemy, object listener)
+	{
+		int count = 0;
+		foreach (string name in new[] { "Died", "Destroyed" })
+		{
+			System.Delegate handlers = (System.Delegate)typeof(Enemy).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(enemy);
+			if (handlers != null) count += handlers.GetInvocationList().Count(d => d.Target == listener);
+		}
+		return count;
+	}
+
+	[Fact]
+	public void ConeAndTowerLetGoOfAnEnemyThatLeavesOrOutlivesThem()
+	{
+		scene.BuildScene();
+		Tower tower = PlaceTower(scene.grid.hexCells[1][1], Bullet(0), 100);
+		tower.canFire = false;
+		ConeOfEffect cone = new GameObject("Cone").AddComponent<ConeOfEffect>();
+		cone.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+		cone.tower = tower;
+		cone.emitters = new System.Collections.Generic.List<ParticleEmitter>();
+		Enemy enemy = scene.spawn.Spawn(scene.prototype);
+		for (int pass = 0; pass < 2; pass++)
+		{
+			cone.transform.position = enemy.transform.position;
+			Engine.Step();
+			Assert.Contains(enemy, cone.enemiesInArea);
+			cone.transform.position = new Vector3(0, -100, 0);
+			Engine.Step();
+		}
+		Assert.Empty(cone.enemiesInArea);
+		Assert.Equal(0, Handlers(enemy, cone));
+
+		cone.transform.parent = tower.transform;
+		cone.transform.position = enemy.transform.position;
+		Engine.Step();
+		Assert.Contains(enemy, tower.trackedEnemies);
+		tower.Delete();
+		Engine.Step();
+		Assert.True(enemy && !cone);
+		Assert.Equal(0, Handlers(enemy, tower) + Handlers(enemy, cone));
+	}
+
 	[Fact]
 	public void ProjectileWhoseTargetIsDestroyedGoesWithIt()
 	{
