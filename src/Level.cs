@@ -6,6 +6,7 @@ using System;
 /// Runs the level's waves either by the clock against timing, or one after another as each wave
 /// completes.
 /// </summary>
+[AddComponentMenu("HexTower/Levels/Level")]
 public class Level : MonoBehaviour {
 	
 	public static Dictionary<int, Enemy> activeEnemyDictionary;

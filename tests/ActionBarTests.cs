@@ -256,6 +256,11 @@ public class ActionBarTests
 			Assert.DoesNotContain(Engine.Scene, go => go && go.name == "standard shot(Clone)");
 		Assert.DoesNotContain(grid.cellViews, v => v.GetComponent<HexCell>().tower == preview);
 		Assert.Null(preview.cell);
+		// A tower whose wall renderer is not assigned hides its walls too.
+		factory.wizardTower.GetComponent<TowerMaterialHandler>().wallRenderer = null;
+		previews.TowerToPreview = factory.wizardTower;
+		Engine.Step();
+		Assert.False(Engine.Scene.Single(go => go && go.name == "wizard(Clone)").GetComponent<Tower>().walls.renderer.enabled);
 
 		previews.TowerToPreview = null;
 		Engine.Step();
@@ -337,6 +342,14 @@ public class ActionBarTests
 		Assert.False(modes.firingModes[0].rangeSphere.gameObject.active);
 		Engine.Step();
 		Assert.Contains("Label (105,663,70,25) 40.00", Engine.Drawn);
+
+		// A mode with no range sphere of its own is set and unset like the others.
+		modes.firingModes[0].rangeSphere = null;
+		modes.ToggleMode();
+		Assert.Equal("standard shot", wizard.projectile.name);
+		modes.ToggleMode();
+		Assert.Equal("sniper shot", wizard.projectile.name);
+		Assert.Same(modes.firingModes[1], modes.CurrentMode);
 
 		// A tower without modes has no range or cooldown; its replacement text spans the box.
 		Tower bare = new GameObject("bare").AddComponent<Tower>();

@@ -126,6 +126,11 @@ public class PathTests
 		Assert.Equal(left, gold.Quantity);
 		Assert.Equal(115, factory.churchTower.GetComponent<TowerCost>().cost, 3);
 		Assert.Contains(grid.hexCells[2][4], finder.FindPathFrom(spawn, baseCell));
+
+		// A tower with no TowerCost is built for nothing.
+		library.BuildTowerOfType(Engine.Prefab("free").AddComponent<Tower>(), grid.hexCells[0][0]);
+		Assert.NotNull(grid.hexCells[0][0].tower);
+		Assert.Equal(left, gold.Quantity);
 	}
 
 	[Fact]
@@ -149,6 +154,13 @@ public class PathTests
 		int cells = finder.FindPathFrom(spawn, baseCell).Count;
 		Assert.True(cells > 7);
 		Assert.Equal(2 * (8 * (cells - 1) + 1), Road().vertexCount);
+
+		// A tower beside the spawn cell, the path's first, is turned to it.
+		spawn.neighbors.Add(grid.hexCells[0][1]);
+		grid.hexCells[0][1].neighbors.Add(spawn);
+		library.BuildTowerOfType(((DiffusionTowerFactory)library.towerFactory).watchTower, grid.hexCells[0][1]);
+		Transform tower = grid.hexCells[0][1].tower.transform;
+		Assert.True(Vector3.Dot(tower.forward, (spawn.transform.position - tower.position).normalized) > .99f);
 	}
 
 	[Fact]
