@@ -187,12 +187,12 @@ public class CellSelection : MonoBehaviour {
 	        if (selectedCell == null || previousOrbitalPoint != orbitalPoint) {
 		        //Reset if we've left the current cell
 		        if (selectedCell != null && !CheckCell(selectedCell)) {
-		        	HexCellView tmp = selectedCell;
+		        	HexCellView previousCell = selectedCell;
 		        	selectedCell = null;
 		        	//Check neighbors
 		        	for (int i = 0; selectedCell == null && 
-				                    i < tmp.GetComponent<HexCell>().neighbors.Count; i++) {
-		        		HexCellView cell = tmp.GetComponent<HexCell>().neighbors[i].GetComponent<HexCellView>();
+				                    i < previousCell.GetComponent<HexCell>().neighbors.Count; i++) {
+		        		HexCellView cell = previousCell.GetComponent<HexCell>().neighbors[i].GetComponent<HexCellView>();
 		        		if (CheckCell(cell)) {
 		        			selectedCell = cell;
 		        		}
