@@ -91,10 +91,10 @@ public class RoadBuilder : MonoBehaviour {
                 Destroy(oldRoad);
             }
 
-            GameObject tempGO = new GameObject("road");
-            MeshRenderer renderer = tempGO.AddComponent<MeshRenderer>();
+            GameObject roadGameObject = new GameObject("road");
+            MeshRenderer renderer = roadGameObject.AddComponent<MeshRenderer>();
             renderer.material = material;
-            MeshFilter filter = tempGO.AddComponent<MeshFilter>();
+            MeshFilter filter = roadGameObject.AddComponent<MeshFilter>();
 
             Vector3 pos = roadTransformPosition;
 
@@ -132,8 +132,8 @@ public class RoadBuilder : MonoBehaviour {
                     break;
             }
 
-            tempGO.transform.position = pos;
-            oldRoad = tempGO;
+            roadGameObject.transform.position = pos;
+            oldRoad = roadGameObject;
             roadBuilt = true;
 
             List<HexCell> adjustedPath = new List<HexCell>();
