@@ -39,11 +39,11 @@ public class TreeManager : MonoBehaviour {
     public void HideTreesInCellView(HexCellView cellView) {
         // Cells with no trees were never added to the map, so they are skipped.
         if (treesByCellView.ContainsKey(cellView)) {
-            List<TreeInstance> ti = new List<TreeInstance>(activeTerrain.terrainData.treeInstances);
+            List<TreeInstance> treeList = new List<TreeInstance>(activeTerrain.terrainData.treeInstances);
             foreach(TreeInstance tree in treesByCellView[cellView]) {
-                ti.Remove(tree);
+                treeList.Remove(tree);
             }
-            activeTerrain.terrainData.treeInstances = ti.ToArray();
+            activeTerrain.terrainData.treeInstances = treeList.ToArray();
         }
     }
 
@@ -55,25 +55,25 @@ public class TreeManager : MonoBehaviour {
 
     public void RemoveTreesInCellView(HexCellView cellView) {
         if (treesByCellView.ContainsKey(cellView)) {
-            List<TreeInstance> ti = new List<TreeInstance>(activeTerrain.terrainData.treeInstances);
+            List<TreeInstance> treeList = new List<TreeInstance>(activeTerrain.terrainData.treeInstances);
             foreach (TreeInstance tree in treesByCellView[cellView]) {
-                ti.Remove(tree);
+                treeList.Remove(tree);
                 removedTrees.Add(tree);
             }
             // Dropping the cell from the map stops later Show calls from re-adding harvested
             // trees.
             treesByCellView.Remove(cellView);
-            activeTerrain.terrainData.treeInstances = ti.ToArray();
+            activeTerrain.terrainData.treeInstances = treeList.ToArray();
         }
     }
 
     public void ShowTreesInCellView(HexCellView cellView) {
         if (treesByCellView.ContainsKey(cellView)) {
-            List<TreeInstance> ti = new List<TreeInstance>(activeTerrain.terrainData.treeInstances);
+            List<TreeInstance> treeList = new List<TreeInstance>(activeTerrain.terrainData.treeInstances);
             foreach(TreeInstance tree in treesByCellView[cellView]) {
-                ti.Add(tree);
+                treeList.Add(tree);
             }
-            activeTerrain.terrainData.treeInstances = ti.ToArray();
+            activeTerrain.terrainData.treeInstances = treeList.ToArray();
         }
     }
 
@@ -88,10 +88,10 @@ public class TreeManager : MonoBehaviour {
         // maps to 1000 units from the origin.
         float maxRange = 2000f;
         Vector3 terrainOriginPoint = Terrain.activeTerrain.transform.position;
-        List<TreeInstance> ti = new List<TreeInstance>();
+        List<TreeInstance> treeList = new List<TreeInstance>();
         
-        ti.AddRange(activeTerrain.terrainData.treeInstances);
-        foreach (TreeInstance tree in ti) {
+        treeList.AddRange(activeTerrain.terrainData.treeInstances);
+        foreach (TreeInstance tree in treeList) {
             bool cellFound = false;
             int i = 0;
             Vector3 treeVector = new Vector3((tree.position.x * maxRange) + terrainOriginPoint.x, 0, (tree.position.z * maxRange) + terrainOriginPoint.z);
@@ -116,22 +116,22 @@ public class TreeManager : MonoBehaviour {
     /// </summary>
     public void ReplaceTrees() {
         if (!treesReplaced) {
-            List<TreeInstance> ti = new List<TreeInstance>(activeTerrain.terrainData.treeInstances);
+            List<TreeInstance> treeList = new List<TreeInstance>(activeTerrain.terrainData.treeInstances);
             foreach (KeyValuePair<HexCellView, List<TreeInstance>> kvp in treesByCellView) {
                 foreach (TreeInstance tree in kvp.Value) {
-                    if (!ti.Contains(tree)) {
-                        ti.Add(tree);
+                    if (!treeList.Contains(tree)) {
+                        treeList.Add(tree);
                     }
                 }
             }
             foreach (TreeInstance tree in removedTrees) {
-                if (!ti.Contains(tree)) {
-                    ti.Add(tree);
+                if (!treeList.Contains(tree)) {
+                    treeList.Add(tree);
                 }
             }
             // Terrain data changes in the editor persist, so restoring here keeps the asset
             // intact.
-            activeTerrain.terrainData.treeInstances = ti.ToArray();
+            activeTerrain.terrainData.treeInstances = treeList.ToArray();
             treesReplaced = true;
         }
     }
