@@ -78,9 +78,9 @@ public class BezierPath : List<Vector3> {
 
                 // The final sample is not added but kept as the start of the next span, so the
                 // path runs on without a gap. The end of the last span is added after the loop.
-                for (float i2 = 0; i2 <= samples; i2++) {
-                    var newPoint = curve.FindPoint(i2/(segmentsBetweenPoints*segmentCount));
-                    if (i2 < samples) 
+                for (float sampleIndex = 0; sampleIndex <= samples; sampleIndex++) {
+                    var newPoint = curve.FindPoint(sampleIndex/(segmentsBetweenPoints*segmentCount));
+                    if (sampleIndex < samples) 
                         Add(newPoint);
                     else
                         currentPoint = newPoint;
