@@ -23,7 +23,7 @@ public class RangeSphere : MonoBehaviour {
         // The copy is kept so the mesh can be assigned again later; HideMesh puts an empty mesh in
         // the filter's place.
         mesh = new Mesh();
-        filter = (MeshFilter)GetComponent<MeshFilter>();
+        filter = GetComponent<MeshFilter>();
         Mesh otherMesh = filter.mesh;
         mesh.vertices = otherMesh.vertices;
         mesh.uv = otherMesh.uv;

@@ -48,7 +48,7 @@ public class RoadBuilder : MonoBehaviour {
     /// </summary>
     void Update() {
         if (!roadBuilt && spawnCell != null && spawnCell.baseCell != null) {
-            List<HexCell> path = pathFinder.FindPathFrom((HexCell)spawnCell, spawnCell.baseCell);
+            List<HexCell> path = pathFinder.FindPathFrom(spawnCell, spawnCell.baseCell);
             if (path != null) {
                 BuildRoad(path);
             }
