@@ -21,7 +21,7 @@ public class DestinationCell : HexCell {
 	}
 
 	private void CreateBase(){
-		GameObject baseGameObject = TowerFactoryBase.CreateTowerOfType(TowerFactoryBase.prototypeByTowerType[baseType], this, this.transform.parent);
+		TowerFactoryBase.CreateTowerOfType(TowerFactoryBase.prototypeByTowerType[baseType], this, this.transform.parent);
 		baseCreated = true;
 	}
 

@@ -76,10 +76,9 @@ public class HexCellOutlineView : HexCellView {
 
 		if(overrideViewVerticies && view != null)
 			for(int i = 0; i < sides; i++){
-				int index = vertexIndex + i;
 				// Copies the outer corners, already offset by cursor, into the linked view;
 				// HexGrid reads them later for its bounds.
-				view.verticies[i] = verticies[index];
+				view.verticies[i] = verticies[vertexIndex + i];
 			}
 
 		vertexIndex += sides;
