@@ -394,10 +394,10 @@ public class AutomatedWaveCreator : MonoBehaviour {
 		// gives 0.5 < 3 − 1, so numberModFactor becomes 1.5 and the loop stops.
 		while(defaultDifficulty != waveDifficulty) {
 			// Randomly select a modifier to adust the difficuty of the wave
-			int modifier= randomNumberGenerator.Next(4);
+			DifficultyModificationFactor modifier= (DifficultyModificationFactor)randomNumberGenerator.Next(4);
 
 			if(++continuityCheck > 10) {
-				modifier= 0;
+				modifier= DifficultyModificationFactor.EnemyHP;
 			}
 
 			if(defaultDifficulty < waveDifficulty) {
@@ -406,7 +406,7 @@ public class AutomatedWaveCreator : MonoBehaviour {
 				float wavediffRemaining= waveDifficulty - defaultDifficulty;
 
 				switch(modifier) {
-				case 0: // HP
+				case DifficultyModificationFactor.EnemyHP:
 
 					// If the change in HP required exceeds the remaining change in modifier value
 					if(wavediffRemaining < maxHPFactor - HPModFactor) {
@@ -423,7 +423,7 @@ public class AutomatedWaveCreator : MonoBehaviour {
 					}
 					break;
 				
-				case 1: // Number
+				case DifficultyModificationFactor.NumberOfEnemies:
 					if(wavediffRemaining < maxNumberFactor - numberModFactor) {
 						numberModFactor+= wavediffRemaining;
 
@@ -436,7 +436,7 @@ public class AutomatedWaveCreator : MonoBehaviour {
 					}
 					break;
 
-				case 3: // Resource
+				case DifficultyModificationFactor.Reward:
 					if(wavediffRemaining < maxResourceFactor - resourceModFactor) {
 						resourceModFactor+= wavediffRemaining;
 
@@ -449,7 +449,7 @@ public class AutomatedWaveCreator : MonoBehaviour {
 					}
 					break;
 
-				case 2: // Timing
+				case DifficultyModificationFactor.WaveTiming:
 
 					// Don't use the timing modification when the wave is the first of the level
 					if(waveInProgress != 0) {
@@ -475,7 +475,7 @@ public class AutomatedWaveCreator : MonoBehaviour {
 				float wavediffRemaining= defaultDifficulty - waveDifficulty;
 
 				switch(modifier) {
-				case 0: // HP
+				case DifficultyModificationFactor.EnemyHP:
 
 					// If the change in HP required exceeds the remaining change in modifier value
 					if(wavediffRemaining < HPModFactor - minHPFactor) {
@@ -493,7 +493,7 @@ public class AutomatedWaveCreator : MonoBehaviour {
 					}
 					break;
 				
-				case 1: // Number
+				case DifficultyModificationFactor.NumberOfEnemies:
 					if(wavediffRemaining < numberModFactor - minNumberFactor) {
 						numberModFactor-= wavediffRemaining;
 
@@ -506,7 +506,7 @@ public class AutomatedWaveCreator : MonoBehaviour {
 					}
 					break;
 
-				case 3: // Resource
+				case DifficultyModificationFactor.Reward:
 					if(wavediffRemaining < resourceModFactor - minResourceFactor) {
 						resourceModFactor-= wavediffRemaining;
 						
@@ -519,7 +519,7 @@ public class AutomatedWaveCreator : MonoBehaviour {
 					}
 					break;
 
-				case 2: // Timing
+				case DifficultyModificationFactor.WaveTiming:
 					if(waveInProgress != 0) {
 						
 						if(wavediffRemaining < timingModFactor - minAdjustingTimingFactor) {
