@@ -549,9 +549,8 @@ public class AutomatedWaveCreator : MonoBehaviour {
 		
 		// Scales the resource modifier according to both the change in HP and the difference between the current resource modifier and the compenstion up to the minimum resource modifier
 		float totalModifier= HPModFactor / Mathf.Max(minResourceFactor, resourceModFactor) + 1;
-		float log= Mathf.Log(totalModifier, 1.7f);
 
-		standardWave.resourceBonus= log;
+		standardWave.resourceBonus= Mathf.Log(totalModifier, 1.7f);
 
 		// Set spawn timing of wave
 		standardWave.timing= new List<float>();
