@@ -29,8 +29,7 @@ public class LevelCreator : MonoBehaviour {
 			level.waves.Add(wave);
 		}
 		else {
-			DateTime a = System.DateTime.Now;
-			TimeSpan diff= a.Subtract(startTime);
+			TimeSpan diff= System.DateTime.Now.Subtract(startTime);
 			float timeInterval= (float)diff.TotalSeconds;
 			level.timing.Add(timeInterval);
 			level.waves.Add(wave);

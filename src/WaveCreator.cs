@@ -24,8 +24,7 @@ public class WaveCreator : MonoBehaviour {
 				wave.timing.Add(0);
 			}
 			else {
-				DateTime a = System.DateTime.Now;
-				TimeSpan diff= a.Subtract(startTime);
+				TimeSpan diff= System.DateTime.Now.Subtract(startTime);
 				float timeInterval= (float)diff.TotalSeconds;
 				wave.timing.Add(timeInterval);
 			}
