@@ -145,9 +145,8 @@ public class LevelStatusHandler : MonoBehaviour
 			// "Forest" gives "2Forest".
 			string difficultIndex = ((int)TowerGameSettings.difficultSetting).ToString();
 			string levelName = Application.loadedLevelName; 
-			string key = difficultIndex + levelName;
 			
-			return key;
+			return difficultIndex + levelName;
 		}
 	}
 	
