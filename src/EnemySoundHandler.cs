@@ -13,7 +13,7 @@ public class EnemySoundHandler : MonoBehaviour {
 	/// Static, so the spawn-sound cooldown is shared by every enemy. A sound plays only once more
 	/// than spawnSoundCooldown has built up.
 	/// </summary>
-	static float elapsed = 5f;
+	static float elapsed = spawnSoundCooldown;
 	
 	Enemy enemy;
 	
