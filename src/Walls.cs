@@ -24,8 +24,8 @@ public class Walls : MonoBehaviour
 		
 	void Awake()
 	{
-		builder = gameObject.AddComponent<TaperedCylinder>() as TaperedCylinder;
-		inverseBuilder = gameObject.AddComponent<InverseTaperedCylinder>() as InverseTaperedCylinder;
+		builder = gameObject.AddComponent<TaperedCylinder>();
+		inverseBuilder = gameObject.AddComponent<InverseTaperedCylinder>();
 	}
 	
 	// Use this for initialization
@@ -52,7 +52,7 @@ public class Walls : MonoBehaviour
 	{
 		if(gameObject.GetComponent<MeshFilter>() == null)
 		{
-			filter = gameObject.AddComponent<MeshFilter>() as MeshFilter;		
+			filter = gameObject.AddComponent<MeshFilter>();		
 		}
 		else
 		{
