@@ -89,11 +89,11 @@ public class TowerLayoutIO : MonoBehaviour
 			}
 		}
 		
-		XmlSerializer stateToPath = new XmlSerializer(state.towerTypeByCellIndex.GetType());
-		StringWriter stringyWriter = new StringWriter();
-		stateToPath.Serialize(stringyWriter, state.towerTypeByCellIndex);
+		XmlSerializer serializer = new XmlSerializer(state.towerTypeByCellIndex.GetType());
+		StringWriter stringWriter = new StringWriter();
+		serializer.Serialize(stringWriter, state.towerTypeByCellIndex);
 		
 		// Stores the XML text so TowerLayoutState can rebuild the list in its Start method.
-		state.seriel = stringyWriter.ToString();
+		state.seriel = stringWriter.ToString();
 	}
 }
