@@ -31,7 +31,7 @@ public class GameActionInhibitor : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        bool flipTheSwitch = false;
+        bool inhibit = false;
 
 
 
@@ -39,14 +39,14 @@ public class GameActionInhibitor : MonoBehaviour {
         Vector2 mousePosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 
         // check the master layout
-        if (!flipTheSwitch) {
+        if (!inhibit) {
             foreach (GUIFixedLayoutList layout in objectsWithLayouts) {
                 foreach (Rect r in layout.Layouts) {
                     if (r.Contains(mousePosition)) {
                         // Rectangles from inactive objects are ignored even if the pointer is
                         // inside them.
                         if (layout.gameObject.active) {
-                            flipTheSwitch = true;
+                            inhibit = true;
                         }
                     }
                 }
@@ -55,7 +55,7 @@ public class GameActionInhibitor : MonoBehaviour {
 
 
         // check the textures
-        if (!flipTheSwitch) {
+        if (!inhibit) {
             for (int i = 0; i < objectsWithTextures.Count; i++) {
 				if (
 					objectsWithTextures[i].guiTexture != null && 
@@ -63,7 +63,7 @@ public class GameActionInhibitor : MonoBehaviour {
 					objectsWithTextures[i].guiTexture.HitTest(Input.mousePosition)
 				)
                 {
-                    flipTheSwitch = true;
+                    inhibit = true;
                 }
             }
 
@@ -71,10 +71,10 @@ public class GameActionInhibitor : MonoBehaviour {
             
 
 
-        if (!flipTheSwitch) {
+        if (!inhibit) {
             foreach (Condition c in conditions) {
                 if (c()) {
-                    flipTheSwitch = true;
+                    inhibit = true;
                 }
             }
         }
@@ -83,7 +83,7 @@ public class GameActionInhibitor : MonoBehaviour {
         // Controllers are re-enabled every frame the pointer is off the interface, so their active
         // state is owned by this component.
         for (int i = 0; i < controllers.Count; i++) {
-            controllers[i].active = !flipTheSwitch;
+            controllers[i].active = !inhibit;
         }
     }
 }
