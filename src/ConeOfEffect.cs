@@ -63,10 +63,10 @@ public class ConeOfEffect : ProjectileBase {
     public void Pulse() {
         // Works on a copy, because Damage can make an enemy die and leave the list while the loop
         // runs.
-        Enemy[] tempArray = new Enemy[ enemiesInArea.Count ];
-        enemiesInArea.CopyTo( tempArray );
+        Enemy[] enemiesCopy = new Enemy[ enemiesInArea.Count ];
+        enemiesInArea.CopyTo( enemiesCopy );
 
-        foreach ( Enemy enemy in tempArray ) {
+        foreach ( Enemy enemy in enemiesCopy ) {
             Damage( enemy );
         }
     }
