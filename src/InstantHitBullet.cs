@@ -3,7 +3,7 @@ using System.Collections;
 
 public class InstantHitBullet : TrackingProjectile {
     public float timeBeforeDestruction = .5f;
-    private GameObject tempTargetTransform;
+    private GameObject targetMarker;
 
     private void Start() {
         // Damage lands at once on spawn; what follows only aims the visual at the target.
@@ -11,13 +11,13 @@ public class InstantHitBullet : TrackingProjectile {
 
         // A helper object stands in for the target so the bullet can keep facing the last place it
         // was after the target dies.
-        tempTargetTransform = new GameObject("bulletTarget");
-        tempTargetTransform.transform.position = target.transform.position;
+        targetMarker = new GameObject("bulletTarget");
+        targetMarker.transform.position = target.transform.position;
 
         StartCoroutine( SelfDestruct() );
     }
     private void OnDisable () {
-        Destroy(tempTargetTransform.gameObject);
+        Destroy(targetMarker.gameObject);
     }
 
     private IEnumerator SelfDestruct() {
@@ -29,8 +29,8 @@ public class InstantHitBullet : TrackingProjectile {
         // Once the target is dead the marker stops moving, so the bullet keeps facing the spot
         // where it died.
         if ( !target.isDead ) {
-            tempTargetTransform.transform.position = target.transform.position;
+            targetMarker.transform.position = target.transform.position;
         }
-        transform.LookAt( tempTargetTransform.transform );
+        transform.LookAt( targetMarker.transform );
     }
 }
