@@ -44,7 +44,7 @@ public abstract class CellFunctionLibraryBase : MonoBehaviour {
     public bool BlocksMainPath(HexCell cell) {
         bool success = true;
         //try  placing the tower
-        int choiceIndex = 0;
+        int spawnIndex = 0;
         bool cellPassable = cell.isPassable;
         // Marks the cell impassable only for the pathfinding here; the old value is put back after
         // the loop.
@@ -52,8 +52,8 @@ public abstract class CellFunctionLibraryBase : MonoBehaviour {
         
         // Stops at the first spawn that has no path to its base cell; activePath keeps the last
         // path found.
-        while ( success && choiceIndex < spawnCells.Count ) {
-            SpawnCell spawnCell = spawnCells[choiceIndex];
+        while ( success && spawnIndex < spawnCells.Count ) {
+            SpawnCell spawnCell = spawnCells[spawnIndex];
             List<HexCell> path = towerFactory.pathfinder.FindPathFrom(spawnCell, spawnCell.baseCell, tempValidPaths);
             if ( path == null ) { 
                 success = false;  
@@ -61,7 +61,7 @@ public abstract class CellFunctionLibraryBase : MonoBehaviour {
                 activePath = path;
             }
 
-            choiceIndex ++;
+            spawnIndex ++;
         }
         cell.isPassable = cellPassable;
         
