@@ -25,10 +25,10 @@ public class TowerUpgradeLink : MonoBehaviour
 	
 	Tower Upgrade(Tower chosenUpgrade)
 	{		
-		TowerCost costMod = chosenUpgrade.GetComponent<TowerCost>();
+		TowerCost upgradeCost = chosenUpgrade.GetComponent<TowerCost>();
 		Tower upgraded = null;
 		// A prototype with no TowerCost upgrades for free.
-		if(costMod == null || (costMod != null && costMod.CanPurchase))
+		if(upgradeCost == null || (upgradeCost != null && upgradeCost.CanPurchase))
 		{
 			HexCell towerCell = tower.cell;
 			Quaternion rotation = tower.transform.rotation;
@@ -38,9 +38,9 @@ public class TowerUpgradeLink : MonoBehaviour
 			// one had one.
 			upgraded = TowerFactoryBase.CreateTowerOfType(chosenUpgrade, towerCell, null).GetComponent<Tower>();
 			upgraded.transform.rotation = rotation;
-			if(costMod != null)
+			if(upgradeCost != null)
 			{
-				costMod.Purchase();
+				upgradeCost.Purchase();
 			}
 		}
 		return upgraded;
