@@ -32,7 +32,7 @@ public abstract class CellFunctionLibraryBase : MonoBehaviour {
         tempValidPaths.InvalidatePathsWithCell( cell );
 
         //the cell cannot contain an enemy
-        if ( !BlocksMainPath(cell) ) { success = false; }
+        if ( !KeepsMainPathOpen(cell) ) { success = false; }
         if ( success && !CheckEnemyPosition( cell ) ) { success = false; }
 
         if ( success && PlacingTowerInCellWouldBlockPath( cell ) ) { success = false; }
@@ -41,7 +41,7 @@ public abstract class CellFunctionLibraryBase : MonoBehaviour {
         return success;
     }
 
-    public bool BlocksMainPath(HexCell cell) {
+    public bool KeepsMainPathOpen(HexCell cell) {
         bool success = true;
         //try  placing the tower
         int spawnIndex = 0;
