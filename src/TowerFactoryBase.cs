@@ -15,35 +15,35 @@ public abstract class TowerFactoryBase : MonoBehaviour
 	
 	public bool isAssigningFactoryAsParent = true;
 	
-	public static GameObject CreateTowerOfType(Tower type, HexCell cell, Transform transform)
+	public static GameObject CreateTowerOfType(Tower prototype, HexCell cell, Transform parent)
 	{
-		// Accessing type.gameObject throws first if type itself is null.
-		if(type.gameObject != null)
+		// Accessing prototype.gameObject throws first if prototype itself is null.
+		if(prototype.gameObject != null)
 		{
-			GameObject towerGameObject = (GameObject)Instantiate(type.gameObject);		
+			GameObject towerGameObject = (GameObject)Instantiate(prototype.gameObject);		
 			cell.tower = towerGameObject.GetComponent<Tower>();
       		towerGameObject.GetComponent<Tower>().cell = cell;
 			// Uses the cell's local position as a world position, which only lines up when the
 			// cell's parent is at the origin.
 			towerGameObject.transform.position = cell.transform.localPosition;
-			if(transform != null)
+			if(parent != null)
 			{
-				towerGameObject.transform.parent = transform;
+				towerGameObject.transform.parent = parent;
 			}
 			return towerGameObject;
 		}
 		return null;
 	}
 	
-	public GameObject CreateTowerOfType(Tower type, HexCell cell)
+	public GameObject CreateTowerOfType(Tower prototype, HexCell cell)
 	{
 		if(isAssigningFactoryAsParent)
 		{
-			return CreateTowerOfType(type, cell, transform);
+			return CreateTowerOfType(prototype, cell, transform);
 		} 
 		else 
 		{
-			return CreateTowerOfType(type, cell, null);
+			return CreateTowerOfType(prototype, cell, null);
 		}
 	}
 	
