@@ -20,8 +20,6 @@ public class TowerLayoutState : MonoBehaviour
         
         // seriel must contain valid XML of a List<List<string>> before Start runs, or
         // deserialization throws.
-        StringReader stream = new StringReader(seriel);
-        
-        towerTypeByCellIndex = (List<List<string>>)deserializer.Deserialize(stream);
+        towerTypeByCellIndex = (List<List<string>>)deserializer.Deserialize(new StringReader(seriel));
     }
 }
