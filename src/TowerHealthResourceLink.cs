@@ -48,9 +48,7 @@ public class TowerHealthResourceLink : MonoBehaviour
 				AmbianceManager.activeAmbianceManager.FlashDamage();
 			}
 			
-			TowerDamageReport report = (TowerDamageReport)e;
-			
-			resource.Quantity -= report.amount;
+			resource.Quantity -= ((TowerDamageReport)e).amount;
 		}
 	}
 }
