@@ -26,8 +26,7 @@ public class TrackingProjectile : ProjectileBase {
     private void FixedUpdate() {
         if ( target != null ) {
             // A constant pull toward the target every physics step.
-            Vector3 difference = (targetTransform.position - transform.position).normalized;
-            rigidbody.AddForce( difference * forcePerUpdate );
+            rigidbody.AddForce( (targetTransform.position - transform.position).normalized * forcePerUpdate );
         } else {
             Debug.Log("target null");
             Destroy( gameObject );
