@@ -63,10 +63,10 @@ public class PNode : MonoBehaviour {
         }
 
 		if (!isRoot) {
-			var c = gameObject.AddComponent<CapsuleCollider>();
+			var capsuleCollider = gameObject.AddComponent<CapsuleCollider>();
             var center = new Vector3(0, 1, 0);
-			c.center = center;
-			c.height = 2.0f;
+			capsuleCollider.center = center;
+			capsuleCollider.height = 2.0f;
             // Segments of the same stem overlap at their joints, so their colliders must ignore
             // each other or the chain would push itself apart.
             foreach (PNode node in stem.nodes) {
@@ -104,9 +104,9 @@ public class PNode : MonoBehaviour {
 	void FixedUpdate () {
 
         if (physicsVisible) {
-		    var i = new Quaternion();
-		    i.w = 1;
-		    capsule.transform.localRotation = i;
+		    var identityRotation = new Quaternion();
+		    identityRotation.w = 1;
+		    capsule.transform.localRotation = identityRotation;
         }
 		var scale = transform.localScale;
 		scale.y += growthRate;
@@ -141,7 +141,7 @@ public class PNode : MonoBehaviour {
 			}
 		}
 		// A segment that has become thick relative to its length (girth times 1.65 above length)
-		// absorbs its child, so the chain needs at least two more nodes, and c below is never
+		// absorbs its child, so the chain needs at least two more nodes, and grandchild below is never
 		// null.
 		if (1.65f * scale.x > scale.y && child != null && child.child != null) {
             Merge();
@@ -187,47 +187,47 @@ public class PNode : MonoBehaviour {
 	/// 55%), and its length rate is half of this node's rate after the 15% cut.
 	/// </summary>
 	public void SpawnBranch () {
-		var g = new GameObject((id)+"branch");
-		var ps = g.AddComponent<PStem>();
-		ps.isRoot = isRoot;
-		ps.parentNode = this;
-		ps.chanceIncrease = chanceIncrease;
+		var branchObject = new GameObject((id)+"branch");
+		var branchStem = branchObject.AddComponent<PStem>();
+		branchStem.isRoot = isRoot;
+		branchStem.parentNode = this;
+		branchStem.chanceIncrease = chanceIncrease;
 		growthRate *= .85f;
-		var grd = girthRate * (1.0f - girthRateDecay);
-		ps.growthRate = new Vector2(grd, (growthRate * .5f));
-		branches.Add(ps);
+		var branchGirthRate = girthRate * (1.0f - girthRateDecay);
+		branchStem.growthRate = new Vector2(branchGirthRate, (growthRate * .5f));
+		branches.Add(branchStem);
 		// Branches start in the top fifth of the segment.
-		branchOrigin.Add(ps, UnityEngine.Random.Range(.8f, 1f));
+		branchOrigin.Add(branchStem, UnityEngine.Random.Range(.8f, 1f));
 
-		var g1 = new GameObject();
-		g1.transform.parent = transform;
-        ps.angle = UnityEngine.Random.Range(0.0f, Mathf.PI * 2.0f);
+		var directionMarker = new GameObject();
+		directionMarker.transform.parent = transform;
+        branchStem.angle = UnityEngine.Random.Range(0.0f, Mathf.PI * 2.0f);
         // Unit direction at angle around the Y axis, at radius 0.5, which is the capsule radius in
         // local space.
-        g1.transform.localPosition = new Vector3(Mathf.Sin(ps.angle), 0, Mathf.Cos(ps.angle)).normalized * .5f;
-		branchDirection.Add(ps, g1.transform);
-		branchAngle.Add(ps, UnityEngine.Random.Range(.1f, .4f));
+        directionMarker.transform.localPosition = new Vector3(Mathf.Sin(branchStem.angle), 0, Mathf.Cos(branchStem.angle)).normalized * .5f;
+		branchDirection.Add(branchStem, directionMarker.transform);
+		branchAngle.Add(branchStem, UnityEngine.Random.Range(.1f, .4f));
 
         // Messanger can return null when no stem up the chain carries a HormonePlantMessenger; the
         // branch then grows at its set rates without hormones.
         HormonePlantMessenger messanger = stem.Messanger;
         if (messanger != null)
-            messanger.DefineMessangerForBranch(ps);
+            messanger.DefineMessangerForBranch(branchStem);
 	}
 
 	public void CreateChild () {
-		var g = new GameObject();
-		var n = g.AddComponent<PNode>();
+		var childObject = new GameObject();
+		var childNode = childObject.AddComponent<PNode>();
 
 		// AddNode sets stem and the inherited fields before the node's Start runs.
-		stem.AddNode(n);
+		stem.AddNode(childNode);
 
-		var p = transform.position;
-		p += transform.up * maxLength * 2f;
-		n.isRoot = isRoot;
-		n.transform.position = p;
+		var childPosition = transform.position;
+		childPosition += transform.up * maxLength * 2f;
+		childNode.isRoot = isRoot;
+		childNode.transform.position = childPosition;
 		// The child starts with zero length and 80% of the parent's girth.
-		n.transform.localScale = new Vector3(transform.localScale.x * .8f, 0, transform.localScale.x * .8f);
+		childNode.transform.localScale = new Vector3(transform.localScale.x * .8f, 0, transform.localScale.x * .8f);
 
 		float x = UnityEngine.Random.Range (-.5f, .5f);
 		float y = UnityEngine.Random.Range (-.5f, .5f);
@@ -236,16 +236,16 @@ public class PNode : MonoBehaviour {
 		offset = Quaternion.LookRotation (new Vector3 (x, 0f, z));
 		// Each new segment is more likely to branch than its parent by chanceIncrease, until a
 		// branch resets it.
-		n.stemChance = stemChance + chanceIncrease;
+		childNode.stemChance = stemChance + chanceIncrease;
 
-        n.transform.localRotation = Quaternion.Slerp(transform.localRotation, offset, offsetWeight);
-        n.growthRate = growthRate;
-		n.girthRate = girthRate;
-		n.girthRateDecay = girthRateDecay;
-		n.parent = this;
-		n.id = id + 1;
-		child = n;
-		n.name = "node" + n.id;
+        childNode.transform.localRotation = Quaternion.Slerp(transform.localRotation, offset, offsetWeight);
+        childNode.growthRate = growthRate;
+		childNode.girthRate = girthRate;
+		childNode.girthRateDecay = girthRateDecay;
+		childNode.parent = this;
+		childNode.id = id + 1;
+		child = childNode;
+		childNode.name = "node" + childNode.id;
 	}
 
 
@@ -281,36 +281,36 @@ public class PNode : MonoBehaviour {
 	/// this node's branches and 0.95 for the child's.
 	/// </summary>
 	void Merge() {
-        foreach(PStem b in branches) {
-            branchOrigin[b] *= .5f;
+        foreach(PStem branch in branches) {
+            branchOrigin[branch] *= .5f;
         }
-        foreach (PStem b in child.branches) {
-            branches.Add(b);
-            var t = child.branchDirection[b];
-            t.parent = transform;
-            t.localPosition = new Vector3(Mathf.Sin(b.angle), 0, Mathf.Cos(b.angle)).normalized * .5f;
-            branchDirection.Add(b, t);
-            branchOrigin.Add(b, .5f + child.branchOrigin[b] * .5f);
-            branchAngle.Add(b, child.branchAngle[b]);
-            b.parentNode = this;
+        foreach (PStem branch in child.branches) {
+            branches.Add(branch);
+            var directionMarker = child.branchDirection[branch];
+            directionMarker.parent = transform;
+            directionMarker.localPosition = new Vector3(Mathf.Sin(branch.angle), 0, Mathf.Cos(branch.angle)).normalized * .5f;
+            branchDirection.Add(branch, directionMarker);
+            branchOrigin.Add(branch, .5f + child.branchOrigin[branch] * .5f);
+            branchAngle.Add(branch, child.branchAngle[branch]);
+            branch.parentNode = this;
         }
 
         var scale = transform.localScale;
-        var cscale = child.transform.localScale;
-        scale.y = scale.y + cscale.y;
+        var childScale = child.transform.localScale;
+        scale.y = scale.y + childScale.y;
         // Length adds up; girth is averaged.
-        scale.x = (scale.x + cscale.x) / 2f;
-        scale.z = (scale.z + cscale.z) / 2f;
+        scale.x = (scale.x + childScale.x) / 2f;
+        scale.z = (scale.z + childScale.z) / 2f;
         transform.localScale = scale;
-        var c = child.child;
+        var grandchild = child.child;
         stem.nodes.Remove(child);
         // Destroyed at once, with the joint on this node that held it, so nothing in this frame
         // touches the removed node; the grandchild is then rejoined to this node.
         DestroyImmediate(child.joint);
         DestroyImmediate(child.gameObject);
-        child = c;
-        c.parent = this;
-        c.CreateJoint();
+        child = grandchild;
+        grandchild.parent = this;
+        grandchild.CreateJoint();
 
     }
 
@@ -341,22 +341,22 @@ public class PNode : MonoBehaviour {
         joint.xMotion = joint.yMotion = joint.zMotion = ConfigurableJointMotion.Locked;
         joint.angularXMotion = joint.angularYMotion = joint.angularZMotion = ConfigurableJointMotion.Locked;
 
-		var sl = new SoftJointLimit();
-		sl.limit = .001f;
-		sl.spring = 25000f;
-		sl.damper = 3f;
-		joint.linearLimit = sl;
-		sl = new SoftJointLimit();
-		sl.limit = .001f;
-		sl.spring = 25000f;
-		sl.damper = 3f;
-		joint.angularZLimit = sl;
-		sl = new SoftJointLimit();
-		sl.limit = .001f;
-		sl.spring = 25000f;
-		sl.damper = 3f;
-		joint.highAngularXLimit = sl;
-		joint.lowAngularXLimit = sl;
+		var softLimit = new SoftJointLimit();
+		softLimit.limit = .001f;
+		softLimit.spring = 25000f;
+		softLimit.damper = 3f;
+		joint.linearLimit = softLimit;
+		softLimit = new SoftJointLimit();
+		softLimit.limit = .001f;
+		softLimit.spring = 25000f;
+		softLimit.damper = 3f;
+		joint.angularZLimit = softLimit;
+		softLimit = new SoftJointLimit();
+		softLimit.limit = .001f;
+		softLimit.spring = 25000f;
+		softLimit.damper = 3f;
+		joint.highAngularXLimit = softLimit;
+		joint.lowAngularXLimit = softLimit;
 
 		transform.position = pos;
 		transform.rotation = rot;
