@@ -64,8 +64,7 @@ public class PNode : MonoBehaviour {
 
 		if (!isRoot) {
 			var capsuleCollider = gameObject.AddComponent<CapsuleCollider>();
-            var center = new Vector3(0, 1, 0);
-			capsuleCollider.center = center;
+			capsuleCollider.center = new Vector3(0, 1, 0);
 			capsuleCollider.height = 2.0f;
             // Segments of the same stem overlap at their joints, so their colliders must ignore
             // each other or the chain would push itself apart.
@@ -326,9 +325,8 @@ public class PNode : MonoBehaviour {
 		var rot = transform.rotation;
 
 		rigidbody.isKinematic = true;
-        var nP = parent.farEnd.transform.position;
 
-        transform.position = nP;
+        transform.position = parent.farEnd.transform.position;
         transform.rotation = rot;
 
 		joint = parent.gameObject.AddComponent<ConfigurableJoint>();
