@@ -26,23 +26,23 @@ public class PStem : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        var g = new GameObject("StemRoot");
-        var n = g.AddComponent<PNode>();
-        n.stem = this;
-        n.stemChance = stemChance;
-        n.transform.localScale = initScale;
-        n.chanceIncrease = chanceIncrease;
-        n.transform.position = transform.position;
-        n.isRoot = isRoot;
-        n.offsetWeight = offsetWeight;
-        n.isBase = true;
-        n.girthRate = growthRate.x;
-        n.growthRate = growthRate.y;
+        var stemRoot = new GameObject("StemRoot");
+        var firstNode = stemRoot.AddComponent<PNode>();
+        firstNode.stem = this;
+        firstNode.stemChance = stemChance;
+        firstNode.transform.localScale = initScale;
+        firstNode.chanceIncrease = chanceIncrease;
+        firstNode.transform.position = transform.position;
+        firstNode.isRoot = isRoot;
+        firstNode.offsetWeight = offsetWeight;
+        firstNode.isBase = true;
+        firstNode.girthRate = growthRate.x;
+        firstNode.growthRate = growthRate.y;
 
-        n.id = 0;
-        n.name = "node" + n.id;
-        terminalNode = n;
-        baseNode = n;
+        firstNode.id = 0;
+        firstNode.name = "node" + firstNode.id;
+        terminalNode = firstNode;
+        baseNode = firstNode;
 	}
 
 	public void AddNode(PNode node) {
