@@ -47,19 +47,19 @@ class PTreeRenderer : MonoBehaviour {
 	}
 
 	public void AddStemNodes(PStem stem) {
-		var list = new List<PNode>();
+		var readyNodes = new List<PNode>();
         // Only nodes that have finished Setup are taken, and the walk stops at the first node that
         // isn't ready.
         for (var node = stem.baseNode; node != null && node.isReady == true; node = node.child) { 
-            list.Add(node);
+            readyNodes.Add(node);
 
-            foreach (PStem b in node.branches) {
-				AddStemNodes(b);
+            foreach (PStem branch in node.branches) {
+				AddStemNodes(branch);
 			}
 		}
-		if (list.Count > 0) {
+		if (readyNodes.Count > 0) {
 			stems.Add (stem);
-			nodesByStem.Add (stem, list);
+			nodesByStem.Add (stem, readyNodes);
 		}
 	}
 	
@@ -161,7 +161,7 @@ class PTreeRenderer : MonoBehaviour {
 			triangleStart += segments * (2 * 3);
 		}
         if (texture != null) {
-            int n = 0;
+            int uvIndex = 0;
             for (int i = 0; i < stems.Count; i++) {
                 var stem = stems[i];
                 var nodes = nodesByStem[stem];
@@ -171,15 +171,15 @@ class PTreeRenderer : MonoBehaviour {
                     // and tip rings.
                     var uv = LookupUV(nodes[j].transform.localScale.x * .5f);
                     for (int k = 0; k < segments; k++) {
-                        uvs[n] = uv;
-                        n++;
+                        uvs[uvIndex] = uv;
+                        uvIndex++;
                     }
                 }
 				for (int k = 0; k < 2; k++) {
-					var euv = LookupUV(0);
+					var endUV = LookupUV(0);
 					for (int h = 0; h < segments; h++) {
-						uvs[n] = euv;
-						n++;
+						uvs[uvIndex] = endUV;
+						uvIndex++;
 					}
 				}
             }
