@@ -13,12 +13,12 @@ public class PSeed : MonoBehaviour {
     void OnCollisionEnter(Collision collision) {
         if (collision.collider.GetComponent<Terrain>() != null) {
             Terrain terrain = collision.collider.gameObject.GetComponent<Terrain>();
-            GameObject t = (GameObject)GameObject.Instantiate(tree);
+            GameObject newTree = (GameObject)GameObject.Instantiate(tree);
             var pos = rigidbody.transform.position;
             // The tree is placed on the terrain surface rather than at the point where the seed
             // collided; the sampled height is relative to the terrain's own position.
             pos.y = terrain.SampleHeight(rigidbody.position) + terrain.transform.position.y;
-            t.transform.position = pos;
+            newTree.transform.position = pos;
             // The component and the object are both turned off, so a second contact cannot spawn
             // another tree.
             Destroy(this);

@@ -15,13 +15,13 @@ public class PlantEnemies : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        Dictionary<EnemyType, Enemy> dict = new Dictionary<EnemyType, Enemy>();
-        dict.Add(EnemyType.Swarm, swarmPrefab);
-        dict.Add(EnemyType.LittleBlue, littleBluePrefab);
-        dict.Add(EnemyType.BigRed, bigRedPrefab);
-        dict.Add(EnemyType.ShineDog, shineDogPrefab);
-        dict.Add(EnemyType.BlueZombie, blueZombiePrefab);
-        enemyDictionary = dict;
+        Dictionary<EnemyType, Enemy> prefabsByType = new Dictionary<EnemyType, Enemy>();
+        prefabsByType.Add(EnemyType.Swarm, swarmPrefab);
+        prefabsByType.Add(EnemyType.LittleBlue, littleBluePrefab);
+        prefabsByType.Add(EnemyType.BigRed, bigRedPrefab);
+        prefabsByType.Add(EnemyType.ShineDog, shineDogPrefab);
+        prefabsByType.Add(EnemyType.BlueZombie, blueZombiePrefab);
+        enemyDictionary = prefabsByType;
         // The int key is the enum's value, so the enum order (0 to 4) is part of the contract with
         // Level.
         Level.activeEnemyDictionary = new Dictionary<int, Enemy>();

@@ -16,8 +16,8 @@ public class PlantEngineLoader : MonoBehaviour {
 		foreach (Level level in Level.activeLevels){
 			level.engineReady = true;
 		}
-		foreach (GameObject obj in objectsToActivate){
-			obj.active = true;
+		foreach (GameObject objectToActivate in objectsToActivate){
+			objectToActivate.active = true;
 		}
 		// The loader removes its own object, so it runs only once.
 		Destroy(this.gameObject);
