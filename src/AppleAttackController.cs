@@ -33,8 +33,8 @@ public class AppleAttackController : MonoBehaviour {
 		// Delegates compare equal by target and method, so a fresh delegate matches the one that
 		// was set.
 		if (cellSelection.ClickAction != null)
-		foreach (CellSelection.SelectionEvent del in cellSelection.ClickAction.GetInvocationList()){
-			if (del == new CellSelection.SelectionEvent(this.DeployAppleAttack)){
+		foreach (CellSelection.SelectionEvent clickHandler in cellSelection.ClickAction.GetInvocationList()){
+			if (clickHandler == new CellSelection.SelectionEvent(this.DeployAppleAttack)){
 				isSelected = true;
 			}
 		}

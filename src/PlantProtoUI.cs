@@ -111,11 +111,11 @@ public class PlantProtoUI : MonoBehaviour
 		actionPreviews.melonPreview.x = melonLayout.xMin;
 		actionPreviews.sporePreview.x = sporeLayout.xMin;
 		
-		foreach(PreviewWindow hpview in actionPreviews.hormonePreviews)
+		foreach(PreviewWindow hormonePreview in actionPreviews.hormonePreviews)
 		{
 			// Hormone previews all open at x 135, just right of the 120 wide buttons placed at x
 			// 10.
-			hpview.x = 135;
+			hormonePreview.x = 135;
 		}
 	}
 	
@@ -133,17 +133,17 @@ public class PlantProtoUI : MonoBehaviour
 		foreach(KeyValuePair<string, RectPointer> pair in seedLayouts)
 		{
 			bool selected = false;
-			if(cellSelectionController.ClickAction != null) foreach(CellSelection.SelectionEvent e in cellSelectionController.ClickAction.GetInvocationList())
+			if(cellSelectionController.ClickAction != null) foreach(CellSelection.SelectionEvent clickHandler in cellSelectionController.ClickAction.GetInvocationList())
 			{
-				if(e == actions[pair.Key])
+				if(clickHandler == actions[pair.Key])
 				{
 					// A seed whose action is subscribed to ClickAction is drawn with a clear tint.
 					GUI.color = Color.clear;
 				}
 			}
 			
-			GUIContent testContent = new GUIContent(string.Empty, pair.Key);
-			if (GUI.Button(pair.Value(), testContent))
+			GUIContent seedContent = new GUIContent(string.Empty, pair.Key);
+			if (GUI.Button(pair.Value(), seedContent))
 			{
 				// Assigning replaces every subscriber, so only one seed action is active at a
 				// time.
@@ -217,9 +217,9 @@ public class PlantProtoUI : MonoBehaviour
 		
 		bool selected = false;
 		// The button is highlighted when its action is among the current ClickAction subscribers.
-		if(cellSelectionController.ClickAction != null) foreach(CellSelection.SelectionEvent e in cellSelectionController.ClickAction.GetInvocationList())
+		if(cellSelectionController.ClickAction != null) foreach(CellSelection.SelectionEvent clickHandler in cellSelectionController.ClickAction.GetInvocationList())
 		{
-			if(e == actions[action])
+			if(clickHandler == actions[action])
 			{
 				selected = true;	
 			}
