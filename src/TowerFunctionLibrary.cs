@@ -143,19 +143,19 @@ public class TowerFunctionLibrary : MonoBehaviour {
 			// if this is a big tree, let it potentially make a fruit
 			else if(tower.gameObject.GetComponent<PlantTower>() != null && tower.gameObject.GetComponent<PlantTower>().growthStage == GrowthStage.bigTree)
 			{
-				PlantTower prot = tower.GetComponent<PlantTower>();
-				if(prot.floatingFruitPrototype != null)
+				PlantTower plantTower = tower.GetComponent<PlantTower>();
+				if(plantTower.floatingFruitPrototype != null)
 				{
 					// At most one fruit at a time; a new one needs the old one missing or
 					// harvested.
-					if(prot.activeFruit == null || prot.activeFruit.hasBeenHarvested)
+					if(plantTower.activeFruit == null || plantTower.activeFruit.hasBeenHarvested)
 					{
-						FloatingFruit activeFruit = ((GameObject)GameObject.Instantiate(prot.floatingFruitPrototype.gameObject)).GetComponent<FloatingFruit>();
+						FloatingFruit activeFruit = ((GameObject)GameObject.Instantiate(plantTower.floatingFruitPrototype.gameObject)).GetComponent<FloatingFruit>();
 					
-						activeFruit.transform.parent = prot.transform;
-						activeFruit.transform.position = prot.floatingFruitSpawnPoint.position;
+						activeFruit.transform.parent = plantTower.transform;
+						activeFruit.transform.position = plantTower.floatingFruitSpawnPoint.position;
 				
-						prot.activeFruit = activeFruit;
+						plantTower.activeFruit = activeFruit;
 					}
 					
 				}
