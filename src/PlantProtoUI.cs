@@ -132,7 +132,6 @@ public class PlantProtoUI : MonoBehaviour
 		GUI.skin = seedSkin;
 		foreach(KeyValuePair<string, RectPointer> pair in seedLayouts)
 		{
-			bool selected = false;
 			if(cellSelectionController.ClickAction != null) foreach(CellSelection.SelectionEvent clickHandler in cellSelectionController.ClickAction.GetInvocationList())
 			{
 				if(clickHandler == actions[pair.Key])

@@ -41,7 +41,7 @@ public class ProtoUI : MonoBehaviour {
             HexCell cell = cellSelectionController.SelectedCell.GetComponent<HexCell>();
 
             if (cell.tower == null) {
-                GameObject newBase = towerFactory.CreateBase(cell);
+                towerFactory.CreateBase(cell);
                 // The new base cell becomes the spawn cell's target.
                 spawnCell.baseCell = cell;
             }
@@ -53,7 +53,7 @@ public class ProtoUI : MonoBehaviour {
             HexCell cell = cellSelectionController.SelectedCell.GetComponent<HexCell>();
 
             if (cell.tower == null) {
-                GameObject tower = towerFactory.CreateTower(cell);
+                towerFactory.CreateTower(cell);
             }
         }
     }
@@ -63,7 +63,7 @@ public class ProtoUI : MonoBehaviour {
             HexCell cell = cellSelectionController.SelectedCell.GetComponent<HexCell>();
 
             if (cell.tower == null) {
-                GameObject tower = towerFactory.CreateSeedTower(cell);
+                towerFactory.CreateSeedTower(cell);
             }
         }
     }
