@@ -67,12 +67,12 @@ public class CountdownSequence : MonoBehaviour {
         GUI.skin.label.fontSize = defaultFontSize;
 
         //main text
-        GUIContent str = new GUIContent();
+        GUIContent countdownContent = new GUIContent();
         // Rounds the time left up, so 10 s minus 0.2 s elapsed shows "10", and clamps at 0 so it
         // never shows a negative count.
-        str.text = Mathf.Max( Mathf.Ceil( startCount - elapsed ), 0 ).ToString();
+        countdownContent.text = Mathf.Max( Mathf.Ceil( startCount - elapsed ), 0 ).ToString();
         GUI.skin = countdownSkin;
-        GUI.Label( mainTextLayout, str );
+        GUI.Label( mainTextLayout, countdownContent );
 
         // Disabling only stops later OnGUI calls; the callback still runs in this same pass, after
         // the text above has been drawn.
