@@ -33,9 +33,9 @@ public class KongregateThankYouList : MonoBehaviour {
 		// Contains is an exact, case-sensitive match; an empty UserName before the API loads
 		// matches no entry here.
 		if(peopleToThank.Contains(KongregateAchievementDispatcher.UserName)) {
-			GUIContent temp = new GUIContent();
-			temp.image = thankYouTrophy;
-			GUI.Label(thankYouLayout, temp);
+			GUIContent thankYouContent = new GUIContent();
+			thankYouContent.image = thankYouTrophy;
+			GUI.Label(thankYouLayout, thankYouContent);
 		}
 	}
 }
