@@ -13,8 +13,8 @@ public class SarnathEngineLoader : MonoBehaviour {
     /// in Start.
     /// </summary>
     void Awake() {
-        foreach (GameObject obj in objectsToActivate) {
-            obj.active = false;
+        foreach (GameObject heldObject in objectsToActivate) {
+            heldObject.active = false;
         }
         if(skyboxMaterial != null) {
             SarnathLevelSkybox.levelSkyboxMaterial = skyboxMaterial;
@@ -26,8 +26,8 @@ public class SarnathEngineLoader : MonoBehaviour {
         foreach (Level level in Level.activeLevels) {
             level.engineReady = true;
         }
-        foreach (GameObject obj in objectsToActivate) {
-            obj.active = true;
+        foreach (GameObject heldObject in objectsToActivate) {
+            heldObject.active = true;
         }
         // Resets time scale in case a previous scene left the game paused.
         Time.timeScale = 1;
