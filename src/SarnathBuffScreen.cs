@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class SarnathBuffScreen : BaseMenu
 {
-				private int count;
+				private int wavesCompleted;
 				private int upgradesAvailable;
 				public List<string> descriptions;
 				private float previousFogDensity;
@@ -80,9 +80,9 @@ public class SarnathBuffScreen : BaseMenu
     Library.UpgradeManaFontDrain(1.05f);OptionSelect();}
 				private void WaveCompleteHandler(Level level, System.EventArgs e)
 				{
-            count++;
+            wavesCompleted++;
             // Only even-numbered waves open the screen: wave 2, 4, 6 and so on.
-            if (count%2==0){                    
+            if (wavesCompleted%2==0){                    
 										previousFogDensity=RenderSettings.fogDensity;
             				animateFog=true;
             				// startTime is the fade clock, restarted at zero for each fade.
