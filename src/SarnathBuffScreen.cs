@@ -13,7 +13,7 @@ public class SarnathBuffScreen : BaseMenu
 				public List<string> descriptions;
 				private float previousFogDensity;
 				public GameActionInhibitor actionInhibitor;
-				private float startTime;
+				private float fadeTime;
 				private bool animateFog;
 				public static float pauseFogDensity=.01f;
 				
@@ -85,8 +85,8 @@ public class SarnathBuffScreen : BaseMenu
             if (wavesCompleted%2==0){                    
 										previousFogDensity=RenderSettings.fogDensity;
             				animateFog=true;
-            				// startTime is the fade clock, restarted at zero for each fade.
-            				startTime=0.0f;
+            				// fadeTime is the fade clock, restarted at zero for each fade.
+            				fadeTime=0.0f;
 												Show();
 												StartCoroutine(RewardInTwo());
 								}
@@ -95,13 +95,13 @@ public class SarnathBuffScreen : BaseMenu
 				private void Update ()
 				{
 								if (animateFog) {
-												startTime+=Time.deltaTime;
+												fadeTime+=Time.deltaTime;
 												// Lerp reaches pauseFogDensity after 2 seconds (t =
-												// startTime*0.5 clamps at 1), matching the delay in
+												// fadeTime*0.5 clamps at 1), matching the delay in
 												// RewardInTwo.
 												RenderSettings.fogDensity=Mathf.Lerp(previousFogDensity,
 								                             				     pauseFogDensity,
-								                             				     startTime*0.5f);
+								                             				     fadeTime*0.5f);
 								}
 								
 				}
