@@ -30,9 +30,9 @@ public class TrophyManager : MonoBehaviour {
         // Keys are the tier digit 0 to 3 followed by the level name; the highest tier stored as 0
         // wins.
         for(int i = 0; i < 4; i ++){
-            string k = i.ToString() + levelName;
-            if (PlayerPrefs.HasKey(k)) {
-                if (PlayerPrefs.GetInt(k) == 0) {
+            string key = i.ToString() + levelName;
+            if (PlayerPrefs.HasKey(key)) {
+                if (PlayerPrefs.GetInt(key) == 0) {
                     importance = i;
                 }
             }
