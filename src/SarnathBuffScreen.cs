@@ -8,12 +8,12 @@ using System.Collections.Generic;
 /// </summary>
 public class SarnathBuffScreen : BaseMenu
 {
-				private int count;
+				private int wavesCompleted;
 				private int upgradesAvailable;
 				public List<string> descriptions;
 				private float previousFogDensity;
 				public GameActionInhibitor actionInhibitor;
-				private float startTime;
+				private float fadeTime;
 				private bool animateFog;
 				public static float pauseFogDensity=.01f;
 				
@@ -80,13 +80,13 @@ public class SarnathBuffScreen : BaseMenu
     Library.UpgradeManaFontDrain(1.05f);OptionSelect();}
 				private void WaveCompleteHandler(Level level, System.EventArgs e)
 				{
-            count++;
+            wavesCompleted++;
             // Only even-numbered waves open the screen: wave 2, 4, 6 and so on.
-            if (count%2==0){                    
+            if (wavesCompleted%2==0){                    
 										previousFogDensity=RenderSettings.fogDensity;
             				animateFog=true;
-            				// startTime is the fade clock, restarted at zero for each fade.
-            				startTime=0.0f;
+            				// fadeTime is the fade clock, restarted at zero for each fade.
+            				fadeTime=0.0f;
 												Show();
 												StartCoroutine(RewardInTwo());
 								}
@@ -95,13 +95,13 @@ public class SarnathBuffScreen : BaseMenu
 				private void Update ()
 				{
 								if (animateFog) {
-												startTime+=Time.deltaTime;
+												fadeTime+=Time.deltaTime;
 												// Lerp reaches pauseFogDensity after 2 seconds (t =
-												// startTime*0.5 clamps at 1), matching the delay in
+												// fadeTime*0.5 clamps at 1), matching the delay in
 												// RewardInTwo.
 												RenderSettings.fogDensity=Mathf.Lerp(previousFogDensity,
 								                             				     pauseFogDensity,
-								                             				     startTime*0.5f);
+								                             				     fadeTime*0.5f);
 								}
 								
 				}
