@@ -12,14 +12,14 @@ public class SphereInspectionItem : InspectionItem {
         actions = new System.Collections.Generic.List<ClickAction>();
         // Actions replace any list set in the inspector; their order matches the icon order.
         actions.Add(new ClickAction(ChangeColor));
-        actions.Add(new ClickAction(Moo));
+        actions.Add(new ClickAction(ChangeColorToBlue));
     }
 
     void ChangeColor(InspectionItem sender, System.EventArgs e) {
         thingToChangeColorOf.renderer.material.color = Color.red;
     }
 
-    void Moo(InspectionItem sender, System.EventArgs e) {
+    void ChangeColorToBlue(InspectionItem sender, System.EventArgs e) {
         thingToChangeColorOf.renderer.material.color = Color.blue;
     }
 }
