@@ -53,12 +53,12 @@ public class TowerAttributesWindow : MonoBehaviour {
                 range=mode.rangeSphere.range;
                 coolDown=mode.coolDown;
                 
-                FiringModeDescription miner=mode.GetComponent<FiringModeDescription>();
-                if(miner!=null)
+                FiringModeDescription modeDescription=mode.GetComponent<FiringModeDescription>();
+                if(modeDescription!=null)
                 {
                     showModeTitle=true;//turn on that GUI stuff
-                    modeTitle = miner.userFacingName;
-                    foreach(ExpandingSphereProjectile explosion in miner.explosions)
+                    modeTitle = modeDescription.userFacingName;
+                    foreach(ExpandingSphereProjectile explosion in modeDescription.explosions)
                     {
                             netDamage+=explosion.damageToDeal;
                     }
