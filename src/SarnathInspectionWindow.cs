@@ -164,9 +164,9 @@ private void Draw ()
     if(preview&&GetComponent<ActionPreview>()!=null)
 					{
         //Draw cost, key
-        ActionPreview apreview=GetComponent<ActionPreview>();
-        apreview.hotkey=hotkey;
-        apreview.Draw(ref cursor,t);
+        ActionPreview actionPreview=GetComponent<ActionPreview>();
+        actionPreview.hotkey=hotkey;
+        actionPreview.Draw(ref cursor,t);
         cursor.y+=5;
         }
 				//Only show these things not on a preview
@@ -213,9 +213,9 @@ private void Draw ()
         if(preview&&GetComponent<ActionPreview>()!=null)
 					{
         //Draw cost, key
-        ActionPreview apreview=GetComponent<ActionPreview>();
-        apreview.hotkey=hotkey;
-        apreview.Draw(ref cursor,inspectedAbility);
+        ActionPreview actionPreview=GetComponent<ActionPreview>();
+        actionPreview.hotkey=hotkey;
+        actionPreview.Draw(ref cursor,inspectedAbility);
         cursor.y+=5;
         }
         TowerDescription description=inspectedAbility.GetComponent<TargetedActionDescription>();
@@ -268,12 +268,12 @@ public void UpgradeInspectedTower(Tower tower)
 														// A null result means the upgrade did not happen;
 														// the caller is told through InvalidUpgradeAttempt
 														// if one is set.
-														Tower ugo = link.Upgrade ();
-    if(ugo!=null)
+														Tower upgradedTower = link.Upgrade ();
+    if(upgradedTower!=null)
     {
 		        // Assigns the field directly, so the setter's range and material changes are not
 		        // applied.
-		        inspectedTowers = new List<Tower>(){ugo};
+		        inspectedTowers = new List<Tower>(){upgradedTower};
     }
 				else if(InvalidUpgradeAttempt!=null)
 				{
