@@ -40,16 +40,16 @@ public class InspectionItemCreator : MonoBehaviour {
 	  {
         if (t != null) 
 		{
-          var itemCreator = t.AddComponent<CellInspectionItem>();
-          itemCreator.inspectionCameraPositionOffset =
+          var cellItem = t.AddComponent<CellInspectionItem>();
+          cellItem.inspectionCameraPositionOffset =
             cellInspectionPrototype.inspectionCameraPositionOffset;
-          itemCreator.target = t.transform;
+          cellItem.target = t.transform;
           // The label, value and icon collections are assigned, not copied, so all cells share the
           // prototype's instances.
-          itemCreator.labels = cellInspectionPrototype.labels;
-          itemCreator.values = cellInspectionPrototype.values;
-          itemCreator.icons = cellInspectionPrototype.icons;
-          itemCreator.library = cellInspectionPrototype.library;
+          cellItem.labels = cellInspectionPrototype.labels;
+          cellItem.values = cellInspectionPrototype.values;
+          cellItem.icons = cellInspectionPrototype.icons;
+          cellItem.library = cellInspectionPrototype.library;
         }
       }
     }
