@@ -82,7 +82,7 @@ public class SarnathActionBar : ActionBar {
         GUI.skin = actionBarSkin;
         // The box background is shared skin state, so it is saved here and restored after the bars
         // are drawn.
-        Texture2D tempGUI = GUI.skin.box.normal.background;
+        Texture2D previousBackground = GUI.skin.box.normal.background;
 
         GUI.skin.box.normal.background = healthSkin;
         GUI.backgroundColor = Color.white;
@@ -98,7 +98,7 @@ public class SarnathActionBar : ActionBar {
         GUI.backgroundColor = Color.clear;
         GUI.Box(essenceLayout, Mathf.Floor(essence.Quantity).ToString() + "/" + essence.maxQuantity.ToString());
 
-        GUI.skin.box.normal.background = tempGUI;
+        GUI.skin.box.normal.background = previousBackground;
         GUI.skin = buttonSkin;
     }
 
@@ -258,9 +258,9 @@ public class SarnathActionBar : ActionBar {
                 towerManager.currentMode.SetUpgradePrefabMode();
             }
 
-            var mat = cell.tower.GetComponent<TowerMaterialHandler>();
-            if (mat != null) {
-                mat.SetSelectedMode();
+            var materialHandler = cell.tower.GetComponent<TowerMaterialHandler>();
+            if (materialHandler != null) {
+                materialHandler.SetSelectedMode();
             }
 
             inspectionWindow.InspectedTowers = new List<Tower>() { cell.tower };
