@@ -69,21 +69,21 @@ public class ExpandableWaveCountDown : UnobtrusiveMessage
         GUI.skin = skin;
 
         float displayTime = Mathf.Ceil(timeRemaining);
-        string levelEnemyTxt;
+        string waveHeading;
         // Shows wave details only while the wave number does not exceed the timing count.
         if (nextWaveNumber < ActiveLevel.timing.Count + 1)
         {
             string count = nextWaveNumber.ToString() + " of " + totalWaves.ToString();
 
-            levelEnemyTxt = "Wave " + count;
+            waveHeading = "Wave " + count;
             numLines++;
 
-            headText = levelEnemyTxt;
+            headText = waveHeading;
             // The countdown applies only when waves run on timers, not when each waits for the
             // previous one to finish, and only while a timed wave is still to come.
             if (ActiveLevel.isStarted && !ActiveLevel.waitForWaveCompletion && ActiveLevel.WaveCount < ActiveLevel.timing.Count)
             {
-                headText = levelEnemyTxt += " in " + displayTime.ToString() + " seconds";
+                headText = waveHeading += " in " + displayTime.ToString() + " seconds";
             }
 
             if (nextWave is WaveGroup)
@@ -122,7 +122,7 @@ public class ExpandableWaveCountDown : UnobtrusiveMessage
         }
         else
         {
-            levelEnemyTxt = "No further waves";
+            waveHeading = "No further waves";
         }
         // Height grows by one line step per displayed line, e.g. 35 + 3 × 15 = 80.
         bodyHeight = baseHeight + (numLines * pixlesPerLine);

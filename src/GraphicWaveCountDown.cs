@@ -117,19 +117,19 @@ public class GraphicWaveCountDown : UnobtrusiveMessage
         numLines = 0;
 
         float displayTime = Mathf.Ceil(timeRemaining);
-        string levelEnemyTxt;
+        string waveHeading;
         // Shows wave details only while the wave number does not exceed the timing count.
         if (nextWaveNumber < ActiveLevel.timing.Count + 1)
         {
             string count = nextWaveNumber.ToString() + " of " + totalWaves.ToString();
 
 
-            headText = levelEnemyTxt = "Wave " + count;
+            headText = waveHeading = "Wave " + count;
 
             // The countdown applies only when waves run on timers, while a wave is still to come.
             if (ActiveLevel.isStarted && !ActiveLevel.waitForWaveCompletion && ActiveLevel.WaveCount < ActiveLevel.timing.Count)
             {
-                headText = levelEnemyTxt += " in " + displayTime.ToString() + " seconds";
+                headText = waveHeading += " in " + displayTime.ToString() + " seconds";
             }
 
             if (nextWave is WaveGroup)
@@ -157,7 +157,7 @@ public class GraphicWaveCountDown : UnobtrusiveMessage
         }
         else
         {
-            levelEnemyTxt = "No further waves";
+            waveHeading = "No further waves";
         }
 
 
