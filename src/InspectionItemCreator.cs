@@ -33,17 +33,17 @@ public class InspectionItemCreator : MonoBehaviour {
   {
     var cells = hexGrids.SelectMany(grid => grid.cells).ToList();
 
-    foreach (var cell in cells) 
+    foreach (var column in cells) 
 	{
       // A cell entry can be null; those places are skipped.
-      foreach (var t in cell) 
+      foreach (var cell in column) 
 	  {
-        if (t != null) 
+        if (cell != null) 
 		{
-          var cellItem = t.AddComponent<CellInspectionItem>();
+          var cellItem = cell.AddComponent<CellInspectionItem>();
           cellItem.inspectionCameraPositionOffset =
             cellInspectionPrototype.inspectionCameraPositionOffset;
-          cellItem.target = t.transform;
+          cellItem.target = cell.transform;
           // The label, value and icon collections are assigned, not copied, so all cells share the
           // prototype's instances.
           cellItem.labels = cellInspectionPrototype.labels;
