@@ -81,14 +81,14 @@ public class SarnathInspectionWindow : MonoBehaviour
             {
                 // Old selection goes back to its standard material and hidden range before the new
                 // list is taken.
-                TowerMaterialHandler s=t.GetComponent<TowerMaterialHandler>();
+                TowerMaterialHandler materialHandler=t.GetComponent<TowerMaterialHandler>();
                 if(t.rangeSphere!=null)
                 {
                     t.rangeSphere.Visible=false;
                 }
-                if(s!=null)
+                if(materialHandler!=null)
                 {
-                    s.SetStandardMode();
+                    materialHandler.SetStandardMode();
                 }
             }
             //Change the value
@@ -96,7 +96,7 @@ public class SarnathInspectionWindow : MonoBehaviour
             //add new towers
             foreach(Tower t in inspectedTowers)
             {
-                TowerMaterialHandler s=t.GetComponent<TowerMaterialHandler>();
+                TowerMaterialHandler materialHandler=t.GetComponent<TowerMaterialHandler>();
                 // New selection is highlighted; its range sphere is shown only while
                 // isRangeShownOnInspect is set.
                 if(isRangeShownOnInspect
@@ -104,9 +104,9 @@ public class SarnathInspectionWindow : MonoBehaviour
                 {
                     t.rangeSphere.Visible=true;
                 }
-                if(s!=null)
+                if(materialHandler!=null)
                 {
-                    s.SetSelectedMode();
+                    materialHandler.SetSelectedMode();
                 }
             }
 
