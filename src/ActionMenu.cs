@@ -35,24 +35,21 @@ public class ActionMenu : BaseMenu{
     /// </summary>
     private void SetChurchType(){
         
-        Color temp=new Color(0,0,0,0.5f);
-        cellSelectionController.selectedColor=temp;
+        cellSelectionController.selectedColor=new Color(0,0,0,0.5f);
         controller.ClickAction = 
             delegate(HexCell cell, System.EventArgs e) {
                                                         cellFunctions.BuildTowerOfType(factory.churchTower,cell);
             };   
     }
     private void SetWatchType(){
-        Color temp=new Color(0.1f,0.1f,0.65f,0.5f);
-        cellSelectionController.selectedColor=temp;
+        cellSelectionController.selectedColor=new Color(0.1f,0.1f,0.65f,0.5f);
         controller.ClickAction = 
             delegate(HexCell cell, System.EventArgs e) {
                                                         cellFunctions.BuildTowerOfType(factory.watchTower,cell);
             };   
     }
     private void SetWizardType(){
-        Color temp=new Color(0.65f,0.1f,0.1f,0.5f);
-        cellSelectionController.selectedColor=temp;
+        cellSelectionController.selectedColor=new Color(0.65f,0.1f,0.1f,0.5f);
         controller.ClickAction = 
             delegate(HexCell cell, System.EventArgs e) {
                                                         cellFunctions.BuildTowerOfType(factory.wizardTower,cell);
