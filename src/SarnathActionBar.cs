@@ -168,8 +168,7 @@ public class SarnathActionBar : ActionBar {
     private void NullAction() { }
 
     private void SetChurchType() {
-        Color planned = new Color(0f, 0f, 0f, 0.25f);
-        controller.selectedColor = planned;
+        controller.selectedColor = new Color(0f, 0f, 0f, 0.25f);
         controller.ClickAction = InspectionAction;
         controller.ClickAction += delegate(HexCell cell, System.EventArgs e) {
             cellFunctions.BuildTowerOfType(factory.churchTower, cell);
@@ -190,8 +189,7 @@ public class SarnathActionBar : ActionBar {
     }
 
     private void SetWatchType() {
-        Color planned = new Color(0.1f, 0.1f, 0.65f, 0.25f);
-        controller.selectedColor = planned;
+        controller.selectedColor = new Color(0.1f, 0.1f, 0.65f, 0.25f);
         controller.ClickAction = InspectionAction;
         controller.ClickAction += delegate(HexCell cell, System.EventArgs e) {
             cellFunctions.BuildTowerOfType(factory.watchTower, cell);
@@ -209,8 +207,7 @@ public class SarnathActionBar : ActionBar {
     }
 
     private void SetWizardType() {
-        Color planned = new Color(0.65f, 0.1f, 0.1f, 0.25f);
-        controller.selectedColor = planned;
+        controller.selectedColor = new Color(0.65f, 0.1f, 0.1f, 0.25f);
         controller.ClickAction = InspectionAction;
         controller.ClickAction += delegate(HexCell cell, System.EventArgs e) {
             cellFunctions.BuildTowerOfType(factory.wizardTower, cell);
@@ -220,14 +217,12 @@ public class SarnathActionBar : ActionBar {
         previewManager.TowerToPreview = factory.wizardTower;
 
         if ((Time.realtimeSinceStartup - lastTimeActionTaken[3] < tabTimeout) && factory.wizardTower.GetComponent<TowerModeManager>() != null) {
-            TowerModeManager manager = factory.wizardTower.GetComponent<TowerModeManager>();
-            manager.ToggleMode();
+            factory.wizardTower.GetComponent<TowerModeManager>().ToggleMode();
         }
     }
 
     private void SetHouseType() {
-        Color planned = new Color(0.85f, 0.85f, 0.85f, 0.25f);
-        controller.selectedColor = planned;
+        controller.selectedColor = new Color(0.85f, 0.85f, 0.85f, 0.25f);
         controller.ClickAction = InspectionAction;
         controller.ClickAction += delegate(HexCell cell, System.EventArgs e) {
             cellFunctions.BuildTowerOfType(factory.housesTower, cell);
@@ -253,9 +248,8 @@ public class SarnathActionBar : ActionBar {
 
             var link = cell.tower.GetComponent<TowerUpgradeLink>();
             if (link != null) {
-                var towerManager = cell.tower.GetComponent<TowerModeManager>();
                 // Assumes a tower with an upgrade link also has a TowerModeManager.
-                towerManager.currentMode.SetUpgradePrefabMode();
+                cell.tower.GetComponent<TowerModeManager>().currentMode.SetUpgradePrefabMode();
             }
 
             var materialHandler = cell.tower.GetComponent<TowerMaterialHandler>();
