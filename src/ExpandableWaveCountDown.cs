@@ -73,9 +73,7 @@ public class ExpandableWaveCountDown : UnobtrusiveMessage
         // Shows wave details only while the wave number does not exceed the timing count.
         if (nextWaveNumber < ActiveLevel.timing.Count + 1)
         {
-            string count = nextWaveNumber.ToString() + " of " + totalWaves.ToString();
-
-            waveHeading = "Wave " + count;
+            waveHeading = "Wave " + nextWaveNumber.ToString() + " of " + totalWaves.ToString();
             numLines++;
 
             headText = waveHeading;
@@ -133,10 +131,8 @@ public class ExpandableWaveCountDown : UnobtrusiveMessage
 
         if (!ActiveLevel.isStarted)
         {
-            float width = 80f;
             // The start button sits 15 pixels to the right of the panel.
-            Rect box = new Rect(layout.xMax + 15f, 10f, width, 25f);
-            if (GUI.Button(box, "Start Level"))
+            if (GUI.Button(new Rect(layout.xMax + 15f, 10f, 80f, 25f), "Start Level"))
             {
                 ActiveLevel.StartLevel();
             }

@@ -121,10 +121,7 @@ public class GraphicWaveCountDown : UnobtrusiveMessage
         // Shows wave details only while the wave number does not exceed the timing count.
         if (nextWaveNumber < ActiveLevel.timing.Count + 1)
         {
-            string count = nextWaveNumber.ToString() + " of " + totalWaves.ToString();
-
-
-            headText = waveHeading = "Wave " + count;
+            headText = waveHeading = "Wave " + nextWaveNumber.ToString() + " of " + totalWaves.ToString();
 
             // The countdown applies only when waves run on timers, while a wave is still to come.
             if (ActiveLevel.isStarted && !ActiveLevel.waitForWaveCompletion && ActiveLevel.WaveCount < ActiveLevel.timing.Count)
@@ -190,8 +187,7 @@ public class GraphicWaveCountDown : UnobtrusiveMessage
 		
         if (!ActiveLevel.isStarted)
         {
-			float width = 80f;
-            startButtonLayout = new Rect(layout.xMax + 15f, 10f, width, 25f);
+            startButtonLayout = new Rect(layout.xMax + 15f, 10f, 80f, 25f);
 
             GUI.skin = skin;
             if (GUI.Button(startButtonLayout, "Start Level"))
