@@ -31,10 +31,9 @@ public class ResourceWindow : MonoBehaviour
 		
 		resourceList = new GameObject("resourceList");
 		
-		Vector3 offset = this.transform.position;
 		// Sharing this object's parent and position keeps the text where this window was placed.
 		resourceList.transform.parent = transform.parent;
-		resourceList.transform.position = offset;
+		resourceList.transform.position = transform.position;
 		string resources = string.Empty;
 		foreach(Resource resource in resourceManager.resources)
 		{
