@@ -257,18 +257,16 @@ private void Draw ()
             upgradeWindow.PreviewTower(tower.GetComponent<TowerUpgradeLink>().upgradePrototypes[0],"U");
                        
         }
-        string text="Upgrade";
-        if (GUI.Button (adaptedLayout, text)) {
+        if (GUI.Button (adaptedLayout, "Upgrade")) {
             UpgradeInspectedTower(tower);
         }
     }//end ShowUpgradeButton
 public void UpgradeInspectedTower(Tower tower)
 {
-														TowerUpgradeLink link = tower.GetComponent<TowerUpgradeLink> ();
 														// A null result means the upgrade did not happen;
 														// the caller is told through InvalidUpgradeAttempt
 														// if one is set.
-														Tower upgradedTower = link.Upgrade ();
+														Tower upgradedTower = tower.GetComponent<TowerUpgradeLink> ().Upgrade ();
     if(upgradedTower!=null)
     {
 		        // Assigns the field directly, so the setter's range and material changes are not
