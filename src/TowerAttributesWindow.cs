@@ -44,8 +44,7 @@ public class TowerAttributesWindow : MonoBehaviour {
         showModeTitle=false;
         if(tower.GetComponent<TowerModeManager>()!=null)
         {
-            TowerModeManager modeMaster=tower.GetComponent<TowerModeManager>();
-            FiringMode mode= modeMaster.CurrentMode;
+            FiringMode mode= tower.GetComponent<TowerModeManager>().CurrentMode;
             if(mode!=null){
                 // Net damage is the projectile's damage plus each explosion's, e.g. 10 + 4 + 4 =
                 // 18.00.
