@@ -33,23 +33,23 @@ public class InspectionItemCreator : MonoBehaviour {
   {
     var cells = hexGrids.SelectMany(grid => grid.cells).ToList();
 
-    foreach (var cell in cells) 
+    foreach (var column in cells) 
 	{
       // A cell entry can be null; those places are skipped.
-      foreach (var t in cell) 
+      foreach (var cell in column) 
 	  {
-        if (t != null) 
+        if (cell != null) 
 		{
-          var itemCreator = t.AddComponent<CellInspectionItem>();
-          itemCreator.inspectionCameraPositionOffset =
+          var cellItem = cell.AddComponent<CellInspectionItem>();
+          cellItem.inspectionCameraPositionOffset =
             cellInspectionPrototype.inspectionCameraPositionOffset;
-          itemCreator.target = t.transform;
+          cellItem.target = cell.transform;
           // The label, value and icon collections are assigned, not copied, so all cells share the
           // prototype's instances.
-          itemCreator.labels = cellInspectionPrototype.labels;
-          itemCreator.values = cellInspectionPrototype.values;
-          itemCreator.icons = cellInspectionPrototype.icons;
-          itemCreator.library = cellInspectionPrototype.library;
+          cellItem.labels = cellInspectionPrototype.labels;
+          cellItem.values = cellInspectionPrototype.values;
+          cellItem.icons = cellInspectionPrototype.icons;
+          cellItem.library = cellInspectionPrototype.library;
         }
       }
     }

@@ -81,14 +81,14 @@ public class SarnathInspectionWindow : MonoBehaviour
             {
                 // Old selection goes back to its standard material and hidden range before the new
                 // list is taken.
-                TowerMaterialHandler s=t.GetComponent<TowerMaterialHandler>();
+                TowerMaterialHandler materialHandler=t.GetComponent<TowerMaterialHandler>();
                 if(t.rangeSphere!=null)
                 {
                     t.rangeSphere.Visible=false;
                 }
-                if(s!=null)
+                if(materialHandler!=null)
                 {
-                    s.SetStandardMode();
+                    materialHandler.SetStandardMode();
                 }
             }
             //Change the value
@@ -96,7 +96,7 @@ public class SarnathInspectionWindow : MonoBehaviour
             //add new towers
             foreach(Tower t in inspectedTowers)
             {
-                TowerMaterialHandler s=t.GetComponent<TowerMaterialHandler>();
+                TowerMaterialHandler materialHandler=t.GetComponent<TowerMaterialHandler>();
                 // New selection is highlighted; its range sphere is shown only while
                 // isRangeShownOnInspect is set.
                 if(isRangeShownOnInspect
@@ -104,9 +104,9 @@ public class SarnathInspectionWindow : MonoBehaviour
                 {
                     t.rangeSphere.Visible=true;
                 }
-                if(s!=null)
+                if(materialHandler!=null)
                 {
-                    s.SetSelectedMode();
+                    materialHandler.SetSelectedMode();
                 }
             }
 
@@ -164,9 +164,9 @@ private void Draw ()
     if(preview&&GetComponent<ActionPreview>()!=null)
 					{
         //Draw cost, key
-        ActionPreview apreview=GetComponent<ActionPreview>();
-        apreview.hotkey=hotkey;
-        apreview.Draw(ref cursor,t);
+        ActionPreview actionPreview=GetComponent<ActionPreview>();
+        actionPreview.hotkey=hotkey;
+        actionPreview.Draw(ref cursor,t);
         cursor.y+=5;
         }
 				//Only show these things not on a preview
@@ -213,9 +213,9 @@ private void Draw ()
         if(preview&&GetComponent<ActionPreview>()!=null)
 					{
         //Draw cost, key
-        ActionPreview apreview=GetComponent<ActionPreview>();
-        apreview.hotkey=hotkey;
-        apreview.Draw(ref cursor,inspectedAbility);
+        ActionPreview actionPreview=GetComponent<ActionPreview>();
+        actionPreview.hotkey=hotkey;
+        actionPreview.Draw(ref cursor,inspectedAbility);
         cursor.y+=5;
         }
         TowerDescription description=inspectedAbility.GetComponent<TargetedActionDescription>();
@@ -257,23 +257,21 @@ private void Draw ()
             upgradeWindow.PreviewTower(tower.GetComponent<TowerUpgradeLink>().upgradePrototypes[0],"U");
                        
         }
-        string text="Upgrade";
-        if (GUI.Button (adaptedLayout, text)) {
+        if (GUI.Button (adaptedLayout, "Upgrade")) {
             UpgradeInspectedTower(tower);
         }
     }//end ShowUpgradeButton
 public void UpgradeInspectedTower(Tower tower)
 {
-														TowerUpgradeLink link = tower.GetComponent<TowerUpgradeLink> ();
 														// A null result means the upgrade did not happen;
 														// the caller is told through InvalidUpgradeAttempt
 														// if one is set.
-														Tower ugo = link.Upgrade ();
-    if(ugo!=null)
+														Tower upgradedTower = tower.GetComponent<TowerUpgradeLink> ().Upgrade ();
+    if(upgradedTower!=null)
     {
 		        // Assigns the field directly, so the setter's range and material changes are not
 		        // applied.
-		        inspectedTowers = new List<Tower>(){ugo};
+		        inspectedTowers = new List<Tower>(){upgradedTower};
     }
 				else if(InvalidUpgradeAttempt!=null)
 				{

@@ -44,8 +44,7 @@ public class TowerAttributesWindow : MonoBehaviour {
         showModeTitle=false;
         if(tower.GetComponent<TowerModeManager>()!=null)
         {
-            TowerModeManager modeMaster=tower.GetComponent<TowerModeManager>();
-            FiringMode mode= modeMaster.CurrentMode;
+            FiringMode mode= tower.GetComponent<TowerModeManager>().CurrentMode;
             if(mode!=null){
                 // Net damage is the projectile's damage plus each explosion's, e.g. 10 + 4 + 4 =
                 // 18.00.
@@ -53,12 +52,12 @@ public class TowerAttributesWindow : MonoBehaviour {
                 range=mode.rangeSphere.range;
                 coolDown=mode.coolDown;
                 
-                FiringModeDescription miner=mode.GetComponent<FiringModeDescription>();
-                if(miner!=null)
+                FiringModeDescription modeDescription=mode.GetComponent<FiringModeDescription>();
+                if(modeDescription!=null)
                 {
                     showModeTitle=true;//turn on that GUI stuff
-                    modeTitle = miner.userFacingName;
-                    foreach(ExpandingSphereProjectile explosion in miner.explosions)
+                    modeTitle = modeDescription.userFacingName;
+                    foreach(ExpandingSphereProjectile explosion in modeDescription.explosions)
                     {
                             netDamage+=explosion.damageToDeal;
                     }
