@@ -18,7 +18,7 @@ public class ShapeTier : MonoBehaviour {
 	
 	void Awake()
 	{
-		builder = gameObject.AddComponent<TaperedCylinder>() as TaperedCylinder;
+		builder = gameObject.AddComponent<TaperedCylinder>();
 	}
 	
 	// Use this for initialization
@@ -26,7 +26,7 @@ public class ShapeTier : MonoBehaviour {
 	{
 		if(gameObject.GetComponent<MeshFilter>() == null)
 		{
-			filter = gameObject.AddComponent<MeshFilter>() as MeshFilter;
+			filter = gameObject.AddComponent<MeshFilter>();
 			filter.mesh = new Mesh();
 			filter.mesh.Clear();
 		}
