@@ -70,9 +70,7 @@ public class MusicQue : MonoBehaviour {
         if (clips.Count == 0) return;
         songStartTime = Time.realtimeSinceStartup;
         songInProgress = true;
-        AudioClip clip = PickNextClip();
-
-        audio.clip = clip;
+        audio.clip = PickNextClip();
         audio.loop = false;
         audio.Play();
     }
@@ -87,7 +85,6 @@ public class MusicQue : MonoBehaviour {
             nextSongIndex = 0;
         }
 
-        AudioClip result = clips.Values.ToList()[nextSongIndex];
-        return result;
+        return clips.Values.ToList()[nextSongIndex];
     }
 }
