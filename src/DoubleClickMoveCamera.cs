@@ -15,8 +15,7 @@ public class DoubleClickMoveCamera : MonoBehaviour {
 	
 	void HandleDoubleClick (HexCell cell, System.EventArgs e) {
 		// Each double-click adds another MaxCameraTransition component to the camera.
-		MaxCameraTransition mcameraTransition = maxCamera.gameObject.AddComponent<MaxCameraTransition>();
-		mcameraTransition.targetObject = cell.gameObject.GetComponent<HexCellView>().transform;
+		maxCamera.gameObject.AddComponent<MaxCameraTransition>().targetObject = cell.gameObject.GetComponent<HexCellView>().transform;
 	}
 	
 }
