@@ -46,8 +46,7 @@ public class LightningLightEffect : MonoBehaviour
 	
 	void FixedUpdate() {
 		if(!strikeInProgress) {
-			float chance = UnityEngine.Random.Range(0.0f, 1.0f);
-			if(chance < percentChangeForLightningStrike) {
+			if(UnityEngine.Random.Range(0.0f, 1.0f) < percentChangeForLightningStrike) {
 				
 				timeSinceStrike = 0.0f;
 				strikeInProgress = true;
