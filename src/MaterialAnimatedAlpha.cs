@@ -22,9 +22,7 @@ public class MaterialAnimatedAlpha : MonoBehaviour {
 			Color newColor = renderer.material.GetColor("_Color");
 			// The sine term swings from 0 to 1, so alpha cycles between minAlpha and maxAlpha with
 			// a period of 2π / alphaRate seconds, about 4.19 s at 1.5.
-			float newAlpha = minAlpha + (1 + (Mathf.Sin(elapsed * alphaRate)))*0.5f * (maxAlpha - minAlpha);
-
-			newColor.a = newAlpha;
+			newColor.a = minAlpha + (1 + (Mathf.Sin(elapsed * alphaRate)))*0.5f * (maxAlpha - minAlpha);
 			
 			if(animateColor) {
 				renderer.material.SetColor("_Color", newColor);
