@@ -43,10 +43,8 @@ public class TrackEnemyCamera : MonoBehaviour {
 		transform.LookAt(enemy.transform);
 		
 		// A pull of fixed size toward the enemy, so both objects need a Rigidbody.
-		Vector3 force = movementFactor * 
-			(enemy.rigidbody.position - rigidbody.position).normalized;
-		
-		rigidbody.AddForce(force);
+		rigidbody.AddForce(movementFactor * 
+			(enemy.rigidbody.position - rigidbody.position).normalized);
 	}
 	
 }
