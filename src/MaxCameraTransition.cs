@@ -54,11 +54,7 @@ public class MaxCameraTransition : MonoBehaviour {
 			startingOffset = maxCamera.offset;
 		}
 		else { // no target state, so just focus on the targetObject
-	    	Vector3 maxTargetedPosition = maxCamera.TargetedPosition;
-			Vector3 focusTargetPosition = targetObject.position;
-			
-			
-			startingOffset = maxTargetedPosition - focusTargetPosition;
+			startingOffset = maxCamera.TargetedPosition - targetObject.position;
 		}
 		started = true;
 	}
@@ -84,12 +80,10 @@ public class MaxCameraTransition : MonoBehaviour {
 				maxCamera.xDeg = Mathf.Lerp(startingXDeg, targetState.xDeg, ratio);
 				maxCamera.yDeg = Mathf.Lerp(startingYDeg, targetState.yDeg, ratio);
 
-				Vector3 offset = new Vector3(Mathf.Lerp(startingOffset.x, 
+				maxCamera.offset = new Vector3(Mathf.Lerp(startingOffset.x, 
 					targetState.offset.x, ratio), 
 					Mathf.Lerp(startingOffset.y, targetState.offset.y, ratio),
 					Mathf.Lerp(startingOffset.z, targetState.offset.z, ratio));
-
-				maxCamera.offset = offset;
 				
 				// stateSet makes the camera snap to these values this frame instead of easing.
 				maxCamera.stateSet = true;
@@ -111,12 +105,10 @@ public class MaxCameraTransition : MonoBehaviour {
 				
 				float ratio = elapsed / moveTime;
 				
-				Vector3 offset = new Vector3(Mathf.Lerp(startingOffset.x, 
+				maxCamera.offset = new Vector3(Mathf.Lerp(startingOffset.x, 
 					targetOffset.x, ratio), 
 					Mathf.Lerp(startingOffset.y, targetOffset.y, ratio),
 					Mathf.Lerp(startingOffset.z, targetOffset.z, ratio));
-				
-				maxCamera.offset = offset;
 				
 				// Same as above: snap to the interpolated offset rather than easing.
 				maxCamera.stateSet = true;
