@@ -157,7 +157,7 @@ public class MaxCamera : MonoBehaviour
 		
 		// Pans faster when zoomed out: with the defaults the rate runs from 0.075 at closest to
 		// 0.375 at farthest, and Left Shift doubles it.
-		float variableTranslateRate = baseTranslateRate + this.variableTranslateRate * ZoomPercent;
+		float translateRate = baseTranslateRate + variableTranslateRate * ZoomPercent;
 		float shiftTranslateRate = 1f;
 		if(Input.GetKey(KeyCode.LeftShift))
 			shiftTranslateRate = 2f;
@@ -165,19 +165,19 @@ public class MaxCamera : MonoBehaviour
 		
 		//handle translating the camera
 		if(Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.W) || moveUp) {
-			keyInducedOffsetVelocity -= axis * variableTranslateRate * shiftTranslateRate * CameraDeltaTime;
+			keyInducedOffsetVelocity -= axis * translateRate * shiftTranslateRate * CameraDeltaTime;
 		}
 		
 		if(Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.A) || moveLeft) {
-			keyInducedOffsetVelocity -= otherAxis * variableTranslateRate * shiftTranslateRate * CameraDeltaTime;
+			keyInducedOffsetVelocity -= otherAxis * translateRate * shiftTranslateRate * CameraDeltaTime;
 		}
 		
 		if(Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.D) || moveRight) {
-			keyInducedOffsetVelocity += otherAxis * variableTranslateRate * shiftTranslateRate * CameraDeltaTime;
+			keyInducedOffsetVelocity += otherAxis * translateRate * shiftTranslateRate * CameraDeltaTime;
 		}
 		
 		if(Input.GetKey(KeyCode.DownArrow) || Input.GetKey(KeyCode.S) || moveDown) {	
-			keyInducedOffsetVelocity += axis * variableTranslateRate * shiftTranslateRate * CameraDeltaTime;
+			keyInducedOffsetVelocity += axis * translateRate * shiftTranslateRate * CameraDeltaTime;
 		}
 		
 		// Move flags last one frame, so on-screen controls must call MoveUp and the others every
