@@ -96,7 +96,7 @@ public class CellSelection : MonoBehaviour {
 		
 		if (selectedCell != null) {
 			CellColorToken newColorToken = new CellColorToken();
-			newColorToken.priority = 1;
+			newColorToken.priority = (int)CellColorHandler.PriorityType.Selection;
 			newColorToken.color = selectedColor;
 			newColorToken.cellView = selectedCell;
 			// Add is reached only after the old selection's entry is removed, so a selection kept
