@@ -34,7 +34,6 @@ public class PreviewWindow
 		{
 			Rect resourceLayout = new Rect(start.x, start.y, width, 20);
 			GUI.Label(resourceLayout, ("Cost: " + resourceDescription + cost));
-			start.x = start.x;
 			start.y += 20 + padding;
 			
 		}
